@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum EM_AccoutStyle
+{
+    Guest = 0,
+    FaceBook ,
+    None,
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// 窗口返回值
+/// </summary>
+public enum EM_AlertRetVal
+{
+    OK = 0,
+    Cancel,
+    forgo
+}

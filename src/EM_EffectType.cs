@@ -1,0 +1,5 @@
+public enum EM_EffectType
+{
+    none = 0,
+    NorBtnEff,
+}

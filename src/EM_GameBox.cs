@@ -1,0 +1,7 @@
+using UnityEngine;
+
+
+public enum EM_GameBox
+{
+    AnimBox=0,
+}

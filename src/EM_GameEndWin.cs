@@ -1,0 +1,7 @@
+using UnityEngine;
+
+
+public enum EM_GameEndWin
+{
+    OnlyEnd = 0,
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public enum EM_GlobalKey
+{
+    isCheckedVer = 0,
+}

@@ -1,0 +1,6 @@
+public enum EM_NotEnoughType
+{
+    ShopAndActive = 1,
+    OnlyActive,
+    OnlyShop,
+}

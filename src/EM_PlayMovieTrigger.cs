@@ -1,0 +1,9 @@
+public enum EM_PlayMovieTrigger
+{
+    None = 0,
+    CombBlock,
+    FreeSpin,
+    Bonus,
+
+
+}

@@ -1,0 +1,8 @@
+public enum EM_ShareStyle
+{
+   Same5,
+   LevelUp,
+   WinRace,
+
+
+}

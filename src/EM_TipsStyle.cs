@@ -1,0 +1,7 @@
+using UnityEngine;
+
+
+public enum EM_TipsStyle
+{
+    Notice=0,
+}

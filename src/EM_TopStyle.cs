@@ -1,0 +1,8 @@
+public enum EM_TopStyle
+{
+    None = 0,
+     LvTop ,
+     BestWin,
+     WinRatio,
+     Contests,
+}

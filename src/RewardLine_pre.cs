@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members beyond what ViewBase provides.
+/// </summary>
+public class RewardLine_pre : ViewBase {
+}
