@@ -113,7 +113,7 @@ public class AlertManager : ViewBase,EventHandler {
     /// <summary>
     /// 公共显示对话框
     /// </summary>
-    public bool F_ShowAlert(EM_AlertStyle style, string alertParameter, GameObject CallBackObj = null, string CallBackFunName = "") {
+    public bool F_ShowAlert(EM_AlertStyle style, string alertParameter = "0", GameObject CallBackObj = null, string CallBackFunName = "") {
         m_ShowAlertStyle = style;
         //风格有对应的预制件显示则直接显示它，否则可用重写一个新的函数实现它
         if (Alert_OftenUse[(int)style] != null)

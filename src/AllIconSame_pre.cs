@@ -65,7 +65,7 @@ public class AllIconSame_pre : ViewBase, AlertHandler, EventHandler
         }
         else
         {
-            LoginFBSucessDelgate theintancedelgate = null;
+            NetManager.RequestCallbackStringTable theintancedelgate = null;
             m_ControlMgr.m_FbHelper.FB_CallFBLogin(theintancedelgate);
         }
        

@@ -43,7 +43,7 @@ public class BagInfo_pre : ViewBase
             else if (!m_IsDownLoadIcon)
             {
                 m_IsDownLoadIcon = true;
-                FB.API(FaceBookHelper.GetPictureURL(myBagInfo.FBId, 64, 64, null), Facebook.HttpMethod.GET, Picture_Callback);
+                FB.API(FBHelper.GetPictureURL(myBagInfo.FBId, 64, 64, null), Facebook.HttpMethod.GET, Picture_Callback);
             }
         }
     }

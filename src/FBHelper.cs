@@ -410,7 +410,7 @@ public class FBHelper : ViewBase
     }
                   
     //获取头像链接处理URL,facebookID　为玩家或者好友ID， width 和 height 不可以为０
-    private string GetPictureURL(string facebookID, int? width= null, int? height= null, string type= null) {
+    public static string GetPictureURL(string facebookID, int? width= null, int? height= null, string type= null) {
         // Example: id "123" with size 50 gives "/123/picture?g&width=50&height=50". With no size
         // or type the query is left off.
         string url = string.Format("/{0}/picture", facebookID);

@@ -53,7 +53,7 @@ public class FriendInfo_pre : ViewBase
             else if(!m_IsDownLoadIcon)
             {
                 m_IsDownLoadIcon = true;
-                FB.API(FaceBookHelper.GetPictureURL(myBagInfo.FBId, 64, 64, null), Facebook.HttpMethod.GET, Picture_Callback);
+                FB.API(FBHelper.GetPictureURL(myBagInfo.FBId, 64, 64, null), Facebook.HttpMethod.GET, Picture_Callback);
             }
         }
     }

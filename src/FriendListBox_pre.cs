@@ -52,7 +52,7 @@ public class FriendListBox_pre : ViewBase {
         {
             // Unlike the gift rows, nothing marks a pending request here, so every ShowInfo call
             // without a cached image sends a new request.
-            FB.API(FaceBookHelper.GetPictureURL(m_info.FBID, 64, 64, null), Facebook.HttpMethod.GET, Picture_Callback);
+            FB.API(FBHelper.GetPictureURL(m_info.FBID, 64, 64, null), Facebook.HttpMethod.GET, Picture_Callback);
         }
     }
 

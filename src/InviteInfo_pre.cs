@@ -38,7 +38,7 @@ public class InviteInfo_pre : ViewBase
             {
                 Debug.LogError("从facebook提取");
                 m_IsDownLoadIcon = true;
-                FB.API(FaceBookHelper.GetPictureURL(m_FBID, 64, 64, null), Facebook.HttpMethod.GET, Picture_Callback);
+                FB.API(FBHelper.GetPictureURL(m_FBID, 64, 64, null), Facebook.HttpMethod.GET, Picture_Callback);
             }
         }
     }

@@ -578,7 +578,7 @@ public class MissionBox_pre : ViewBase,EventHandler {
 	
 	private void Confirm_CallBack()
 	{
-		if((int)m_ControlMgr.m_AlertMgr.V_getLastAlertRetVal==(int)EM_ConfirmRet.OK)
+		if((int)m_ControlMgr.m_AlertMgr.V_getLastAlertRetVal==(int)EM_AlertRetVal.OK)
 		{
 			m_ControlMgr.m_ResHelper.F_StartDownLoadResPack(m_missionInfo.DownUrl,m_MissionResPackPath,m_missionInfo.name,DownLoadFinsh_CallBack);
 		}

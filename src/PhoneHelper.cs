@@ -38,7 +38,7 @@ public class PhoneHelper : ViewBase
     string m_EmailAdd = "slotwiz@belravex.com";
     string AndroidSlotUitlsClass = string.Empty;
     string AndroidBillingClass = string.Empty;
-    string m_CheckVerAdd      = "http://c.belravex.com/checkGameVersion";
+    public string m_CheckVerAdd      = "http://c.belravex.com/checkGameVersion";
     public string m_CheckVerId = "21345";
     string m_PublicKey = string.Empty;
     #endregion

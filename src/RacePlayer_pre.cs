@@ -120,7 +120,7 @@ public class RacePlayer_pre : ViewBase
                 // in place.
                 HeadIcon.atlas = NorImgAtlas;
                 HeadIcon.spriteName = "NotFBHead";
-                FB.API(FaceBookHelper.GetPictureURL(m_PlayerRankInfo.FBID, 128, 128, null), Facebook.HttpMethod.GET, Picture_Callback, null); 
+                FB.API(FBHelper.GetPictureURL(m_PlayerRankInfo.FBID, 128, 128, null), Facebook.HttpMethod.GET, Picture_Callback, null); 
             }
         }
         else

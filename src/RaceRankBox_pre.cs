@@ -123,7 +123,7 @@ public class RaceRankBox_pre : ViewBase
 				HeadIcon.atlas=NorImgAtlas;
 				HeadIcon.spriteName="RankNotPic";
 				// The placeholder shows until the picture request returns and replaces it.
-				FB.API(FaceBookHelper.GetPictureURL(m_Rank.FBID,128,128), Facebook.HttpMethod.GET,Picture_Callback);
+				FB.API(FBHelper.GetPictureURL(m_Rank.FBID,128,128), Facebook.HttpMethod.GET,Picture_Callback);
 			}
 		}
 		else

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using EM;
-using DataType;
 
 /// <summary>
 /// One reward box, highlighting a single cell of a winning line, reused across spins; it owns the

@@ -1,9 +1,5 @@
 using UnityEngine;
-using ControlMgr;
 using System;
-using CryptLib;
-using LitJson;
-using GamePlatform;
 
 public class SelectSameItem_pre : ViewBase, EventHandler
 {

@@ -71,7 +71,7 @@ public class SelfTopInfo_pre : ViewBase
         }
         else
         {
-            FB.API(FaceBookHelper.GetPictureURL(m_info.FBId, 64, 64, null), Facebook.HttpMethod.GET, Picture_Callback);
+            FB.API(FBHelper.GetPictureURL(m_info.FBId, 64, 64, null), Facebook.HttpMethod.GET, Picture_Callback);
         }
     }
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Com.Norrilin.LordarelDevelopment.Module.WebModule;
 using System.Collections;
 using System.Xml;
 using System.Collections.Generic;

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using EM;
-using DataType;
 
 /// <summary>
 /// Manages one reward line's pool of RewardBoxNew_pre boxes and plays its bonus and scatter sound

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using EM;
-using DataType;
 
 /// <summary>
 /// Older variant of ShowRewardRuleNew_pre that also draws the line sprite and owns RewardBox_pre

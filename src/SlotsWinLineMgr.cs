@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using IFacebook;
 
 public class SlotsWinLineMgr :ViewBase, EventHandler {
 
@@ -1334,7 +1333,7 @@ public class SlotsWinLineMgr :ViewBase, EventHandler {
     private void ShowBlockIcon()
     {
         EM_IconBlockType tempType = m_ControlMgr.m_DBMgr.m_slotsDB.V_IconBlock;
-        if (tempType != EM_IconBlockType.none)
+        if (tempType != EM_IconBlockType.None)
         {
             SlotsReward.F_StartBlockIconAnim(tempType);
         }

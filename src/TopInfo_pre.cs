@@ -99,7 +99,7 @@ public class TopInfo_pre : ViewBase {
 				if(!m_IsDownLoadIcon)
 				{
 					m_IsDownLoadIcon=true;
-					FB.API(FaceBookHelper.GetPictureURL(m_info.FBId, 64, 64), HttpMethod.GET, new FacebookDelegate(Picture_Callback), null);
+					FB.API(FBHelper.GetPictureURL(m_info.FBId, 64, 64), HttpMethod.GET, new FacebookDelegate(Picture_Callback), null);
 				}
 
 			}

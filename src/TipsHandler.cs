@@ -1,0 +1,7 @@
+/// <summary>
+/// 提示框处理
+/// </summary>
+public interface TipsHandler
+{
+    void F_ShowTip(string Parameter);
+}
