@@ -25,7 +25,7 @@ namespace NetManager
 
         public void F_PostInfoToUrlGetResult(string url, string ActionName, Hashtable Parameter, RequestCallbackStringTable callBackFun)
         {
-            StartCoroutine(PostInfo(m_ServerAdd + ActionName, Parameter, callBackFun));
+            StartCoroutine(PostInfo(url + ActionName, Parameter, callBackFun));
         }
 
         IEnumerator PostInfo(string url, Hashtable Parameter, RequestCallbackStringTable callBackFun)
@@ -110,6 +110,10 @@ namespace NetManager
             WWW GetUrl = new WWW(url);
             long starttime = System.DateTime.Now.Ticks;
             yield return StartCoroutine(IsNetTimeOut(GetUrl, starttime, callBackFun));
+            if (!GetUrl.isDone)
+            {
+                yield break;
+            }
             if (GetUrl.error == null)
             {
                 callBackFun(GetUrl.text);
@@ -238,7 +242,7 @@ namespace NetManager
                     {
                         callBackFun("<root></root>");
                     }
-                    break;
+                    yield break;
                 }
             }
 
