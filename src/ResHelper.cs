@@ -33,7 +33,7 @@ public class ResHelper : ViewBase
         string AllPath = Path.Combine(Application.persistentDataPath, path);
         if (!F_IsExitsFileInRes(path))
         {
-            AllPath = Path.Combine(Application.streamingAssetsPath, path);
+            AllPath = "file://" + Path.Combine(Application.streamingAssetsPath, path);
         }
         else
         {
@@ -424,10 +424,23 @@ public class ResHelper : ViewBase
         m_DownLoadFileStream.Close();
         ftpWebRes.Close();
 
+        File.Delete(m_DownFilePath);
         File.Move(m_DownFileTmpPath, m_DownFilePath);
         Debug.LogError("移动文件完成");
         V_IsDownFile = false;
-        m_ControlMgr.m_EventMgr.SendEvent(EM_GAMEEVENT.DownLoadComplete, null, null);
+        // The event is sent from Update, on the main thread.
+        m_IsDownComplete = true;
+    }
+
+    private volatile bool m_IsDownComplete = false;
+
+    void Update()
+    {
+        if (m_IsDownComplete)
+        {
+            m_IsDownComplete = false;
+            m_ControlMgr.m_EventMgr.SendEvent(EM_GAMEEVENT.DownLoadComplete, null, null);
+        }
     }
 
     private FileStream m_DownLoadFileStream;
