@@ -5,7 +5,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
-public static class Scenes
+public static partial class Scenes
 {
     public static readonly string[] Names = { "UserLogin", "Scence", "Game", "MiniGame", "Redouble", "SameDouble", "PicksDouble", "PicksMutli", "Quit" };
 
@@ -36,7 +36,7 @@ public static class Scenes
     // '@Type' the scene view of that type, '&Type' one more component on it, '+Type' a child carrying
     // that component, '>Fn' the tween/animation end message to the owner,
     // 'name=value' a public field of the new component, '-' leave empty.
-    static readonly Dictionary<string, string[]> Specs = new[]
+    static readonly string[] BaseSpecs =
     {
         "UserLoginView.LoginPanel !", "UserLoginView.LoadingPanel !",
         "ScenceView.SettingPanel SettingSelPanel_pre !", "ScenceView.NoviceTips @NoviceTipsScence_pre", "ScenceView.waitAnim !",
@@ -80,7 +80,18 @@ public static class Scenes
         "FriendSystem_pre.GiftsItemObj GiftsInfo_pre *", "InviteFriend_pre.FriendItemObj FriendListBox_pre *",
         "CheckBag_pre.BagInfoPre BagInfo_pre * &UIDragPanelContents", "InBoxInfo_pre.InfoPre InBoxListBox_pre *", "Top100_pre.TopInfoPre TopInfo_pre *",
         "Shop_pre.Item2 index=2", "Shop_pre.Item3 index=3", "Shop_pre.Item4 index=4", "Shop_pre.Item5 index=5", "Shop_pre.Item6 index=6",
-    }.ToDictionary(s => s.Split(' ')[0], s => s.Split(' ').Skip(1).ToArray());
+    };
+
+    // The base list, then each job's own list (Specs.*.cs).
+    static Dictionary<string, string[]> s_Specs;
+    static Dictionary<string, string[]> Specs
+    {
+        get
+        {
+            return s_Specs ?? (s_Specs = BaseSpecs.Concat(LoginSpecs).Concat(LobbySpecs).Concat(PopupSpecs).Concat(GameSpecs).Concat(SpecialSpecs).Concat(MiniSpecs)
+                .GroupBy(s => s.Split(' ')[0]).ToDictionary(g => g.Key, g => g.Last().Split(' ').Skip(1).ToArray()));
+        }
+    }
 
     static readonly Assembly GameAsm = typeof(ControlManager).Assembly;
     static readonly List<Component> s_Views = new List<Component>();

@@ -1,0 +1,7 @@
+// Scene setup for the mini job: entries in the form of Scenes.BaseSpecs (a later entry for the same key wins).
+public static partial class Scenes
+{
+    static readonly string[] MiniSpecs =
+    {
+    };
+}
