@@ -2,6 +2,7 @@
 // the player's commands). Tests call the same members and step frames without sleeping.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
@@ -12,6 +13,8 @@ using UnityEngine;
 
 public static class Host
 {
+    static GameServer s_Server;
+
     // Paths, culture and scene builders; then the first scene, with the version check sent to versionUrl.
     public static GameObject Start(string versionUrl, string saveDir = null)
     {
@@ -32,6 +35,7 @@ public static class Host
     public static GameServer StartAll(string saveDir = null, int port = 0, bool ftp = true)
     {
         GameServer server = GameServer.Start(port);
+        s_Server = server;
         if (ftp)
         {
             try { server.StartFtp(); }
@@ -150,6 +154,11 @@ public static class Host
             case "show":
                 output.Write(Show());
                 output.WriteLine();
+                break;
+            case "spin":   // spin key=value ... : the server's next spin reply carries these attributes
+                Dictionary<string, string> q = new Dictionary<string, string>();
+                foreach (string kv in w.Skip(1).SelectMany(x => x.Split(' ', StringSplitOptions.RemoveEmptyEntries))) q[kv.Split('=')[0]] = kv.Substring(kv.IndexOf('=') + 1);
+                s_Server.QueueSpin(q);
                 break;
             case "quit":
                 return false;

@@ -33,7 +33,7 @@ public static partial class Scenes
 
     // What the generic step cannot know, per "[Scene:]Class.Field" (or "Class" for the class itself):
     // a component type to put on the field's object, '*' a prefab kept aside, '!' starts inactive,
-    // '@Type' the scene view of that type, '&Type' one more component on it, '+Type' a child carrying
+    // '^Field' a child of that earlier field's object, '@Type' the scene view of that type, '&Type' one more component on it, '+Type' a child carrying
     // that component, '>Fn' the tween/animation end message to the owner,
     // 'name=value' a public field of the new component, '-' leave empty.
     static readonly string[] BaseSpecs =
@@ -218,7 +218,9 @@ public static partial class Scenes
             else
             {
                 go = new GameObject(f.Name);
-                go.transform.parent = c.transform;
+                string under = spec.FirstOrDefault(s => s[0] == '^');
+                object o = under == null ? null : t.GetField(under.Substring(1)).GetValue(c);
+                go.transform.parent = o is GameObject ? ((GameObject)o).transform : o is Component ? ((Component)o).transform : c.transform;
             }
             if (spec.Contains("!")) go.SetActive(false);
             Component comp = add == null ? null : Setup(go.AddComponent(add), spec, c.gameObject);

@@ -41,6 +41,8 @@ public partial class GameServer : IDisposable
     public int FtpPort { get; private set; }
     /// <summary>Purchases are refused unless a test sets this.</summary>
     public bool AllowPurchase { get; set; }
+    // Actions answered with an empty root (what a failed request gives), set by a test.
+    public HashSet<string> FailActions { get; } = new HashSet<string>();
     /// <summary>Coins a new player starts with.</summary>
     public long StartGold { get; set; } = 5000;
     public string NoticeText { get; set; } = "Welcome to the slots!";
@@ -159,6 +161,7 @@ FTPServer(('127.0.0.1', int(sys.argv[1])), Handler).serve_forever()
             return N("result", "version", Get(f, "version", "1.0"), "server", "127.0.0.1:" + Port, "rate", BaseAddress + "rate",
                 "fbfans", BaseAddress + "fans", "fbapp", BaseAddress + "app", "release", "", "newurl", BaseAddress + "new");
         string action = path.Substring(6);
+        if (FailActions.Contains(action)) return "<root></root>";
         Player p = FindPlayer(f);
         return Act(action, p, f);
     }
@@ -295,7 +298,7 @@ FTPServer(('127.0.0.1', int(sys.argv[1])), Handler).serve_forever()
     string NewsNodes()
     {
         StringBuilder b = new StringBuilder();
-        for (int i = 0; i < News.GetLength(0); i++) b.Append(N("news", "index", i + 1, "title", News[i, 0], "msg", News[i, 1], "stu", 1));
+        for (int i = 0; i < News.GetLength(0); i++) b.Append(i == 0 ? N("news", "index", 1, "title", News[0, 0], "msg", News[0, 1], "stu", 0, "href", BaseAddress + "news/1", "hreft", "Read more") : N("news", "index", i + 1, "title", News[i, 0], "msg", News[i, 1], "stu", 1));
         return b.ToString();
     }
 
