@@ -124,6 +124,10 @@ public static class Host
                 UISprite sprite = t.GetComponent<UISprite>();
                 if (label != null && label.enabled) sb.Append(" \"").Append(label.text).Append('"');
                 if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) sb.Append(" [").Append(sprite.spriteName).Append(']');
+                UISlider slider = t.GetComponent<UISlider>();
+                if (slider != null && slider.enabled) sb.Append(" <").Append(slider.sliderValue.ToString("0.##", CultureInfo.InvariantCulture)).Append('>');
+                UICenterOnChild pager = t.GetComponent<UICenterOnChild>();
+                if (pager != null && pager.centeredObject != null) sb.Append(" <").Append(pager.centeredObject.name).Append('>');
                 sb.AppendLine();
             }
         }
@@ -159,6 +163,9 @@ public static class Host
                 Dictionary<string, string> q = new Dictionary<string, string>();
                 foreach (string kv in w.Skip(1).SelectMany(x => x.Split(' ', StringSplitOptions.RemoveEmptyEntries))) q[kv.Split('=')[0]] = kv.Substring(kv.IndexOf('=') + 1);
                 s_Server.QueueSpin(q);
+                break;
+            case "race":   // race <seconds>: the current race ends then
+                s_Server.EndRaceIn(int.Parse(w[1]));
                 break;
             case "quit":
                 return false;

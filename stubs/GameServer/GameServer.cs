@@ -30,7 +30,8 @@ public partial class GameServer : IDisposable
     readonly object m_Lock = new object();
     readonly Dictionary<string, Player> m_Players = new Dictionary<string, Player>();
     readonly Queue<Dictionary<string, string>> m_Queue = new Queue<Dictionary<string, string>>();
-    readonly DateTime m_RaceEnd = DateTime.UtcNow.AddDays(1);
+    DateTime m_RaceEnd = DateTime.UtcNow.AddDays(1);
+    string m_Winners = "";
     int m_NextId = 1001;
     int m_NextBag = 1;
     string FtpDir;
@@ -142,9 +143,14 @@ FTPServer(('127.0.0.1', int(sys.argv[1])), Handler).serve_forever()
             try { lock (m_Lock) reply = Handle(ctx.Request); }
             catch (Exception e) { Console.Error.WriteLine("GameServer: " + e); reply = "<root></root>"; }
             byte[] body = Encoding.UTF8.GetBytes(reply);
-            ctx.Response.ContentType = ctx.Request.Url.AbsolutePath.StartsWith("/img/") ? "image/png" : "text/xml; charset=utf-8";
-            ctx.Response.ContentLength64 = body.Length;
-            try { ctx.Response.OutputStream.Write(body, 0, body.Length); ctx.Response.Close(); } catch (Exception) { }
+            try
+            {
+                ctx.Response.ContentType = ctx.Request.Url.AbsolutePath.StartsWith("/img/") ? "image/png" : "text/xml; charset=utf-8";
+                ctx.Response.ContentLength64 = body.Length;
+                ctx.Response.OutputStream.Write(body, 0, body.Length);
+                ctx.Response.Close();
+            }
+            catch (Exception) { }
         }
     }
 
@@ -445,17 +451,25 @@ FTPServer(('127.0.0.1', int(sys.argv[1])), Handler).serve_forever()
                 return Root(VipNode(p), N("result", "plg", p.Gold, "isSuc", 0, "gold", gold, "vipbonus", Packs[i, 1], "isFirst", 0));
             }
             case "istournament":
-                return N("result", "isopen", FindMachine(Get(f, "sid")) is Machine rm && rm.Race ? 1 : 0);
+            {
+                if (DateTime.UtcNow >= m_RaceEnd) FinishRace();
+                object[] a = { "isopen", FindMachine(Get(f, "sid")) is Machine rm && rm.Race ? 1 : 0 };
+                if (p.RaceResult != null) { a = a.Concat(p.RaceResult).ToArray(); p.RaceResult = null; }
+                return N("result", a);
+            }
             case "tournament":
             {
                 // Race of the machine: tid 0 = none; rank = "fbid,rank,pts,nick,userid,vip|..." of its players.
+                if (DateTime.UtcNow >= m_RaceEnd) FinishRace();
                 Machine m = FindMachine(Get(f, "sid"));
                 if (m == null || !m.Race) return N("result", "tid", 0);
                 List<Player> racers = Racers(m);
                 return N("result", "tid", 1, "times", 86400, "time", RaceLeft(), "players", racers.Count, "pool", 100000,
                     "rank", string.Join("|", racers.Select((x, i) => x.Aid + "," + (i + 1) + "," + x.State(m.Sid).RacePts + "," + x.Acc + "," + x.Id + ",0")));
             }
-            case "tournament_more": return N("result", "winplayers", "", "history", "");
+            case "tournament_more":
+                if (DateTime.UtcNow >= m_RaceEnd) FinishRace();
+                return N("result", "winplayers", m_Winners, "history", string.Join("|", p.RaceHistory));
             case "tournament_result": return N("result");
         }
         Console.Error.WriteLine("GameServer: unknown action " + action);
@@ -470,6 +484,34 @@ FTPServer(('127.0.0.1', int(sys.argv[1])), Handler).serve_forever()
     List<Player> Racers(Machine m)
     {
         return m_Players.Values.Where(x => x.M.ContainsKey(m.Sid)).OrderByDescending(x => x.State(m.Sid).RacePts).ToList();
+    }
+
+    // The current race ends in that many seconds (tests and the host's "race" command).
+    public void EndRaceIn(int seconds)
+    {
+        lock (m_Lock) m_RaceEnd = DateTime.UtcNow.AddSeconds(seconds);
+    }
+
+    // Ranks each race machine's players by points: the first three share the pool (50/30/20 %), each racer
+    // gets a history line and a result that istournament reports once; then the next race starts.
+    void FinishRace()
+    {
+        int[] share = { 50, 30, 20 };
+        foreach (Machine m in Machines.Where(x => x.Race))
+        {
+            List<Player> racers = Racers(m);
+            m_Winners = string.Join("|", racers.Take(3).Select((x, i) => x.Aid + "," + (i + 1) + "," + x.State(m.Sid).RacePts + "," + 1000 * share[i] + "," + x.Acc + "," + x.Id + ",0"));
+            for (int i = 0; i < racers.Count; i++)
+            {
+                Player x = racers[i];
+                long reward = i < 3 ? 1000 * share[i] : 0;
+                x.Gold += reward;
+                x.RaceHistory.Add((x.RaceHistory.Count + 1) + "," + m.Name + "," + (i + 1) + "," + reward + "," + DateTime.UtcNow.ToString("yyyy-MM-dd"));
+                x.RaceResult = new object[] { "rank", i + 1, "score", x.State(m.Sid).RacePts, "bonus", reward, "level", m.Name, "vipbonus", 0, "plg", x.Gold };
+                x.State(m.Sid).RacePts = 0;
+            }
+        }
+        m_RaceEnd = DateTime.UtcNow.AddDays(1);
     }
 
     int RaceLeft()
@@ -510,6 +552,8 @@ FTPServer(('127.0.0.1', int(sys.argv[1])), Handler).serve_forever()
         public DateTime LastDaily = DateTime.MinValue, LastClaim;
         public List<Bag> Bag = new List<Bag>();
         public Dictionary<int, MState> M = new Dictionary<int, MState>();
+        public List<string> RaceHistory = new List<string>();
+        public object[] RaceResult;
 
         public MState State(int sid)
         {
