@@ -14,7 +14,7 @@ public static partial class Scenes
     {
         { "UserLogin", "UserLoginView" },
         { "Scence", "ScenceView SelScenceMgr CollectBox_pre GoldGiftsFriendBox_pre CoolDownShopping_pre !NoviceTipsScence_pre" },
-        { "Game", "GameView GameConsole_pre Slots_5_3Pre SlotsWinLineMgr SlotsRewardMgr SlotsAndRewardMgr SlotsPanelMgr LvExpShow_pre RaceingPanel_pre NoviceTipsGame_pre" },
+        { "Game", "GameView GameConsole_pre Slots_5_3Pre SlotsWinLineMgr SlotsRewardMgr SlotsAndRewardMgr SlotsPanelMgr LvExpShow_pre RaceingPanel_pre NoviceTipsGame_pre ShowFreeSpin_pre" },
         { "MiniGame", "MiniGameView" },
         { "Redouble", "RedoubleView" },
         { "SameDouble", "RedoubleView" },
