@@ -351,6 +351,7 @@ public class MissionBox_pre : ViewBase,EventHandler {
 			m_MissionIconPath=MissionIconUrl;
 			ShowMissionIcon();
 		}
+		ReFreshAllMissionAniInfo();
 		
 		m_MissionResPackPath="ms/"+m_missionInfo.name+".assetbundle";
 		

@@ -55,6 +55,7 @@ public class MissionGroup_pre : ViewBase
 		{
 			LeftImg.SetActive(false);
 		}
+		initTime();
 	}
 	
 	void Update ()
