@@ -516,7 +516,7 @@ FTPServer(('127.0.0.1', int(sys.argv[1])), Handler).serve_forever()
 
     int RaceLeft()
     {
-        return Math.Max(0, (int)(m_RaceEnd - DateTime.UtcNow).TotalSeconds);
+        return Math.Max(0, (int)Math.Ceiling((m_RaceEnd - DateTime.UtcNow).TotalSeconds));
     }
 
     string RankNodes()
