@@ -274,6 +274,13 @@ public static partial class Scenes
                 Setup(day.AddComponent<DayBonusItem_pre>(), new[] { "DayNum=" + i }, comp.gameObject);
             }
         }
+        if (comp is FreeBet_pre)
+        {
+            // The left piece's tween plays on opening and starts the chain.
+            GameObject left = new GameObject("LeftScale");
+            left.transform.parent = comp.transform;
+            Setup(left.AddComponent<TweenScale>(), new[] { ">OnLeftEnd" }, comp.gameObject).GetComponent<TweenScale>().enabled = true;
+        }
         if (comp is ChangeWildAnim_pre)
         {
             Setup(comp.gameObject.AddComponent<Animation>(), new[] { ">PlayAnimEnd" }, comp.gameObject);
