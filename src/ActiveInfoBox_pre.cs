@@ -143,7 +143,6 @@ public class ActiveInfoBox_pre : ViewBase, AlertHandler, EventHandler
             this.m_ControlMgr.m_ResHelper.F_DownLoadFile(this.m_activeInfo.ActiveImgAdd, this.m_BackImg, new NetManager.RequestCallbackStringTable(this.DownFinsh_CallBack));
             this.m_ControlMgr.m_ResHelper.F_DownLoadFile(this.m_activeInfo.GotoImgAdd, this.m_GoToImg, new NetManager.RequestCallbackStringTable(this.DownFinsh_CallBack));
             this.m_ControlMgr.m_ResHelper.F_DownLoadFile(this.m_activeInfo.CloseImgAdd, this.m_CloseImg, new NetManager.RequestCallbackStringTable(this.DownFinsh_CallBack));
-            this.OnClickClose();
         }
         // GotoInfo and CloseInfo pack the position in x,y and the collider size in z,w.
         this.BtnBox.size = new Vector3(this.m_activeInfo.GotoInfo.z, this.m_activeInfo.GotoInfo.w, 1f);

@@ -31,7 +31,8 @@ public class CheckBag_pre : ViewBase, AlertHandler, EventHandler
 	#region MonoBehaviour function
 	void Start () 
 	{
-		RegisterEventHandle(EM_GAMEEVENT.BagListSortOK,this);
+		RegisterEventHandle(EM_GAMEEVENT.bagListOK,this);
+		RegisterEventHandle(EM_GAMEEVENT.bagListNotOK,this);
 		RegisterEventHandle(EM_GAMEEVENT.GetBagOK,this);
 		RegisterEventHandle(EM_GAMEEVENT.EscCloseAlert,this);
 		m_ControlMgr.m_DBMgr.m_BagDB.F_GetALLGift();
@@ -76,7 +77,8 @@ public class CheckBag_pre : ViewBase, AlertHandler, EventHandler
 	#region EventHandler
 	public void HandleEventMsg(EM_GAMEEVENT EventId, System.Object Parameter1, System.Object Parameter2)
 	{
-		if(EventId == EM_GAMEEVENT.BagListSortOK)
+		// An empty bag (bagListNotOK) clears the rows and the waiting too.
+		if(EventId == EM_GAMEEVENT.bagListOK || EventId == EM_GAMEEVENT.bagListNotOK)
 		{
 			WaitAnimObj.SetActive(false);
 			WaitAnimObj2.SetActive(false);
@@ -84,7 +86,7 @@ public class CheckBag_pre : ViewBase, AlertHandler, EventHandler
 		}
 		else if(EventId == EM_GAMEEVENT.GetBagOK)
 		{
-			// After a claim, the full list is fetched again; the BagListSortOK that follows
+			// After a claim, the full list is fetched again; the bagListOK that follows
 			// rebuilds the rows.
 			m_ControlMgr.m_DBMgr.m_BagDB.F_GetALLGift();
 		}

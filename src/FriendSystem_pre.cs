@@ -771,7 +771,8 @@ public class FriendSystem_pre : ViewBase , AlertHandler ,EventHandler
 			NoBagNotice.SetActive (false);
 			FBPanel.SetActive (false);
 			SendGiftsBtn.SetActive (false);
-			m_ControlMgr.m_PhoneHelper.F_FBInvitFriend(null);
+			// The friend list comes back as GetFBFriendOK (the picker) or GetFBFriendNotOK (the plain dialog).
+			m_ControlMgr.m_FbHelper.FB_GetUserFriend();
 		}else{
 			NoBagNotice.SetActive (false);
 			m_ControlMgr.m_FbHelper.FB_CallFBLogin(null);

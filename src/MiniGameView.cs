@@ -71,6 +71,10 @@ public class MiniGameView : ViewBase, EventHandler
     {
         m_ControlMgr.m_DBMgr.F_ChangeScence("Game");
     }
+    private void OnClickEnd()
+    {
+        m_ControlMgr.m_DBMgr.F_ChangeScence("Game");
+    }
 
     private void initTime()
     {

@@ -328,14 +328,14 @@ public class MiniPlayMgr : ViewBase
     //初始化游戏过程用的数据信息
     private void InitPlayInfo()
     {
-        string temp = m_gameInfo["num"].ToString();
-        if (ifTest)
-        {
-            // When ifTest is set, four more entries of 10 are appended to the result list.
-            temp += ",10,10,10,10";
-        }
         if (m_gameInfo.ContainsKey("num"))
         {
+            string temp = m_gameInfo["num"].ToString();
+            if (ifTest)
+            {
+                // When ifTest is set, four more entries of 10 are appended to the result list.
+                temp += ",10,10,10,10";
+            }
             // With a '|' in "num", only the part after the first '|' is used. For example,
             // "a|5,M_2,10" gives the list {5, M_2, 10}.
             string[] tempNum = temp.Split('|');

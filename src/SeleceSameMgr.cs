@@ -90,9 +90,10 @@ public class SeleceSameMgr : ViewBase {
             if (m_waitCount >= m_waitMax)
             {
                 m_waitCount = 0;
-                // m_isCanEndGame is never cleared here, so miniGameEnd is sent again each
-                // m_waitMax seconds while this view stays active.
+                // Cleared after the event, so the boxes it opens still take the end branch of
+                // askOpenOther.
                 m_ControlMgr.m_EventMgr.SendEvent(EM_GAMEEVENT.miniGameEnd, null, null);
+                m_isCanEndGame = false;
             }
         }
         if (m_ifLight) {

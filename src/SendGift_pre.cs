@@ -95,6 +95,7 @@ public class SendGift_pre : ViewBase, AlertHandler, EventHandler
     //关闭
     void OnClickClose()
     {
+        UnregisterObjEvent(this);
         m_ControlMgr.m_AlertMgr.F_SetAlertRetVal(EM_AlertRetVal.Cancel, string.Empty, string.Empty);
     }
 

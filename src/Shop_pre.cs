@@ -74,7 +74,8 @@ public class Shop_pre : ViewBase, AlertHandler,EventHandler
 		else if(EventId == EM_GAMEEVENT.CheckPay)
 		{
 			// CheckPay ends the shop with forgo instead of Cancel and frees the "shop" atlas, but
-			// skips the close sound and handler unregistering that OnClickClose does.
+			// skips the close sound that OnClickClose plays.
+			UnregisterObjEvent(this);
 			m_ControlMgr.m_AlertMgr.F_SetAlertRetVal(EM_AlertRetVal.forgo,string.Empty,string.Empty);
 			m_ControlMgr.m_AtlasMgr.F_DelResByTagetStr("shop");
 		}
