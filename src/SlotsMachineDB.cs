@@ -506,7 +506,7 @@ public class SlotsMachineDB : DataBase
 		if (m_ControlMgr.m_DBMgr.m_SettingDB.V_NoviceTips == 0)
 		{
 			//自定义老虎机中奖函数
-			string xml = "<root><result  icons=\"1,3,1,1,4,1,12,11,3,1,7,3,4,9,5\"  win=\"999\"  line=\"8,1,4|9,1,3\"  special=\"\"  plg=\"0\"  exp=\"0\"  cutexp=\"0\"  /> </root>";
+			string xml = "<root><result  icons=\"1,3,1,1,4,1,12,11,3,1,7,3,4,9,5\"  win=\"999\"  line=\"8,1,4|9,1,3\"  special=\"\"  plg=\"\"  exp=\"0\"  cutexp=\"0\"  /> </root>";
 			RandResult_CallBack (xml);
 		}
 		else 

@@ -1,0 +1,239 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class GameTests
+{
+    // From the lobby: the Classic tile (the first mission) into the Game scene; tutorial = a new player's first visit,
+    // else the tutorial counts as done (the setting it leaves behind).
+    static Play ToGame(Play play, bool tutorial = false)
+    {
+        play.GuestToLobby();
+        if (!tutorial) play.Control.m_DBMgr.m_SettingDB.V_NoviceTips = 1;
+        play.Until("MissionGroup_0/Mission_0");
+        play.Send("MissionGroup_0/Mission_0", "OnClick");
+        play.Until(() => Application.loadedLevelName == "Game" && Host.Find("Camera/GameView") != null, "the game never opened");
+        // The reels send one SpinEnd 50 ms (real time) after they are built, which shows the last visit's result
+        // 0.2 s later: a spin before that (no player is that fast) would be ended by it.
+        Slots_5_3Pre reels = Host.Find("Slots_5_3Pre").GetComponent<Slots_5_3Pre>();
+        play.Until(() => !Field<System.Timers.Timer>(reels, "m_FirstTime").Enabled && !Field<bool>(reels, "m_IsFirstOk")
+            && !Field<bool>(Host.Find("SlotsWinLineMgr").GetComponent<SlotsWinLineMgr>(), "m_waitIconStop"), "the reels never settled");
+        if (!tutorial) WaitSpinReady(play);
+        return play;
+    }
+
+    static T Field<T>(object o, string name)
+    {
+        return (T)o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
+    }
+
+    static string Label(string path) { return Host.Find(path).GetComponent<UILabel>().text; }
+
+    // The spin button unlocked and the coins counted to the player's balance.
+    static void WaitSpinReady(Play play)
+    {
+        play.Until(() => Host.Find("GameConsole_pre/SpinBG").GetComponent<UISprite>().spriteName == "spin" && Alert() == null
+            && Label("GameConsole_pre/GoldNum") == play.Control.m_DBMgr.m_LvDB.V_GetNowPoint.ToString("n0"), "the spin never ended");
+    }
+
+    static GameObject Alert() { return Host.Find("Camera/alertCamera"); }
+
+    static void Spin(Play play, string icons = null)
+    {
+        if (icons != null) play.Server.QueueSpin(new Dictionary<string, string> { { "icons", icons } });
+        play.Send("GameConsole_pre", "OnClickSpin");
+        WaitSpinReady(play);
+    }
+
+    // The stopped strip's three cells in the window, bottom to top (a fourth, random one waits above).
+    static string Reel(string row)
+    {
+        UISprite[] cells = Host.Find(row).GetComponentsInChildren<Slots_RowPre>()[0].GetComponentsInChildren<UISprite>();
+        return string.Join(",", cells.Skip(cells.Length - 4).Take(3).Select(c => c.spriteName));
+    }
+
+    const string Lose = "1,2,3,4,5,6,7,8,9,1,2,3,4,5,6";
+    const string MiddleRowOfOnes = "2,1,3,4,1,5,6,1,7,8,1,9,2,1,3";
+
+    [Fact]
+    public void BetStepsThroughThePlayersBetsAndIsKeptPerMachine()
+    {
+        using (Play play = ToGame(new Play()))
+        {
+            Assert.Equal("25", Label("GameConsole_pre/TotalBet"));
+            play.Send("GameConsole_pre", "OnClickAdd");
+            play.Send("GameConsole_pre", "OnClickAdd");
+            Assert.Equal("125", Label("GameConsole_pre/TotalBet"));
+            play.Send("GameConsole_pre", "OnClickMinus");
+            Assert.Equal("50", Label("GameConsole_pre/TotalBet"));
+            Spin(play, Lose);
+            Assert.Equal(play.Server.StartGold - 50, play.Control.m_DBMgr.m_LvDB.V_GetNowPoint);
+            play.Send("SlotsPanelMgr", "OnClickBackChapter");
+            play.Until(() => Application.loadedLevelName == "Scence" && Host.Find("MissionGroup_0/Mission_0") != null, "no way back to the lobby");
+            play.Send("MissionGroup_0/Mission_0", "OnClick");
+            play.Until(() => Application.loadedLevelName == "Game" && Host.Find("Camera/GameView") != null, "the game never opened again");
+            Assert.Equal("50", Label("GameConsole_pre/TotalBet"));
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void SpinsStopOnTheServersGridShowTheWinAndCountTheCoins()
+    {
+        using (Play play = ToGame(new Play()))
+        {
+            Spin(play, MiddleRowOfOnes);
+            long win = (long)play.Control.m_DBMgr.m_slotsDB.V_LastWin;
+            Assert.True(win > 0, Host.Show() + string.Join("\n", EngineLoop.Exceptions));
+            Assert.Equal(win.ToString("n0"), Label("GameConsole_pre/WinNum"));
+            Assert.NotNull(Host.Find("SlotsWinLineMgr/reward_0"));
+            Assert.Equal("4,1,5", Reel("Row_2"));
+            Spin(play, Lose);
+            Spin(play);
+            Assert.Equal(play.Server.StartGold - 75 + win, play.Control.m_DBMgr.m_LvDB.V_GetNowPoint);
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void FreeSpinsRunByThemselvesWithoutCostThenShowTheirTotal()
+    {
+        using (Play play = ToGame(new Play()))
+        {
+            play.Server.QueueSpin(new Dictionary<string, string> { { "icons", "2,13,3,4,13,5,6,13,7,8,2,9,2,4,3" }, { "newfree", "2" } });
+            play.Server.QueueSpin(new Dictionary<string, string> { { "icons", MiddleRowOfOnes } });
+            play.Server.QueueSpin(new Dictionary<string, string> { { "icons", Lose } });
+            play.Send("GameConsole_pre", "OnClickSpin");
+            play.Until("FreeSpinStart_pre(Clone)/FreeSpinNum");
+            Assert.Equal("2", Label("FreeSpinStart_pre(Clone)/FreeSpinNum"));
+            long coins = play.Control.m_DBMgr.m_LvDB.V_GetNowPoint;
+            play.Send("FreeSpinStart_pre(Clone)", "OnClickStart");
+            play.Until("FreeSpinEnd_pre(Clone)");
+            Assert.Equal("2", Label("FreeSpinEnd_pre(Clone)/FreeTime"));
+            Assert.Equal("50", Label("FreeSpinEnd_pre(Clone)/WinGold"));
+            Assert.Equal("2", Label("ShowFreeSpin_pre/FreeNumAllLab"));
+            Assert.Equal("50", Label("ShowFreeSpin_pre/FreeBonusAllLab"));
+            Assert.Equal(coins + 50, play.Control.m_DBMgr.m_LvDB.V_GetNowPoint);
+            play.Send("FreeSpinEnd_pre(Clone)", "OnClickClose");
+            WaitSpinReady(play);
+            Spin(play, Lose);
+            Assert.Equal(coins + 25, play.Control.m_DBMgr.m_LvDB.V_GetNowPoint);
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void LevelUpShowsTheNewLevelAndBonusThenTheMachineItOpens()
+    {
+        using (Play play = ToGame(new Play()))
+        {
+            for (int i = 0; i < 3; i++) play.Send("GameConsole_pre", "OnClickAdd");
+            Assert.Equal("250", Label("GameConsole_pre/TotalBet"));
+            play.Server.QueueSpin(new Dictionary<string, string> { { "icons", Lose } });
+            play.Send("GameConsole_pre", "OnClickSpin");
+            play.Until("PlayerLevelUp_pre(Clone)/LvNum");
+            Assert.Equal("2", Label("PlayerLevelUp_pre(Clone)/LvNum"));
+            Assert.Equal("2,000", Label("PlayerLevelUp_pre(Clone)/BonusNum"));
+            play.Send("PlayerLevelUp_pre(Clone)", "OnClickShowBonus");
+            play.Until("UnLockNewMission_pre(Clone)");
+            Assert.Equal("Safari", play.Control.m_DBMgr.m_LvDB.V_LvUpOpenMission);
+            play.Send("UnLockNewMission_pre(Clone)", "OnClickClose");
+            WaitSpinReady(play);
+            Assert.Equal("2", Label("LvExpShow_pre/LvNum"));
+            Assert.Equal(play.Server.StartGold - 250 + 2000, play.Control.m_DBMgr.m_LvDB.V_GetNowPoint);
+            Spin(play, Lose);
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void TappingTheLevelBarShowsTheServersWinStats()
+    {
+        using (Play play = ToGame(new Play()))
+        {
+            Spin(play, MiddleRowOfOnes);
+            Spin(play, Lose);
+            play.Send("LvExpShow_pre", "OnClick");
+            play.Until(() => Label("LvExpShow_pre/BigWin") == "50", "the stats never came");
+            Assert.Equal("2:1", Label("LvExpShow_pre/RatioWin"));
+            Assert.Equal("0", Label("LvExpShow_pre/FreeSpin"));
+            Assert.Equal("0", Label("LvExpShow_pre/BonusWon"));
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void ASpinTheCoinsCannotPayShowsTheOfferAndDoesNotSpin()
+    {
+        Play p = new Play();
+        p.Server.StartGold = 30;
+        using (Play play = ToGame(p))
+        {
+            play.Send("GameConsole_pre", "OnClickAdd");
+            Assert.Equal("50", Label("GameConsole_pre/TotalBet"));
+            play.Send("GameConsole_pre", "OnClickSpin");
+            play.Until("Shop_pre(Clone)");
+            play.Send("Shop_pre(Clone)", "OnClickClose");
+            play.Until("NotEnoughCoinBox_pre(Clone)");
+            play.Send("NotEnoughCoinBox_pre(Clone)", "OnClickClose");
+            WaitSpinReady(play);
+            Assert.Equal("30", Label("GameConsole_pre/GoldNum"));
+            Assert.Equal("25", Label("GameConsole_pre/TotalBet"));
+            Spin(play, Lose);
+            Assert.Equal("5", Label("GameConsole_pre/GoldNum"));
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void ANewPlayersFirstVisitIsTheTutorialWithItsBuiltInResult()
+    {
+        using (Play play = ToGame(new Play(), tutorial: true))
+        {
+            play.Until("NoviceTipsGame_pre/Anim1_Obj");
+            play.Send("SlotsPanelMgr", "OnClickBackChapter");
+            play.Send("GameConsole_pre", "OnClickSpin");
+            play.Until(() => Label("GameConsole_pre/WinNum") == "999", "the tutorial's win never showed");
+            Assert.Equal("1,3,1", Reel("Row_1"));
+            Assert.Equal(play.Server.StartGold - 25, play.Control.m_DBMgr.m_LvDB.V_GetNowPoint);
+            play.Until("NoviceTipsGame_pre/CoinPic");
+            play.Send("NoviceTipsGame_pre", "OnClickOK");
+            play.Until("NoviceTipsGame_pre/Anim2_Obj");
+            Assert.Equal("Game", Application.loadedLevelName);
+            play.Send("RaceingPanel_pre", "OnClickBackHome");
+            play.Until(() => Application.loadedLevelName == "Scence" && Host.Find("Camera/ScenceView") != null, "the tutorial never led back to the lobby");
+            Assert.Equal(1, play.Control.m_DBMgr.m_SettingDB.V_NoviceTips);
+            play.Until(() => Label("GoldGiftsFriendBox_pre/GoldNum") == "5,000", "the lobby never showed the server's coins");
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void ThreeBonusIconsLeaveTheReelsForTheBonusRound()
+    {
+        using (Play play = ToGame(new Play()))
+        {
+            Spin(play, Lose);
+            play.Server.QueueSpin(new Dictionary<string, string> { { "icons", "2,12,3,4,12,5,6,12,7,8,2,9,2,4,3" } });
+            play.Send("GameConsole_pre", "OnClickSpin");
+            play.Until(() => Application.loadedLevelName == "MiniGame", "no mini game");
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void AFailedSpinRequestGivesTheBetBackAndFreesTheButton()
+    {
+        using (Play play = ToGame(new Play()))
+        {
+            play.Server.FailActions.Add("spin");
+            Spin(play);
+            Assert.Equal("5,000", Label("GameConsole_pre/GoldNum"));
+            play.Server.FailActions.Clear();
+            Spin(play, Lose);
+            Assert.Equal("4,975", Label("GameConsole_pre/GoldNum"));
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+}
