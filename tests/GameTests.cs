@@ -28,13 +28,11 @@ public class GameTests
         return (T)o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
     }
 
-    static string Label(string path) { return Host.Find(path).GetComponent<UILabel>().text; }
-
     // The spin button unlocked and the coins counted to the player's balance.
     static void WaitSpinReady(Play play)
     {
         play.Until(() => Host.Find("GameConsole_pre/SpinBG").GetComponent<UISprite>().spriteName == "spin" && Alert() == null
-            && Label("GameConsole_pre/GoldNum") == play.Control.m_DBMgr.m_LvDB.V_GetNowPoint.ToString("n0"), "the spin never ended");
+            && Play.Label("GameConsole_pre/GoldNum") == play.Control.m_DBMgr.m_LvDB.V_GetNowPoint.ToString("n0"), "the spin never ended");
     }
 
     static GameObject Alert() { return Host.Find("Camera/alertCamera"); }
@@ -61,19 +59,19 @@ public class GameTests
     {
         using (Play play = ToGame(new Play()))
         {
-            Assert.Equal("25", Label("GameConsole_pre/TotalBet"));
+            Assert.Equal("25", Play.Label("GameConsole_pre/TotalBet"));
             play.Send("GameConsole_pre", "OnClickAdd");
             play.Send("GameConsole_pre", "OnClickAdd");
-            Assert.Equal("125", Label("GameConsole_pre/TotalBet"));
+            Assert.Equal("125", Play.Label("GameConsole_pre/TotalBet"));
             play.Send("GameConsole_pre", "OnClickMinus");
-            Assert.Equal("50", Label("GameConsole_pre/TotalBet"));
+            Assert.Equal("50", Play.Label("GameConsole_pre/TotalBet"));
             Spin(play, Lose);
             Assert.Equal(play.Server.StartGold - 50, play.Control.m_DBMgr.m_LvDB.V_GetNowPoint);
             play.Send("SlotsPanelMgr", "OnClickBackChapter");
             play.Until(() => Application.loadedLevelName == "Scence" && Host.Find("MissionGroup_0/Mission_0") != null, "no way back to the lobby");
             play.Send("MissionGroup_0/Mission_0", "OnClick");
             play.Until(() => Application.loadedLevelName == "Game" && Host.Find("Camera/GameView") != null, "the game never opened again");
-            Assert.Equal("50", Label("GameConsole_pre/TotalBet"));
+            Assert.Equal("50", Play.Label("GameConsole_pre/TotalBet"));
             Assert.Empty(EngineLoop.Exceptions);
         }
     }
@@ -86,7 +84,7 @@ public class GameTests
             Spin(play, MiddleRowOfOnes);
             long win = (long)play.Control.m_DBMgr.m_slotsDB.V_LastWin;
             Assert.True(win > 0, Host.Show() + string.Join("\n", EngineLoop.Exceptions));
-            Assert.Equal(win.ToString("n0"), Label("GameConsole_pre/WinNum"));
+            Assert.Equal(win.ToString("n0"), Play.Label("GameConsole_pre/WinNum"));
             Assert.NotNull(Host.Find("SlotsWinLineMgr/reward_0"));
             Assert.Equal("4,1,5", Reel("Row_2"));
             Spin(play, Lose);
@@ -106,14 +104,14 @@ public class GameTests
             play.Server.QueueSpin(new Dictionary<string, string> { { "icons", Lose } });
             play.Send("GameConsole_pre", "OnClickSpin");
             play.Until("FreeSpinStart_pre(Clone)/FreeSpinNum");
-            Assert.Equal("2", Label("FreeSpinStart_pre(Clone)/FreeSpinNum"));
+            Assert.Equal("2", Play.Label("FreeSpinStart_pre(Clone)/FreeSpinNum"));
             long coins = play.Control.m_DBMgr.m_LvDB.V_GetNowPoint;
             play.Send("FreeSpinStart_pre(Clone)", "OnClickStart");
             play.Until("FreeSpinEnd_pre(Clone)");
-            Assert.Equal("2", Label("FreeSpinEnd_pre(Clone)/FreeTime"));
-            Assert.Equal("50", Label("FreeSpinEnd_pre(Clone)/WinGold"));
-            Assert.Equal("2", Label("ShowFreeSpin_pre/FreeNumAllLab"));
-            Assert.Equal("50", Label("ShowFreeSpin_pre/FreeBonusAllLab"));
+            Assert.Equal("2", Play.Label("FreeSpinEnd_pre(Clone)/FreeTime"));
+            Assert.Equal("50", Play.Label("FreeSpinEnd_pre(Clone)/WinGold"));
+            Assert.Equal("2", Play.Label("ShowFreeSpin_pre/FreeNumAllLab"));
+            Assert.Equal("50", Play.Label("ShowFreeSpin_pre/FreeBonusAllLab"));
             Assert.Equal(coins + 50, play.Control.m_DBMgr.m_LvDB.V_GetNowPoint);
             play.Send("FreeSpinEnd_pre(Clone)", "OnClickClose");
             WaitSpinReady(play);
@@ -129,18 +127,18 @@ public class GameTests
         using (Play play = ToGame(new Play()))
         {
             for (int i = 0; i < 3; i++) play.Send("GameConsole_pre", "OnClickAdd");
-            Assert.Equal("250", Label("GameConsole_pre/TotalBet"));
+            Assert.Equal("250", Play.Label("GameConsole_pre/TotalBet"));
             play.Server.QueueSpin(new Dictionary<string, string> { { "icons", Lose } });
             play.Send("GameConsole_pre", "OnClickSpin");
             play.Until("PlayerLevelUp_pre(Clone)/LvNum");
-            Assert.Equal("2", Label("PlayerLevelUp_pre(Clone)/LvNum"));
-            Assert.Equal("2,000", Label("PlayerLevelUp_pre(Clone)/BonusNum"));
+            Assert.Equal("2", Play.Label("PlayerLevelUp_pre(Clone)/LvNum"));
+            Assert.Equal("2,000", Play.Label("PlayerLevelUp_pre(Clone)/BonusNum"));
             play.Send("PlayerLevelUp_pre(Clone)", "OnClickShowBonus");
             play.Until("UnLockNewMission_pre(Clone)");
             Assert.Equal("Safari", play.Control.m_DBMgr.m_LvDB.V_LvUpOpenMission);
             play.Send("UnLockNewMission_pre(Clone)", "OnClickClose");
             WaitSpinReady(play);
-            Assert.Equal("2", Label("LvExpShow_pre/LvNum"));
+            Assert.Equal("2", Play.Label("LvExpShow_pre/LvNum"));
             Assert.Equal(play.Server.StartGold - 250 + 2000, play.Control.m_DBMgr.m_LvDB.V_GetNowPoint);
             Spin(play, Lose);
             Assert.Empty(EngineLoop.Exceptions);
@@ -155,10 +153,10 @@ public class GameTests
             Spin(play, MiddleRowOfOnes);
             Spin(play, Lose);
             play.Send("LvExpShow_pre", "OnClick");
-            play.Until(() => Label("LvExpShow_pre/BigWin") == "50", "the stats never came");
-            Assert.Equal("2:1", Label("LvExpShow_pre/RatioWin"));
-            Assert.Equal("0", Label("LvExpShow_pre/FreeSpin"));
-            Assert.Equal("0", Label("LvExpShow_pre/BonusWon"));
+            play.Until(() => Play.Label("LvExpShow_pre/BigWin") == "50", "the stats never came");
+            Assert.Equal("2:1", Play.Label("LvExpShow_pre/RatioWin"));
+            Assert.Equal("0", Play.Label("LvExpShow_pre/FreeSpin"));
+            Assert.Equal("0", Play.Label("LvExpShow_pre/BonusWon"));
             Assert.Empty(EngineLoop.Exceptions);
         }
     }
@@ -171,17 +169,17 @@ public class GameTests
         using (Play play = ToGame(p))
         {
             play.Send("GameConsole_pre", "OnClickAdd");
-            Assert.Equal("50", Label("GameConsole_pre/TotalBet"));
+            Assert.Equal("50", Play.Label("GameConsole_pre/TotalBet"));
             play.Send("GameConsole_pre", "OnClickSpin");
             play.Until("Shop_pre(Clone)");
             play.Send("Shop_pre(Clone)", "OnClickClose");
             play.Until("NotEnoughCoinBox_pre(Clone)");
             play.Send("NotEnoughCoinBox_pre(Clone)", "OnClickClose");
             WaitSpinReady(play);
-            Assert.Equal("30", Label("GameConsole_pre/GoldNum"));
-            Assert.Equal("25", Label("GameConsole_pre/TotalBet"));
+            Assert.Equal("30", Play.Label("GameConsole_pre/GoldNum"));
+            Assert.Equal("25", Play.Label("GameConsole_pre/TotalBet"));
             Spin(play, Lose);
-            Assert.Equal("5", Label("GameConsole_pre/GoldNum"));
+            Assert.Equal("5", Play.Label("GameConsole_pre/GoldNum"));
             Assert.Empty(EngineLoop.Exceptions);
         }
     }
@@ -194,7 +192,7 @@ public class GameTests
             play.Until("NoviceTipsGame_pre/Anim1_Obj");
             play.Send("SlotsPanelMgr", "OnClickBackChapter");
             play.Send("GameConsole_pre", "OnClickSpin");
-            play.Until(() => Label("GameConsole_pre/WinNum") == "999", "the tutorial's win never showed");
+            play.Until(() => Play.Label("GameConsole_pre/WinNum") == "999", "the tutorial's win never showed");
             Assert.Equal("1,3,1", Reel("Row_1"));
             Assert.Equal(play.Server.StartGold - 25, play.Control.m_DBMgr.m_LvDB.V_GetNowPoint);
             play.Until("NoviceTipsGame_pre/CoinPic");
@@ -204,7 +202,7 @@ public class GameTests
             play.Send("RaceingPanel_pre", "OnClickBackHome");
             play.Until(() => Application.loadedLevelName == "Scence" && Host.Find("Camera/ScenceView") != null, "the tutorial never led back to the lobby");
             Assert.Equal(1, play.Control.m_DBMgr.m_SettingDB.V_NoviceTips);
-            play.Until(() => Label("GoldGiftsFriendBox_pre/GoldNum") == "5,000", "the lobby never showed the server's coins");
+            play.Until(() => Play.Label("GoldGiftsFriendBox_pre/GoldNum") == "5,000", "the lobby never showed the server's coins");
             Assert.Empty(EngineLoop.Exceptions);
         }
     }
@@ -229,10 +227,10 @@ public class GameTests
         {
             play.Server.FailActions.Add("spin");
             Spin(play);
-            Assert.Equal("5,000", Label("GameConsole_pre/GoldNum"));
+            Assert.Equal("5,000", Play.Label("GameConsole_pre/GoldNum"));
             play.Server.FailActions.Clear();
             Spin(play, Lose);
-            Assert.Equal("4,975", Label("GameConsole_pre/GoldNum"));
+            Assert.Equal("4,975", Play.Label("GameConsole_pre/GoldNum"));
             Assert.Empty(EngineLoop.Exceptions);
         }
     }

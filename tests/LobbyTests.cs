@@ -5,16 +5,11 @@ using Xunit;
 // The lobby ("Scence"): machine tiles, packs, free coins, daily bonus, tutorial, notice, more gold.
 public class LobbyTests
 {
-    static string Text(string path)
-    {
-        return Host.Find(path).GetComponent<UILabel>().text;
-    }
-
     // Into the lobby, once the tiles are laid out and the first sync with the server is in.
     static Play Lobby(bool ftp = false)
     {
         Play play = new Play(ftp).GuestToLobby();
-        try { play.Until(() => Host.Find("MissionGroup_3/Mission_23") != null && Text("CollectBox_pre/CollectNum") == "Collect 1,200", "the lobby never settled"); }
+        try { play.Until(() => Host.Find("MissionGroup_3/Mission_23") != null && Play.Label("CollectBox_pre/CollectNum") == "Collect 1,200", "the lobby never settled"); }
         catch { play.Dispose(); throw; }
         return play;
     }
@@ -31,8 +26,8 @@ public class LobbyTests
         {
             // 18 machines and the coming-soon tiles fill four pages of six.
             Assert.Null(Host.Find("Mission_0/LockObj"));
-            Assert.Equal("Reach level 2 to unlock", Text("Mission_5/LockObj/UnLockInfo"));
-            Assert.Equal("100,000", Text("Mission_3/RacePanel/PoolNum"));
+            Assert.Equal("Reach level 2 to unlock", Play.Label("Mission_5/LockObj/UnLockInfo"));
+            Assert.Equal("100,000", Play.Label("Mission_3/RacePanel/PoolNum"));
             Assert.Null(Host.Find("Mission_4/RacePanel"));
             Assert.Equal("VampireCash", Host.Find("Mission_18/MissionIcon").GetComponent<UISprite>().spriteName);
             Assert.False(Host.Find("Mission_18/TouchBox").GetComponent<BoxCollider>().enabled);
@@ -70,12 +65,12 @@ public class LobbyTests
             Assert.NotNull(Host.Find("Mission_1/DownObj/NeedDownImg"));
             play.Send("Mission_1", "OnClick");
             play.Until("ConfireDownLoad_pre(Clone)");
-            Assert.Equal("Download Ocean now?", Text("ConfireDownLoad_pre(Clone)/InfoLab"));
+            Assert.Equal("Download Ocean now?", Play.Label("ConfireDownLoad_pre(Clone)/InfoLab"));
             play.Send("ConfireDownLoad_pre(Clone)", "OnClickYes");
             // A second tap while it downloads tells how far it is.
             play.Send("Mission_1", "OnClick");
             play.Until("DownLoadInfo_pre(Clone)");
-            Assert.Matches(@"^Downloading\.\.\. \d+%$", Text("DownLoadInfo_pre(Clone)/InfoLab"));
+            Assert.Matches(@"^Downloading\.\.\. \d+%$", Play.Label("DownLoadInfo_pre(Clone)/InfoLab"));
             play.Send("DownLoadInfo_pre(Clone)", "OnClickYes");
             play.Until(() => Host.Find("Mission_1/DownObj") == null, "the tile still offers the download");
             Assert.True(File.Exists(Path.Combine(play.SaveDir, "ms/Ocean.assetbundle")));
@@ -91,9 +86,9 @@ public class LobbyTests
         using (Play play = Lobby())
         {
             play.Send("CollectBox_pre", "OnClick");
-            play.Until(() => Text("GoldGiftsFriendBox_pre/GoldNum") == "6,200", "the coins did not rise");
+            play.Until(() => Play.Label("GoldGiftsFriendBox_pre/GoldNum") == "6,200", "the coins did not rise");
             Assert.Equal(play.Server.StartGold + 1200, Gold(play));
-            Assert.StartsWith("Collect 200 coins in 0", Text("CollectBox_pre/ContionNum"));
+            Assert.StartsWith("Collect 200 coins in 0", Play.Label("CollectBox_pre/ContionNum"));
         }
     }
 
@@ -123,7 +118,7 @@ public class LobbyTests
         {
             play.Restart();
             play.Until("DayBonus_pre(Clone)");
-            Assert.Equal("500", Text("DayBonus_pre(Clone)/CollectNumLab"));
+            Assert.Equal("500", Play.Label("DayBonus_pre(Clone)/CollectNumLab"));
             play.Send("DayBonus_pre(Clone)", "OnClickCollect");
             play.Until(() => Gold(play) == play.Server.StartGold + 500, "the daily bonus was not added");
             Assert.Null(Host.Find("DayBonus_pre(Clone)"));
@@ -155,7 +150,7 @@ public class LobbyTests
             play.Server.NoticeText = "Double coins tonight";
             play.Control.m_DBMgr.theout(null, null);
             play.Until("PostInfo(Clone)");
-            Assert.Equal("Double coins tonight", Text("PostInfo(Clone)/PostInfo"));
+            Assert.Equal("Double coins tonight", Play.Label("PostInfo(Clone)/PostInfo"));
         }
     }
 
@@ -166,7 +161,7 @@ public class LobbyTests
         {
             play.Send("ScenceView", "OnClickGetMoreGold");
             Assert.Equal(play.Server.StartGold + 2000, Gold(play));
-            play.Until(() => Text("GoldGiftsFriendBox_pre/GoldNum") == "7,000", "the coins label did not rise");
+            play.Until(() => Play.Label("GoldGiftsFriendBox_pre/GoldNum") == "7,000", "the coins label did not rise");
         }
     }
 }

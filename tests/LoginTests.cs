@@ -11,14 +11,9 @@ public class LoginTests
         {
             Assert.NotEqual("0", play.Control.m_DBMgr.m_LvDB.V_UserId);
             Assert.Equal(play.Server.StartGold, play.Control.m_DBMgr.m_LvDB.V_GetNowPoint);
-            Assert.Equal("5,000", Label("GoldGiftsFriendBox_pre/GoldNum"));
+            Assert.Equal("5,000", Play.Label("GoldGiftsFriendBox_pre/GoldNum"));
             Assert.Empty(EngineLoop.Exceptions);
         }
-    }
-
-    static string Label(string path)
-    {
-        return Host.Find(path).GetComponent<UILabel>().text;
     }
 
     // Steps until the lobby opens, noting each value the loading bar showed from its start (0) and whether the login panel appeared.
@@ -112,7 +107,7 @@ public class LoginTests
             play.Server.FailActions.Add("getLoadingInfo");
             play.Send("LoginPanel", "OnClickGuestLogin");
             play.Until("alertCamera/GameSysErr_pre(Clone)");
-            Assert.Equal(play.Control.m_DBMgr.F_GetStrById(30011), Label("GameSysErr_pre(Clone)/TitleLab"));
+            Assert.Equal(play.Control.m_DBMgr.F_GetStrById(30011), Play.Label("GameSysErr_pre(Clone)/TitleLab"));
             Assert.NotNull(Host.Find("UserLoginView/LoadingPanel"));
             play.Server.FailActions.Clear();
             play.Send("GameSysErr_pre(Clone)", "OnClickClose");

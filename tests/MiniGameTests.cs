@@ -35,11 +35,6 @@ public class MiniGameTests
         return play;
     }
 
-    static string Label(string path)
-    {
-        return Host.Find(path).GetComponent<UILabel>().text;
-    }
-
     // Picks boxes in turn until the end window shows; returns the picks made.
     static int PickUntil(string box, string endWin)
     {
@@ -57,11 +52,11 @@ public class MiniGameTests
     // The end window's total is in the coins the Game scene counts up to.
     static void BackToGame(Play play, long coins, string endWin, string endMethod, string total)
     {
-        long win = long.Parse(Label(total).Replace(",", ""));
+        long win = long.Parse(Play.Label(total).Replace(",", ""));
         Assert.True(win > 0);
         play.Send(endWin, endMethod);
         play.Until(() => Host.Find("Camera/GameConsole_pre/GoldNum") != null
-            && Label("GameConsole_pre/GoldNum") == (coins + win).ToString("n0"), "the win was not counted in");
+            && Play.Label("GameConsole_pre/GoldNum") == (coins + win).ToString("n0"), "the win was not counted in");
         Assert.Equal(coins + win, play.Control.m_DBMgr.m_LvDB.V_GetNowPoint);
         Assert.Empty(EngineLoop.Exceptions);
     }
@@ -75,10 +70,10 @@ public class MiniGameTests
             play.Until("StartWin");
             play.Send("StartWin", "OnClickStart");
             play.Until("ClickBox_0");
-            Assert.Equal("3", Label("LastStep/LastStep"));
+            Assert.Equal("3", Play.Label("LastStep/LastStep"));
             Assert.True(PickUntil("ClickBox_", "EndObj/EndWin") >= 3);
-            Assert.Equal("0", Label("LastStep/LastStep"));
-            Assert.Equal(Label("AllScore/AllScoreLab"), Label("EndWin/Lab_Score"));
+            Assert.Equal("0", Play.Label("LastStep/LastStep"));
+            Assert.Equal(Play.Label("AllScore/AllScoreLab"), Play.Label("EndWin/Lab_Score"));
             BackToGame(play, coins, "EndWin", "OnClickEnd", "EndWin/Lab_Score");
         }
     }
@@ -98,7 +93,7 @@ public class MiniGameTests
             if (scene == "PicksDouble")
             {
                 play.Send("new_1", "OnClick");
-                play.Until(() => Label("new_1/ScoreLab") != "", "the picks were not shown");
+                play.Until(() => Play.Label("new_1/ScoreLab") != "", "the picks were not shown");
             }
             else
             {

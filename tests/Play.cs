@@ -49,6 +49,12 @@ public sealed class Play : IDisposable
         return this;
     }
 
+    // A label's text on the screen.
+    public static string Label(string path)
+    {
+        return Host.Find(path).GetComponent<UILabel>().text;
+    }
+
     public void Dispose()
     {
         EngineLoop.Reset();

@@ -10,11 +10,6 @@ public class PopupTests
 {
     const string Alert = "Camera/alertCamera/";
 
-    static string Text(string path)
-    {
-        return Host.Find(path).GetComponent<UILabel>().text;
-    }
-
     // A request to the server from another phone: another player (by social id) signs in or looks at the bag.
     static string Post(Play play, string action, string aid, string name = "")
     {
@@ -78,7 +73,7 @@ public class PopupTests
             play.Send("Shop_pre(Clone)", "OnClickBuy");
             play.Until(Alert + "ShopPayEnd_pre(Clone)/SucessObj");
             // The sample receipt off the phone names the 3,600,000 pack (+720,000 bonus).
-            Assert.Equal(4320000.ToString("n0"), Text("ShopPayEnd_pre(Clone)/TotalNum"));
+            Assert.Equal(4320000.ToString("n0"), Play.Label("ShopPayEnd_pre(Clone)/TotalNum"));
             Assert.Equal(play.Server.StartGold + 4320000, play.Control.m_DBMgr.m_LvDB.V_GetNowPoint);
             Assert.Empty(EngineLoop.Exceptions);
         }
@@ -92,8 +87,8 @@ public class PopupTests
             play.Send("ScenceView", "OnClickOpenVip");
             play.Until(Alert + "VipShowInfo_pre(Clone)/IsVip");
             Assert.Null(Host.Find("VipShowInfo_pre(Clone)/NotVip"));
-            Assert.Equal("0/1000", Text("VipShowInfo_pre(Clone)/VipExpProg"));
-            Assert.Contains("0", Text("VipShowInfo_pre(Clone)/NowVipLv"));
+            Assert.Equal("0/1000", Play.Label("VipShowInfo_pre(Clone)/VipExpProg"));
+            Assert.Contains("0", Play.Label("VipShowInfo_pre(Clone)/NowVipLv"));
             play.Send("VipShowInfo_pre(Clone)", "OnClickOpenShop");
             play.Until(Alert + "Shop_pre(Clone)");
         }
@@ -104,13 +99,13 @@ public class PopupTests
     {
         using (Play play = new Play().GuestToLobby())
         {
-            string before = Text("CoolDownShopping_pre/CoolDown");
+            string before = Play.Label("CoolDownShopping_pre/CoolDown");
             Host.Wait(2f);
-            Assert.NotEqual(before, Text("CoolDownShopping_pre/CoolDown"));
+            Assert.NotEqual(before, Play.Label("CoolDownShopping_pre/CoolDown"));
             // The offer waits on its loading animation for its three pictures.
             play.Send("CoolDownShopping_pre", "OnClick");
             play.Until(() => Host.Find(Alert + "ActiveInfoBox_pre(Clone)/backImg") != null && Host.Find("ActiveInfoBox_pre(Clone)/loadingAnim") == null, "the offer");
-            Assert.StartsWith("00:5", Text("ActiveInfoBox_pre(Clone)/CloseTime"));
+            Assert.StartsWith("00:5", Play.Label("ActiveInfoBox_pre(Clone)/CloseTime"));
             Assert.True(File.Exists(Path.Combine(play.SaveDir, "active", "1_close.png")));
             play.Send("ActiveInfoBox_pre(Clone)", "OnClickGoto");
             play.Until(Alert + "ShopPayEnd_pre(Clone)/FailsObj");
@@ -211,8 +206,8 @@ public class PopupTests
             Assert.True(Host.Find("SettingPanel/IsNewInBox").GetComponent<UISprite>().enabled);
             play.Send("SettingPanel", "OnClickInBox");
             play.Until(Alert + "InBoxInfo_pre(Clone)/ListRoot/new_1");
-            Assert.Equal("New machine", Text("InBoxInfo_pre(Clone)/ListRoot/new_0/Title"));
-            Assert.Equal("Read more", Text("ListRoot/new_0/BtnLab"));
+            Assert.Equal("New machine", Play.Label("InBoxInfo_pre(Clone)/ListRoot/new_0/Title"));
+            Assert.Equal("Read more", Play.Label("ListRoot/new_0/BtnLab"));
             Assert.NotNull(Host.Find("ListRoot/new_0/UrlBtn"));
             Assert.Null(Host.Find("ListRoot/new_1/UrlBtn"));
             play.Send("ListRoot/new_0", "ClickUrlBtn");
@@ -230,7 +225,7 @@ public class PopupTests
             play.Send("SettingPanel", "OnClickSetting");
             play.Until(Alert + "SettingGame_pre(Clone)/SoundBG");
             Assert.Equal("SetNo", Host.Find("SettingGame_pre(Clone)/SoundBG").GetComponent<UISprite>().spriteName);
-            Assert.Equal("GUEST_" + play.Control.m_DBMgr.m_LvDB.V_UserId, Text("SettingGame_pre(Clone)/AccountStr"));
+            Assert.Equal("GUEST_" + play.Control.m_DBMgr.m_LvDB.V_UserId, Play.Label("SettingGame_pre(Clone)/AccountStr"));
             play.Send("SettingGame_pre(Clone)", "OnClickSound");
             play.Send("SettingGame_pre(Clone)", "OnClickNotif");
             Assert.Equal("SetOf", Host.Find("SettingGame_pre(Clone)/SoundBG").GetComponent<UISprite>().spriteName);
@@ -271,7 +266,7 @@ public class PopupTests
             play.Until("ScenceView/SettingPanel");
             play.Send("SettingPanel", "OnClickAbout");
             play.Until(Alert + "AboutUs_pre(Clone)/CopyInfo");
-            Assert.Contains(play.Control.m_PhoneHelper.V_GameVer.ToString(), Text("AboutUs_pre(Clone)/CopyInfo"));
+            Assert.Contains(play.Control.m_PhoneHelper.V_GameVer.ToString(), Play.Label("AboutUs_pre(Clone)/CopyInfo"));
             play.Send("AboutUs_pre(Clone)", "OnClickFBLike");
             play.Send("AboutUs_pre(Clone)", "OnClickClose");
             play.Send("SettingPanel", "OnClickRate");
@@ -326,7 +321,7 @@ public class PopupTests
             // Friends not playing yet (Bob, Cid) are offered for an invite, all chosen at first.
             play.Send("FriendSystem_pre(Clone)", "OnClickInviteFriend");
             play.Until(Friends + "InviteListRoot/Invite_1");
-            Assert.Equal(new[] { "Bob", "Cid" }, new[] { Text("Invite_0/InviteName"), Text("Invite_1/InviteName") });
+            Assert.Equal(new[] { "Bob", "Cid" }, new[] { Play.Label("Invite_0/InviteName"), Play.Label("Invite_1/InviteName") });
             play.Send("Invite_0", "OnClickYes");
             Assert.NotNull(Host.Find("Invite_0/BtnAdd"));
             play.Send("FriendSystem_pre(Clone)", "OnClickInvite");
@@ -346,12 +341,12 @@ public class PopupTests
             play.Until(Friends + "SendGiftsBtn");
             play.Send("FriendSystem_pre(Clone)", "OnClickSendGifts");
             play.Until(Friends + "GiftsStartPanel");
-            Assert.Equal(string.Format(play.Control.m_DBMgr.F_GetStrById(10100), 5, 0), Text("GiftStartMsg"));
+            Assert.Equal(string.Format(play.Control.m_DBMgr.F_GetStrById(10100), 5, 0), Play.Label("GiftStartMsg"));
             play.Send("FriendSystem_pre(Clone)", "OnClickGiftsStart");
             play.Until(Friends + "GiftsListRoot/Invite_5");
             // Five a day: the first five are chosen and a sixth is refused.
             play.Send("GiftsListRoot/Invite_5", "OnClickAdd");
-            Assert.Equal(string.Format(play.Control.m_DBMgr.F_GetStrById(10101), 0), Text("GiftMsg"));
+            Assert.Equal(string.Format(play.Control.m_DBMgr.F_GetStrById(10101), 0), Play.Label("GiftMsg"));
             play.Send("FriendSystem_pre(Clone)", "OnClickGifts");
             play.Until(Friends + "GiftsEndPanel");
             Assert.Contains("A gift from a friend", Post(play, "getGiftList", "20001"));
@@ -360,7 +355,7 @@ public class PopupTests
             play.Until(Friends + "SendGiftsBtn");
             play.Send("FriendSystem_pre(Clone)", "OnClickSendGifts");
             play.Until(Friends + "GiftsStartPanel");
-            Assert.Equal(string.Format(play.Control.m_DBMgr.F_GetStrById(10100), 5, 5), Text("GiftStartMsg"));
+            Assert.Equal(string.Format(play.Control.m_DBMgr.F_GetStrById(10100), 5, 5), Play.Label("GiftStartMsg"));
             FB.LocalFriends.Clear();
         }
     }
@@ -372,7 +367,7 @@ public class PopupTests
         {
             play.Send("GoldGiftsFriendBox_pre", "OnClickFriend");
             play.Until(Friends + "BagListRoot/bag_0");
-            Assert.Equal("Slots Team", Text("bag_0/BagSendName"));
+            Assert.Equal("Slots Team", Play.Label("bag_0/BagSendName"));
             play.Send("bag_0", "OnClickCollect");
             play.Until(Friends + "NoBagNotice");
             Assert.Null(Host.Find("bag_0"));
@@ -425,7 +420,7 @@ public class PopupTests
         {
             play.Control.m_AlertMgr.F_ShowAlert(EM_AlertStyle.CheckBag, "");
             play.Until(Alert + "CheckBag_pre(Clone)/BagRoot/bag_0");
-            Assert.Equal("Slots Team", Text("bag_0/BagSendName"));
+            Assert.Equal("Slots Team", Play.Label("bag_0/BagSendName"));
             play.Send("bag_0", "OnClickYes");
             play.Until(() => Host.Find("bag_0") == null && Host.Find("CheckBag_pre(Clone)/WaitAnimObj2") == null
                 && Host.Find("CheckBag_pre(Clone)/WaitAnimObj") == null, "the emptied bag");
