@@ -216,9 +216,7 @@ public class DiamondBar_pre : ViewBase, EventHandler {
         m_myMission = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission;
 		
 		float Mult = m_ControlMgr.m_DBMgr.m_slotsDB.V_SelMult;
-        // V_SelMult is truncated to an int and used as the index into IconBet, so it must be a
-        // valid index.
-        Diamond.text = m_myMission.IconBet[(int)Mult].ToString();
+        Diamond.text = m_myMission.IconBet[Mult].ToString();
 
         //当前金币
        	m_NowDiamond = m_myMission.IconNowNum;
@@ -284,7 +282,7 @@ public class DiamondBar_pre : ViewBase, EventHandler {
         m_myMission = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission;
 		
 		float Mult = m_ControlMgr.m_DBMgr.m_slotsDB.V_SelMult;
-        Diamond.text = m_myMission.IconBet[(int)Mult].ToString();
+        Diamond.text = m_myMission.IconBet[Mult].ToString();
 
         //当前金币
        	m_NowDiamond = m_myMission.IconNowNum;
@@ -359,7 +357,7 @@ public class DiamondBar_pre : ViewBase, EventHandler {
     
     private void ShowCollectValue() {
         float Mult = m_ControlMgr.m_DBMgr.m_slotsDB.V_SelMult;
-		int Bet = m_myMission.IconBet[(int)Mult];
+		int Bet = m_myMission.IconBet[Mult];
 		
         int Value = m_ControlMgr.m_DBMgr.m_slotsDB.V_DiamondList.Count;
 		// Collect value is the current bet times the number of collected symbols; for example a
@@ -375,7 +373,7 @@ public class DiamondBar_pre : ViewBase, EventHandler {
 
     private void ChangeDiamondBet() {
 		float Mult = m_ControlMgr.m_DBMgr.m_slotsDB.V_SelMult;
-        Diamond.text = m_myMission.IconBet[(int)Mult].ToString();
+        Diamond.text = m_myMission.IconBet[Mult].ToString();
     }
 
     //播放金币Bar效果

@@ -34,7 +34,7 @@ public class GameErr_pre : ViewBase {
 		err1.enabled=false;
 		
 		//2
-		err2.transform.localPosition=new Vector3(m_err2.x,m_err2.y,err1.transform.localPosition.z);
+		err2.transform.localPosition=new Vector3(m_err2.x,m_err2.y,err2.transform.localPosition.z);
 		err2.spriteName=m_errImgName;
 		err2.MakePixelPerfect();
 		err2.enabled=false;

@@ -42,9 +42,9 @@ public class Slots_Clone : ViewBase, EventHandler
         safeUseDB();
         m_ControlMgr.m_EventMgr.RegisterEvent(EM_GAMEEVENT.EndClone, this);
 
-        // The clone clip is loaded only when an enter sound is configured; otherwise m_Audio stays
+        // The clone clip is loaded only when a clone sound is configured; otherwise m_Audio stays
         // null and PlayEff is handed null.
-        if (m_ControlMgr.m_DBMgr.m_slotsDB.V_EnterSound != string.Empty)
+        if (m_ControlMgr.m_DBMgr.m_slotsDB.V_Clone != string.Empty)
         {
             initSoundEff();
         }
