@@ -42,11 +42,11 @@ public class MiniGameView : ViewBase, EventHandler
         {
             int temp = (int)Parameter1;
             // A value of -1 means the start failed. The start window is hidden, and the error
-            // alert is given "OnClickEnd" on this object as its callback.
+            // alert is given "ResultInfoEnd" on this object as its callback.
             if (temp == -1)
             {
                 StartObj.gameObject.SetActive(false);
-                m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.errInfo, 99999.ToString(), gameObject, "OnClickEnd");
+                m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.errInfo, 99999.ToString(), gameObject, "ResultInfoEnd");
             }
             else
             {
@@ -68,10 +68,6 @@ public class MiniGameView : ViewBase, EventHandler
         EndObj.F_ShowResultWin();
     }
     private void ResultInfoEnd()
-    {
-        m_ControlMgr.m_DBMgr.F_ChangeScence("Game");
-    }
-    private void OnClickEnd()
     {
         m_ControlMgr.m_DBMgr.F_ChangeScence("Game");
     }
