@@ -15,6 +15,7 @@ public sealed class Play : IDisposable
         SaveDir = saveDir ?? Path.Combine(Path.GetTempPath(), "slots-test-" + Guid.NewGuid().ToString("N"));
         FB.Logout();
         Server = GameServer.Start(0, seed);
+        UnityEngine.Random.seed = seed;
         if (ftp) Server.StartFtp();
         Host.Start(Server.BaseAddress + "checkGameVersion", SaveDir);
     }

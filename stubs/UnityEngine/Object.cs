@@ -96,8 +96,6 @@ namespace UnityEngine
         internal bool m_ActiveSelf = true;
         internal bool m_Keep;
         internal bool m_Prefab;
-        internal bool m_Awoken;
-        internal int m_Order;
 
         public string tag = "Untagged";
         public int layer;
@@ -107,7 +105,6 @@ namespace UnityEngine
         public GameObject(string name)
         {
             this.name = name;
-            m_Order = EngineLoop.NextOrder();
             AddComponent(typeof(Transform));
             EngineLoop.Register(this);
         }
