@@ -5,27 +5,12 @@ using Xunit;
 
 public class GameTests
 {
-    // From the lobby: the Classic tile (the first mission) into the Game scene; tutorial = a new player's first visit,
-    // else the tutorial counts as done (the setting it leaves behind).
+    // Into Classic; tutorial = a new player's first visit, else the spin button is ready too.
     static Play ToGame(Play play, bool tutorial = false)
     {
-        play.GuestToLobby();
-        if (!tutorial) play.Control.m_DBMgr.m_SettingDB.V_NoviceTips = 1;
-        play.Until("MissionGroup_0/Mission_0");
-        play.Send("MissionGroup_0/Mission_0", "OnClick");
-        play.Until(() => Application.loadedLevelName == "Game" && Host.Find("Camera/GameView") != null, "the game never opened");
-        // The reels send one SpinEnd 50 ms (real time) after they are built, which shows the last visit's result
-        // 0.2 s later: a spin before that (no player is that fast) would be ended by it.
-        Slots_5_3Pre reels = Host.Find("Slots_5_3Pre").GetComponent<Slots_5_3Pre>();
-        play.Until(() => !Field<System.Timers.Timer>(reels, "m_FirstTime").Enabled && !Field<bool>(reels, "m_IsFirstOk")
-            && !Field<bool>(Host.Find("SlotsWinLineMgr").GetComponent<SlotsWinLineMgr>(), "m_waitIconStop"), "the reels never settled");
+        play.ToGame(0, tutorial);
         if (!tutorial) WaitSpinReady(play);
         return play;
-    }
-
-    static T Field<T>(object o, string name)
-    {
-        return (T)o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
     }
 
     // The spin button unlocked and the coins counted to the player's balance.

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Diagnostics;
 using UnityEngine;
 using Xunit;
 
@@ -8,25 +7,11 @@ public class MiniGameTests
     // Three bonus icons: the spin wins the machine's mini game.
     const string ThreeBonus = "12,2,3,12,5,6,12,8,9,1,2,3,4,5,6";
 
-    // From the lobby into the machine of that tile (downloading its pack unless shipped), then a spin
-    // that wins its mini game; coins = the balance on entering it.
+    // Into the machine of that tile, then a spin that wins its mini game; coins = the balance on entering it.
     static Play ToMini(int tile, string view, out long coins)
     {
-        Play play = new Play(ftp: tile > 0).GuestToLobby();
-        play.Control.m_DBMgr.m_SettingDB.V_NoviceTips = 1;
-        play.Until("MissionGroup_0/Mission_" + tile);
-        if (tile > 0)
-        {
-            play.Send("Mission_" + tile, "OnClick");
-            play.Until("ConfireDownLoad_pre(Clone)");
-            play.Send("ConfireDownLoad_pre(Clone)", "OnClickYes");
-            play.Until(() => Host.Find("Mission_" + tile + "/DownObj") == null, "the pack never downloaded");
-        }
-        play.Send("Mission_" + tile, "OnClick");
-        play.Until("Camera/GameConsole_pre");
-        // The reels end their first (replayed) spin 50 ms real time after they are built.
-        Stopwatch clock = Stopwatch.StartNew();
-        play.Until(() => clock.ElapsedMilliseconds > 300 && Host.Find("GameConsole_pre/SpinBG").GetComponent<UISprite>().spriteName == "spin", "no spin");
+        Play play = new Play(ftp: tile > 0).ToGame(tile);
+        play.Until(() => Host.Find("GameConsole_pre/SpinBG").GetComponent<UISprite>().spriteName == "spin", "no spin");
         Host.Wait(0.5f);
         play.Server.QueueSpin(new Dictionary<string, string> { { "icons", ThreeBonus } });
         play.Send("GameConsole_pre", "OnClickSpin");

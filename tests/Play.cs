@@ -50,6 +50,35 @@ public sealed class Play : IDisposable
         return this;
     }
 
+    // From the lobby into the machine of that tile (its pack downloaded first unless shipped), as a player past
+    // the first-game tips unless tutorial.
+    public Play ToGame(int tile = 0, bool tutorial = false)
+    {
+        GuestToLobby();
+        if (!tutorial) Control.m_DBMgr.m_SettingDB.V_NoviceTips = 1;
+        Until("MissionGroup_0/Mission_" + tile);
+        if (tile > 0)
+        {
+            Send("Mission_" + tile, "OnClick");
+            Until("ConfireDownLoad_pre(Clone)");
+            Send("ConfireDownLoad_pre(Clone)", "OnClickYes");
+            Until(() => Host.Find("Mission_" + tile + "/DownObj") == null, "the pack never downloaded");
+        }
+        Send("MissionGroup_0/Mission_" + tile, "OnClick");
+        Until(() => Application.loadedLevelName == "Game" && Host.Find("Camera/GameView") != null, "the game never opened");
+        // The reels send one SpinEnd 50 ms (real time) after they are built, which shows the last visit's result
+        // 0.2 s later: a spin before that (no player is that fast) would be ended by it.
+        Slots_5_3Pre reels = Host.Find("Slots_5_3Pre").GetComponent<Slots_5_3Pre>();
+        Until(() => !Field<System.Timers.Timer>(reels, "m_FirstTime").Enabled && !Field<bool>(reels, "m_IsFirstOk")
+            && !Field<bool>(Host.Find("SlotsWinLineMgr").GetComponent<SlotsWinLineMgr>(), "m_waitIconStop"), "the reels never settled");
+        return this;
+    }
+
+    static T Field<T>(object o, string name)
+    {
+        return (T)o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
+    }
+
     // A label's text on the screen.
     public static string Label(string path)
     {

@@ -6,18 +6,6 @@ using Xunit;
 // The machine's specials (wilds, clone, combined block, collection bar, big wins) and the race.
 public class SpecialsTests
 {
-    // From the lobby: the Classic tile into the Game scene, as a player past the first-game tips.
-    static Play ToGame(Play play)
-    {
-        play.GuestToLobby();
-        play.Control.m_DBMgr.m_SettingDB.V_NoviceTips = 1;
-        play.Until("MissionGroup_0/Mission_0");
-        play.Send("MissionGroup_0/Mission_0", "OnClick");
-        play.Until(() => Application.loadedLevelName == "Game" && Host.Find("Camera/GameView") != null, "the game never opened");
-        Host.Until(() => false, 0.2);
-        return play;
-    }
-
     // The server's next spin reply forced to these attributes (a plain grid without wins unless given).
     static void Queue(Play play, params string[] kv)
     {
@@ -46,7 +34,7 @@ public class SpecialsTests
     [Fact]
     public void ChangeWildStandingWildAndLongIconPlayOnTheirCells()
     {
-        using (Play play = ToGame(new Play()))
+        using (Play play = new Play().ToGame())
         {
             Spin(play, "isWildCh", "4,7");
             play.Until("SlotsRewardMgr/ChangingAnim");
@@ -68,7 +56,7 @@ public class SpecialsTests
     [Fact]
     public void CloneCopiesItsReelOntoTheNext()
     {
-        using (Play play = ToGame(new Play()))
+        using (Play play = new Play().ToGame())
         {
             Spin(play, "icons", "1,2,3,8,8,8,4,5,6,7,1,2,3,4,5", "isVampire", "1_8");
             play.Until("Slots_5_3Pre/Clone_1");
@@ -81,7 +69,7 @@ public class SpecialsTests
     [Fact]
     public void CombinedBlockPlaysItsMovieThenTheBlock()
     {
-        using (Play play = ToGame(new Play()))
+        using (Play play = new Play().ToGame())
         {
             Spin(play, "icons", "1,2,3,4,5,6,1,2,3,1,2,3,4,5,6", "isSymbol", "2_3");
             play.Until("alertCamera/PlayGameMovie_pre(Clone)");
@@ -96,7 +84,7 @@ public class SpecialsTests
     [Fact]
     public void DiamondsFillTheBarThenTheBonusPaysItsCoins()
     {
-        using (Play play = ToGame(new Play()))
+        using (Play play = new Play().ToGame())
         {
             Spin(play, "icons", "16,2,3,4,16,6,7,8,9,1,2,3,4,5,6", "ic_num", "2", "ic_nums", "10", "ic_bonus", "100");
             play.Until("DiamondBar/new_1/DiamondPoint");
@@ -132,7 +120,7 @@ public class SpecialsTests
     [Fact]
     public void FiveInARowBigAndMegaWinsAnticipationAndTheRatePrompt()
     {
-        using (Play play = ToGame(new Play()))
+        using (Play play = new Play().ToGame())
         {
             Spin(play, "icons", "1,2,3,1,2,3,1,2,3,1,2,3,1,2,3", "win", "50", "line", "1,1,5");
             play.Until("alertCamera/FiveInARow_pre(Clone)");
@@ -163,7 +151,7 @@ public class SpecialsTests
     [Fact]
     public void FreeSpinsLockTheirWildsAndShowTheFreeBetMultiplier()
     {
-        using (Play play = ToGame(new Play()))
+        using (Play play = new Play().ToGame())
         {
             Spin(play, "icons", "13,2,3,13,5,6,13,8,9,1,2,3,4,5,6", "special", "0,13,0_3_6", "newfree", "10", "free", "10");
             play.Until("alertCamera/FreeSpinStart_pre(Clone)");
@@ -189,7 +177,7 @@ public class SpecialsTests
     [Fact]
     public void AMachineWithoutARaceHidesTheRacePanel()
     {
-        using (Play play = ToGame(new Play()))
+        using (Play play = new Play().ToGame())
         {
             play.Until(() => Host.Find("RaceingPanel_pre/raceObj") == null && Host.Find("RaceingPanel_pre/NoRaceHomeBtn") != null, "the race panel stayed");
             Assert.Null(Host.Find("RaceingPanel_pre/NoFBLogin"));
