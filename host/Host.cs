@@ -7,13 +7,15 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
 using System.Text;
 using System.Threading;
 using UnityEngine;
 
 public static class Host
 {
-    static GameServer s_Server;
+    // The stand-in server that the commands spin, race and friend reach.
+    public static GameServer Server { get; set; }
 
     // Paths, culture and scene builders; then the first scene, with the version check sent to versionUrl.
     public static GameObject Start(string versionUrl, string saveDir = null)
@@ -35,7 +37,7 @@ public static class Host
     public static GameServer StartAll(string saveDir = null, int port = 0, bool ftp = true)
     {
         GameServer server = GameServer.Start(port);
-        s_Server = server;
+        Server = server;
         if (ftp)
         {
             try { server.StartFtp(); }
@@ -162,10 +164,20 @@ public static class Host
             case "spin":   // spin key=value ... : the server's next spin reply carries these attributes
                 Dictionary<string, string> q = new Dictionary<string, string>();
                 foreach (string kv in w.Skip(1).SelectMany(x => x.Split(' ', StringSplitOptions.RemoveEmptyEntries))) q[kv.Split('=')[0]] = kv.Substring(kv.IndexOf('=') + 1);
-                s_Server.QueueSpin(q);
+                Server.QueueSpin(q);
                 break;
             case "race":   // race <seconds>: the current race ends then
-                s_Server.EndRaceIn(int.Parse(w[1]));
+                Server.EndRaceIn(int.Parse(w[1]));
+                break;
+            case "friend":   // friend <fbid> <name> [new]: a Facebook friend, unless new also a player signed in to the server
+                FB.LocalFriends[w[1]] = w[2];
+                if (w.Length > 3) break;
+                FB.LocalAppUsers.Add(w[1]);
+                using (HttpClient http = new HttpClient())
+                {
+                    Dictionary<string, string> form = new Dictionary<string, string> { { "id", "0" }, { "aid", w[1] }, { "acc", w[2] } };
+                    http.PostAsync(Server.BaseAddress + "slot/getLoadingInfo", new FormUrlEncodedContent(form)).Wait();
+                }
                 break;
             case "quit":
                 return false;

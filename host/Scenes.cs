@@ -88,7 +88,7 @@ public static partial class Scenes
     {
         get
         {
-            return s_Specs ?? (s_Specs = BaseSpecs.Concat(LoginSpecs).Concat(LobbySpecs).Concat(PopupSpecs).Concat(GameSpecs).Concat(SpecialSpecs).Concat(MiniSpecs)
+            return s_Specs ?? (s_Specs = BaseSpecs.Concat(LobbySpecs).Concat(PopupSpecs).Concat(GameSpecs).Concat(SpecialSpecs).Concat(MiniSpecs)
                 .GroupBy(s => s.Split(' ')[0]).ToDictionary(g => g.Key, g => g.Last().Split(' ').Skip(1).ToArray()));
         }
     }
@@ -258,7 +258,11 @@ public static partial class Scenes
         }
         UIAtlas atlas = comp as UIAtlas;
         if (atlas != null)
+        {
             for (int i = 1; i <= 20; i++) atlas.spriteList.Add(new UIAtlas.Sprite { name = i.ToString("00") });
+            // An atlas beside a sprite is that sprite's own.
+            if (comp.GetComponent<UISprite>() != null) comp.GetComponent<UISprite>().atlas = atlas;
+        }
         foreach (string s in spec.Concat(Spec(comp.GetType().Name)).Where(s => s.Contains("=")))
         {
             FieldInfo f = comp.GetType().GetField(s.Split('=')[0]);

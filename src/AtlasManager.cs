@@ -2,16 +2,16 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Atlases made at run time from textures: one image atlas per atlas name holding a sprite per
-/// image, and frame atlases cut from a sprite sheet by a model atlas, cached by resource name.
+/// Atlases made at run time from textures: an image atlas per atlas name and image, holding that
+/// one image, and frame atlases cut from a sprite sheet by a model atlas, cached by resource name.
 /// Every entry keeps a tag, so a group of entries can be freed together.
 /// </summary>
 public class AtlasManager : ViewBase
 {
-    //atlas name -> image atlas
+    //atlas name/image -> image atlas
     Dictionary<string, UIAtlas> m_ImgAtlas = new Dictionary<string, UIAtlas>();
-    //image -> tag
-    Dictionary<UIAtlas.Sprite, string> m_ImgTag = new Dictionary<UIAtlas.Sprite, string>();
+    //atlas name/image -> tag
+    Dictionary<string, string> m_ImgTag = new Dictionary<string, string>();
     //resource name -> frame atlas
     Dictionary<string, UIAtlas> m_AnimAtlas = new Dictionary<string, UIAtlas>();
     //resource name -> tag
@@ -57,8 +57,7 @@ public class AtlasManager : ViewBase
 
     public bool F_IsImgInResDic(string img, string atlasName)
     {
-        UIAtlas atlas;
-        return m_ImgAtlas.TryGetValue(atlasName, out atlas) && atlas.GetSprite(img) != null;
+        return m_ImgAtlas.ContainsKey(atlasName + "/" + img);
     }
 
     /// <summary>
@@ -91,7 +90,7 @@ public class AtlasManager : ViewBase
             Debug.LogWarning("F_ChangeAnimFromTexture2d: no texture or model atlas for " + resName);
             return null;
         }
-        RemoveAnim(resName);
+        Remove(m_AnimAtlas, m_AnimTag, resName);
 
         UIAtlas atlas = NewAtlas("Anim_" + resName);
         atlas.spriteMaterial = modelAtlas.spriteMaterial != null ? new Material(modelAtlas.spriteMaterial) : new Material(Shader.Find(m_ShaderName));
@@ -140,44 +139,33 @@ public class AtlasManager : ViewBase
     //a null tag frees everything
     void RemoveWhere(string tag)
     {
-        foreach (UIAtlas atlas in m_ImgAtlas.Values)
-        {
-            atlas.spriteList.RemoveAll(s => tag == null || m_ImgTag[s] == tag);
-        }
-        List<UIAtlas.Sprite> goneImg = new List<UIAtlas.Sprite>();
-        foreach (KeyValuePair<UIAtlas.Sprite, string> pair in m_ImgTag)
-        {
-            if (tag == null || pair.Value == tag)
-            {
-                goneImg.Add(pair.Key);
-            }
-        }
-        foreach (UIAtlas.Sprite s in goneImg)
-        {
-            m_ImgTag.Remove(s);
-        }
+        RemoveWhere(m_ImgAtlas, m_ImgTag, tag);
+        RemoveWhere(m_AnimAtlas, m_AnimTag, tag);
+    }
 
-        List<string> goneAnim = new List<string>();
-        foreach (KeyValuePair<string, string> pair in m_AnimTag)
+    void RemoveWhere(Dictionary<string, UIAtlas> atlases, Dictionary<string, string> tags, string tag)
+    {
+        List<string> gone = new List<string>();
+        foreach (KeyValuePair<string, string> pair in tags)
         {
             if (tag == null || pair.Value == tag)
             {
-                goneAnim.Add(pair.Key);
+                gone.Add(pair.Key);
             }
         }
-        foreach (string resName in goneAnim)
+        foreach (string key in gone)
         {
-            RemoveAnim(resName);
+            Remove(atlases, tags, key);
         }
     }
 
-    void RemoveAnim(string resName)
+    void Remove(Dictionary<string, UIAtlas> atlases, Dictionary<string, string> tags, string key)
     {
         UIAtlas atlas;
-        if (m_AnimAtlas.TryGetValue(resName, out atlas))
+        if (atlases.TryGetValue(key, out atlas))
         {
-            m_AnimAtlas.Remove(resName);
-            m_AnimTag.Remove(resName);
+            atlases.Remove(key);
+            tags.Remove(key);
             if (atlas != null)
             {
                 Destroy(atlas.gameObject);
@@ -186,7 +174,7 @@ public class AtlasManager : ViewBase
     }
     #endregion
 
-    //adds the image; an image of the same name gets the new texture
+    //adds the image in an atlas of its own; an image of the same name gets the new texture
     bool AddImg(string img, Texture2D tex, string atlasName, string tag)
     {
         if (tex == null)
@@ -194,22 +182,20 @@ public class AtlasManager : ViewBase
             Debug.LogWarning("AtlasManager: no texture for image " + img);
             return false;
         }
+        string key = atlasName + "/" + img;
         UIAtlas atlas;
-        if (!m_ImgAtlas.TryGetValue(atlasName, out atlas))
+        if (!m_ImgAtlas.TryGetValue(key, out atlas))
         {
-            atlas = NewAtlas(atlasName);
-            m_ImgAtlas.Add(atlasName, atlas);
-        }
-        UIAtlas.Sprite sp = atlas.GetSprite(img);
-        if (sp == null)
-        {
-            sp = new UIAtlas.Sprite();
+            atlas = NewAtlas(key);
+            atlas.spriteMaterial = new Material(Shader.Find(m_ShaderName));
+            UIAtlas.Sprite sp = new UIAtlas.Sprite();
             sp.name = img;
             atlas.spriteList.Add(sp);
+            m_ImgAtlas.Add(key, atlas);
         }
-        sp.texture = tex;
-        sp.outer = new Rect(0f, 0f, tex.width, tex.height);
-        m_ImgTag[sp] = tag;
+        atlas.spriteMaterial.mainTexture = tex;
+        atlas.spriteList[0].outer = new Rect(0f, 0f, tex.width, tex.height);
+        m_ImgTag[key] = tag;
         return true;
     }
 
@@ -219,7 +205,7 @@ public class AtlasManager : ViewBase
         {
             return;
         }
-        sprite.atlas = m_ImgAtlas[atlasName];
+        sprite.atlas = m_ImgAtlas[atlasName + "/" + img];
         sprite.spriteName = img;
     }
 

@@ -366,6 +366,8 @@ public class PhoneHelper : ViewBase
     /// </summary>
     public void F_FBSendGift()
     {
+        string message = string.Format(m_ControlMgr.m_DBMgr.F_GetStrById(40010), m_ControlMgr.m_DBMgr.F_GetStrById(50001));
+        FB.AppRequest(message, null, "[\"app_users\"]", null, null, string.Empty, string.Empty, SendGift_Callback);
     }
     /// <summary>
     /// 送礼物回调

@@ -16,7 +16,8 @@ public class ScenceAddCoins_pre : MonoBehaviour {
    
 	// Use this for initialization
 	void Start () {
-	
+		m_AddAnim.F_AddAnimAtlas(AddGoldAtlas);
+		m_AddAnim.F_SetPlayAnimObj(AnimSprite);
 	}
 	
 	// Update is called once per frame
@@ -39,6 +40,12 @@ public class ScenceAddCoins_pre : MonoBehaviour {
 	
 	public void F_StartPlay()
 	{
+		if(!m_AddAnim.IsPlayingAnim)
+		{
+			m_AddAnim.F_StartPlayAnim(true,true,gameObject,"PlayingCallBack");
+			AnimSprite.enabled=true;
+			m_IsStartPlay=true;
+		}
 	}
 	
 	private void PlayingCallBack()

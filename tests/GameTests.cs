@@ -88,11 +88,15 @@ public class GameTests
             play.Server.QueueSpin(new Dictionary<string, string> { { "icons", MiddleRowOfOnes } });
             play.Server.QueueSpin(new Dictionary<string, string> { { "icons", Lose } });
             play.Send("GameConsole_pre", "OnClickSpin");
-            play.Until("FreeSpinStart_pre(Clone)/FreeSpinNum");
-            Assert.Equal("2", Play.Label("FreeSpinStart_pre(Clone)/FreeSpinNum"));
+            play.Until("FreeSpinStart_pre(Clone)/StartFreeSpinObj/FreeSpinNum");
+            Assert.Equal("2", Play.Label("StartFreeSpinObj/FreeSpinNum"));
+            Assert.Null(Host.Find("FreeSpinStart_pre(Clone)/MoreFreeSpinObj"));
             long coins = play.Control.m_DBMgr.m_LvDB.V_GetNowPoint;
             play.Send("FreeSpinStart_pre(Clone)", "OnClickStart");
             play.Until("FreeSpinEnd_pre(Clone)");
+            // Free spins play on the pack's free-spin background; its own comes back after them.
+            UIAtlas back = Host.Find("SlotsRewardMgr/BackGroundImg").GetComponent<UISprite>().atlas;
+            Assert.Equal("FreeSpinBG", back.texture.name);
             Assert.Equal("2", Play.Label("FreeSpinEnd_pre(Clone)/FreeTime"));
             Assert.Equal("50", Play.Label("FreeSpinEnd_pre(Clone)/WinGold"));
             Assert.Equal("2", Play.Label("ShowFreeSpin_pre/FreeNumAllLab"));
@@ -100,6 +104,7 @@ public class GameTests
             Assert.Equal(coins + 50, play.Control.m_DBMgr.m_LvDB.V_GetNowPoint);
             play.Send("FreeSpinEnd_pre(Clone)", "OnClickClose");
             WaitSpinReady(play);
+            Assert.Equal("slots", back.texture.name);
             Spin(play, Lose);
             Assert.Equal(coins + 25, play.Control.m_DBMgr.m_LvDB.V_GetNowPoint);
             Assert.Empty(EngineLoop.Exceptions);

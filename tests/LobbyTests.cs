@@ -35,7 +35,7 @@ public class LobbyTests
             play.Send("MissionGroup_0", "OnClickDown");
             play.Send("MissionGroup_1", "OnClickDown");
             play.Send("MissionGroup_2", "OnClickUp");
-            Assert.Equal(1, pager.centeredIndex);
+            Assert.Equal("MissionGroup_1", pager.centeredObject.name);
             // The page of the machine last played opens at the next start.
             play.Control.m_DBMgr.m_MissionDB.V_GroupScoreIndex = 2;
             play.Restart();

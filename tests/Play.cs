@@ -14,7 +14,10 @@ public sealed class Play : IDisposable
     {
         SaveDir = saveDir ?? Path.Combine(Path.GetTempPath(), "slots-test-" + Guid.NewGuid().ToString("N"));
         FB.Logout();
+        FB.LocalFriends.Clear();
+        FB.LocalAppUsers.Clear();
         Server = GameServer.Start(0, seed);
+        Host.Server = Server;
         UnityEngine.Random.seed = seed;
         if (ftp) Server.StartFtp();
         Host.Start(Server.BaseAddress + "checkGameVersion", SaveDir);

@@ -10,27 +10,22 @@ public class PopupTests
 {
     const string Alert = "Camera/alertCamera/";
 
-    // A request to the server from another phone: another player (by social id) signs in or looks at the bag.
-    static string Post(Play play, string action, string aid, string name = "")
+    // A request to the server from another phone: another player (by social id) looks at the bag.
+    static string Post(Play play, string action, string aid)
     {
         using (HttpClient http = new HttpClient())
         {
-            FormUrlEncodedContent form = new FormUrlEncodedContent(new Dictionary<string, string> { { "id", "0" }, { "aid", aid }, { "acc", name } });
+            FormUrlEncodedContent form = new FormUrlEncodedContent(new Dictionary<string, string> { { "id", "0" }, { "aid", aid } });
             return http.PostAsync(play.Server.BaseAddress + "slot/" + action, form).Result.Content.ReadAsStringAsync().Result;
         }
     }
 
-    // Signs in with the Facebook stand-in from the login screen; its friends get ids 20001...,
-    // and the first "playing" of them already play on the server.
+    // Signs in with the Facebook stand-in from the login screen; its friends (the host's friend
+    // command) get ids 20001..., and the first "playing" of them already play on the server.
     static Play FacebookToLobby(int playing, params string[] friends)
     {
         Play play = new Play();
-        FB.LocalFriends.Clear();
-        for (int i = 0; i < friends.Length; i++)
-        {
-            FB.LocalFriends[(20001 + i).ToString()] = friends[i];
-            if (i < playing) Post(play, "getLoadingInfo", (20001 + i).ToString(), friends[i]);
-        }
+        for (int i = 0; i < friends.Length; i++) Host.Command("friend " + (20001 + i) + " " + friends[i] + (i < playing ? "" : " new"), TextWriter.Null);
         play.Until("Camera/UserLoginView/LoginPanel");
         play.Send("LoginPanel", "OnClickFBLogin");
         play.Until(() => Application.loadedLevelName == "Scence" && Host.Find("Camera/ScenceView") != null, "the lobby never opened");
@@ -148,36 +143,11 @@ public class PopupTests
     }
 
     [Fact]
-    public void NotEnoughCoinsOpensTheShopThenTheOffer()
-    {
-        using (Play play = new Play())
-        {
-            play.Server.StartGold = 10;
-            play.GuestToLobby();
-            play.Control.m_DBMgr.m_SettingDB.V_NoviceTips = 1;
-            play.Until("MissionGroup_0/Mission_0");
-            play.Send("MissionGroup_0/Mission_0", "OnClick");
-            play.Until(() => Application.loadedLevelName == "Game" && Host.Find("GameConsole_pre/SpinBG") != null, "the game never opened");
-            Host.Wait(2f);
-            // The spin the coins cannot pay: the server answers error 20001 with flag 1 (shop, then offer).
-            play.Send("GameConsole_pre", "OnClickSpin");
-            play.Until(Alert + "Shop_pre(Clone)");
-            play.Send("Shop_pre(Clone)", "F_ClosedAlert");
-            play.Until(Alert + "NotEnoughCoinBox_pre(Clone)");
-            Assert.Equal(10, play.Control.m_DBMgr.m_LvDB.V_GetNowPoint);
-            play.Send("NotEnoughCoinBox_pre(Clone)", "OnClickGoto");
-            play.Until(Alert + "ShopPayEnd_pre(Clone)/FailsObj");
-            Assert.Null(Host.Find("NotEnoughCoinBox_pre(Clone)"));
-            Assert.Empty(EngineLoop.Exceptions);
-        }
-    }
-
-    [Fact]
     public void Top100ListsEachRankingByTab()
     {
         using (Play play = new Play())
         {
-            Post(play, "getLoadingInfo", "30001", "Ann");
+            Host.Command("friend 30001 Ann", TextWriter.Null);
             play.GuestToLobby();
             play.Send("ScenceView", "OnClickRank");
             play.Until(Alert + "Top100_pre(Clone)/TopListRoot/top_1");
@@ -328,7 +298,6 @@ public class PopupTests
             play.Until(Friends + "InviteEndPanel");
             Assert.Null(Host.Find(Friends + "InvitePanel"));
             Assert.Empty(EngineLoop.Exceptions);
-            FB.LocalFriends.Clear();
         }
     }
 
@@ -356,7 +325,6 @@ public class PopupTests
             play.Send("FriendSystem_pre(Clone)", "OnClickSendGifts");
             play.Until(Friends + "GiftsStartPanel");
             Assert.Equal(string.Format(play.Control.m_DBMgr.F_GetStrById(10100), 5, 5), Play.Label("GiftStartMsg"));
-            FB.LocalFriends.Clear();
         }
     }
 
@@ -368,10 +336,14 @@ public class PopupTests
             play.Send("GoldGiftsFriendBox_pre", "OnClickFriend");
             play.Until(Friends + "BagListRoot/bag_0");
             Assert.Equal("Slots Team", Play.Label("bag_0/BagSendName"));
+            UISprite coinsAnim = Host.Find("GoldGiftsFriendBox_pre/addCoinsAnim/AnimSprite").GetComponent<UISprite>();
             play.Send("bag_0", "OnClickCollect");
             play.Until(Friends + "NoBagNotice");
             Assert.Null(Host.Find("bag_0"));
             Assert.Equal(play.Server.StartGold + 1000, play.Control.m_DBMgr.m_LvDB.V_GetNowPoint);
+            // The coins bar plays its add-coins frames, then hides them.
+            play.Until(() => coinsAnim.spriteName != null, "the add-coins animation never played");
+            play.Until(() => !coinsAnim.enabled, "the add-coins animation never ended");
         }
     }
 
@@ -410,6 +382,22 @@ public class PopupTests
             play.Until(Alert + "SettingGame_pre(Clone)");
             Host.Key("escape");
             play.Until(Alert + "AboutUs_pre(Clone)");
+        }
+    }
+
+    [Fact]
+    public void TheGiftPopupSendsToTheFriendsWhoPlay()
+    {
+        using (Play play = FacebookToLobby(2, "Ann", "Bob", "Cid"))
+        {
+            play.Send("GoldGiftsFriendBox_pre", "OnClickGift");
+            play.Until(Alert + "SendGift_pre(Clone)/SendGift");
+            play.Send("SendGift_pre(Clone)", "OnClickSend");
+            play.Until(Alert + "MessageBox_pre(Clone)");
+            Assert.Equal(play.Control.m_DBMgr.F_GetStrById(30006), Play.Label("MessageBox_pre(Clone)/InfoLab"));
+            Assert.Null(Host.Find("SendGift_pre(Clone)"));
+            Assert.Contains("A gift from a friend", Post(play, "getGiftList", "20002"));
+            Assert.DoesNotContain("A gift from a friend", Post(play, "getGiftList", "20003"));
         }
     }
 

@@ -9,7 +9,6 @@ namespace Facebook
     {
         GET,
         POST,
-        DELETE,
     }
 }
 
@@ -33,10 +32,11 @@ public class FBResult
 
 public sealed class FB
 {
-    // Stand-in settings: the local user and that user's friends (id -> first name).
+    // Stand-in settings: the local user, that user's friends (id -> first name) and those of them who use this app.
     public static string LocalUserId = "10001";
     public static string LocalUserName = "Player";
     public static Dictionary<string, string> LocalFriends = new Dictionary<string, string>();
+    public static HashSet<string> LocalAppUsers = new HashSet<string>();
 
     static bool s_LoggedIn;
     static int s_LastId;
@@ -143,7 +143,8 @@ public sealed class FB
         }
     }
 
-    // Sends the request to the ids given; the answer names the request and those ids.
+    // Sends the request to the ids given, or else to every friend that the first filter offers
+    // ("all", "app_users", "app_non_users"); the answer names the request and those ids.
     public static void AppRequest(string message, string[] to = null, string filters = "", string[] excludeIds = null, int? maxRecipients = null, string data = "", string title = "", FacebookDelegate callback = null)
     {
         if (!s_LoggedIn)
@@ -152,13 +153,26 @@ public sealed class FB
             return;
         }
         Dictionary<string, object> answer = new Dictionary<string, object> { { "request", (++s_LastId).ToString() } };
+        List<object> chosen = new List<object>();
         if (to != null && to.Length > 0)
         {
-            answer["to"] = new List<object>(to);
+            chosen.AddRange(to);
         }
         else
         {
-            // No friend picker here: nobody chosen is a cancelled dialog.
+            string filter = (filters ?? "").Trim('[', ']').Split(',')[0].Trim('"', ' ');
+            foreach (string id in LocalFriends.Keys)
+            {
+                if (filter == "app_users" ? LocalAppUsers.Contains(id) : filter != "app_non_users" || !LocalAppUsers.Contains(id)) chosen.Add(id);
+            }
+        }
+        if (chosen.Count > 0)
+        {
+            answer["to"] = chosen;
+        }
+        else
+        {
+            // Nobody to choose is a cancelled dialog.
             answer["cancelled"] = true;
         }
         Answer(callback, Json(answer), null, null);

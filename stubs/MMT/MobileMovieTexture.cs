@@ -22,11 +22,6 @@ namespace MMT
             set { m_path = value; }
         }
 
-        public bool IsPlaying
-        {
-            get { return m_playing; }
-        }
-
         // Plays from the start, as the plug-in does when its object is enabled.
         public void Play()
         {

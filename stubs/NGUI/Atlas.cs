@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIAtlas: a material and a list of named sprites (a run-time sprite may carry its own texture).
+// Stand-in for NGUI's UIAtlas: a material (holding the atlas texture) and a list of named sprites.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,8 +10,6 @@ public class UIAtlas : MonoBehaviour
         public string name = "Unity Bug";
         // Pixel rectangle of the sprite in the atlas texture (MakePixelPerfect takes its size).
         public Rect outer = new Rect(0f, 0f, 1f, 1f);
-        // Stand-in only: the image of a sprite added at run time from its own texture.
-        public Texture2D texture;
     }
 
     [HideInInspector][SerializeField] Material material;

@@ -33,12 +33,6 @@ public class UICenterOnChild : MonoBehaviour
         get { return mCenteredObject; }
     }
 
-    // Index of the centred child among this transform's children (0 until one is centred).
-    public int centeredIndex
-    {
-        get { return mCenteredIndex; }
-    }
-
     // Centres the child at index; at once when noAnimation, else it springs there.
     public void F_SetShowGroupIndex(int index, bool noAnimation)
     {

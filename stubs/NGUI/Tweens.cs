@@ -22,12 +22,6 @@ public abstract class UITweener : MonoBehaviour
     float mDirection = 1f;
     float mFactor;
 
-    // 0 at the start value, 1 at the end value.
-    public float tweenFactor
-    {
-        get { return mFactor; }
-    }
-
     float amountPerDelta
     {
         get { return mDirection * (duration > 0f ? 1f / duration : 1000f); }

@@ -89,9 +89,7 @@ public class UISprite : UIWidget
     {
         UIAtlas.Sprite sp = GetAtlasSprite();
         if (sp == null || type != Type.Simple) return;
-        float w = sp.texture != null ? sp.texture.width : sp.outer.width;
-        float h = sp.texture != null ? sp.texture.height : sp.outer.height;
-        if (w > 0f && h > 0f) transform.localScale = new Vector3(w, h, 1f);
+        if (sp.outer.width > 0f && sp.outer.height > 0f) transform.localScale = new Vector3(sp.outer.width, sp.outer.height, 1f);
     }
 }
 

@@ -31,7 +31,7 @@ namespace UnityEngine
         public string text { get; private set; }
     }
 
-    public enum TextureFormat { ARGB32, RGBA32, ETC2_RGBA8 }
+    public enum TextureFormat { ETC2_RGBA8 }
 
     public class Texture : Object
     {

@@ -75,11 +75,6 @@ namespace UnityEngine
             if (!IsNull(obj)) EngineLoop.QueueDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            if (!IsNull(obj)) EngineLoop.DestroyNow(obj);
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -111,7 +106,6 @@ namespace UnityEngine
 
         public Transform transform { get { return (Transform)m_Components[0]; } }
         public GameObject gameObject { get { return this; } }
-        public bool activeSelf { get { return m_ActiveSelf; } }
 
         public bool activeInHierarchy
         {
@@ -132,8 +126,6 @@ namespace UnityEngine
             m_ActiveSelf = value;
             EngineLoop.ActiveChanged(this, was);
         }
-
-        public bool CompareTag(string t) { return tag == t; }
 
         public Component AddComponent(Type type)
         {
@@ -183,8 +175,6 @@ namespace UnityEngine
             foreach (Transform t in go.transform.m_Children.ToArray()) Collect(t.gameObject, inactive, found);
         }
 
-        public T[] GetComponents<T>() { return m_Components.Where(c => !c.m_Destroyed).OfType<T>().ToArray(); }
-
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
@@ -208,8 +198,6 @@ namespace UnityEngine
         {
             return EngineLoop.AllObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
         }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
     }
 
     public class Component : Object
@@ -227,7 +215,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-        public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
         public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
@@ -272,13 +259,6 @@ namespace UnityEngine
         {
             return EngineLoop.StartCoroutine(this, routine);
         }
-
-        public void StopAllCoroutines()
-        {
-            EngineLoop.StopCoroutines(this);
-        }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }

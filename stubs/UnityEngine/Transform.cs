@@ -43,8 +43,6 @@ namespace UnityEngine
             return t;
         }
 
-        public Transform FindChild(string name) { return Find(name); }
-
         public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
 
         Vector3 WorldScale { get { return (object)m_Parent == null ? localScale : Vector3.Scale(m_Parent.WorldScale, localScale); } }
@@ -59,8 +57,6 @@ namespace UnityEngine
                 localPosition = new Vector3(s.x == 0 ? 0 : d.x / s.x, s.y == 0 ? 0 : d.y / s.y, s.z == 0 ? 0 : d.z / s.z);
             }
         }
-
-        public Vector3 lossyScale { get { return WorldScale; } }
 
         // Turns about an axis through point; only the z axis (the screen's) moves the position.
         public void RotateAround(Vector3 point, Vector3 axis, float angle)

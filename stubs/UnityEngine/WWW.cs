@@ -64,7 +64,6 @@ namespace UnityEngine
         public string url { get; private set; }
         public bool isDone { get { return m_Done; } }
         public string error { get { return m_Done ? m_Error : null; } }
-        public byte[] bytes { get { return m_Bytes; } }
         public string text { get { return System.Text.Encoding.UTF8.GetString(m_Bytes); } }
 
         public Texture2D texture
