@@ -186,7 +186,7 @@ public class AtlasManager : ViewBase
         UIAtlas atlas;
         if (!m_ImgAtlas.TryGetValue(key, out atlas))
         {
-            atlas = NewAtlas(key);
+            atlas = NewAtlas(atlasName);
             atlas.spriteMaterial = new Material(Shader.Find(m_ShaderName));
             UIAtlas.Sprite sp = new UIAtlas.Sprite();
             sp.name = img;
