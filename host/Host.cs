@@ -159,7 +159,7 @@ public static class Host
                 output.Write(Show());
                 output.WriteLine();
                 break;
-            case "spin":   // spin key=value ... : the server's next spin reply carries these attributes
+            case "spin":   // spin key=value ... : the server's next spin takes these icons and features
                 Dictionary<string, string> q = new Dictionary<string, string>();
                 foreach (string kv in w.Skip(1).SelectMany(x => x.Split(' ', StringSplitOptions.RemoveEmptyEntries))) q[kv.Split('=')[0]] = kv.Substring(kv.IndexOf('=') + 1);
                 s_Server.QueueSpin(q);

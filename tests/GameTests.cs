@@ -72,7 +72,9 @@ public class GameTests
             Assert.Equal(win.ToString("n0"), Play.Label("GameConsole_pre/WinNum"));
             Assert.NotNull(Host.Find("SlotsWinLineMgr/reward_0"));
             Assert.Equal("4,1,5", Reel("Row_2"));
-            Spin(play, Lose);
+            // A typed balance or win is not taken: the server works out what pays.
+            play.Server.QueueSpin(new Dictionary<string, string> { { "icons", Lose }, { "plg", "987654321" }, { "win", "100000" } });
+            Spin(play);
             Spin(play);
             Assert.Equal(play.Server.StartGold - 75 + win, play.Control.m_DBMgr.m_LvDB.V_GetNowPoint);
             Assert.Empty(EngineLoop.Exceptions);

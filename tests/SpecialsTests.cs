@@ -6,10 +6,10 @@ using Xunit;
 // The machine's specials (wilds, clone, combined block, collection bar, big wins) and the race.
 public class SpecialsTests
 {
-    // The server's next spin reply forced to these attributes (a plain grid without wins unless given).
+    // The server's next spin forced to these icons and features (a plain grid without wins unless given).
     static void Queue(Play play, params string[] kv)
     {
-        Dictionary<string, string> q = new Dictionary<string, string> { { "icons", "1,2,3,4,5,6,7,8,9,1,2,3,4,5,6" }, { "win", "0" }, { "line", "" }, { "special", "" } };
+        Dictionary<string, string> q = new Dictionary<string, string> { { "icons", "1,2,3,4,5,6,7,8,9,1,2,3,4,5,6" } };
         for (int i = 0; i < kv.Length; i += 2) q[kv[i]] = kv[i + 1];
         play.Server.QueueSpin(q);
     }
@@ -54,14 +54,16 @@ public class SpecialsTests
     }
 
     [Fact]
-    public void CloneCopiesItsReelOntoTheNext()
+    public void CloneCopiesItsReelOntoTheNextAndItsLinesPay()
     {
         using (Play play = new Play().ToGame())
         {
-            Spin(play, "icons", "1,2,3,8,8,8,4,5,6,7,1,2,3,4,5", "isVampire", "1_8");
+            // The clone turns the third reel into 8s: from the 8 at the first reel's bottom eight lines pay three 8s (10 each).
+            Spin(play, "icons", "8,2,3,8,8,8,4,5,6,7,1,2,3,4,5", "isVampire", "1_8");
             play.Until("Slots_5_3Pre/Clone_1");
             play.Until(() => SpinReady() && Host.Find("Slots_5_3Pre/Clone_1") == null, "the clone never left");
             Assert.Equal(new[] { 8, 8, 8 }, new[] { Icon(play, 6), Icon(play, 7), Icon(play, 8) });
+            Assert.Equal(play.Server.StartGold - 25 + 80, play.Control.m_DBMgr.m_LvDB.V_GetNowPoint);
             Assert.Empty(EngineLoop.Exceptions);
         }
     }
@@ -81,23 +83,28 @@ public class SpecialsTests
         }
     }
 
-    [Fact]
-    public void DiamondsFillTheBarThenTheBonusPaysItsCoins()
+    // Classic collects diamonds, the downloaded pack's machines tellers: ten fill the bar.
+    [Theory]
+    [InlineData(0, "DiamondBar")]
+    [InlineData(1, "TellersBar")]
+    public void DiamondsFillTheBarThenTheBonusPaysItsCoins(int tile, string bar)
     {
-        using (Play play = new Play().ToGame())
+        using (Play play = new Play(ftp: tile > 0).ToGame(tile))
         {
-            Spin(play, "icons", "16,2,3,4,16,6,7,8,9,1,2,3,4,5,6", "ic_num", "2", "ic_nums", "10", "ic_bonus", "100");
-            play.Until("DiamondBar/new_1/DiamondPoint");
-            play.Until(() => SpinReady() && Play.Label("DiamondBar/NowDiamond") == "2", "the diamonds never reached the bar");
+            long cost = long.Parse(Play.Label("GameConsole_pre/TotalBet"));
+            play.Until(SpinReady, "the machine never got ready");
+            Spin(play, "icons", "16,2,3,4,16,6,7,8,9,1,2,3,4,5,6");
+            play.Until(bar + "/new_1/DiamondPoint");
+            play.Until(() => SpinReady() && Play.Label(bar + "/NowDiamond") == "2", "the diamonds never reached the bar");
 
-            Spin(play, "icons", "16,2,3,4,5,6,7,8,9,1,2,3,4,5,6", "ic_num", "0", "ic_nums", "10", "ic_bonus", "100", "ic_coll", "100");
+            Spin(play, "icons", "16,16,16,16,16,16,16,16,9,1,2,3,4,5,6");
             play.Until("alertCamera/DiamondBonus_Pre(Clone)");
             Assert.Equal("100", Play.Label("DiamondBonus_Pre(Clone)/BonusLab"));
             string shown = Play.Label("GameConsole_pre/GoldNum");
             play.Send("DiamondBonus_Pre(Clone)", "OnClickClose");
             play.Until(SpinReady, "the bonus never ended");
             play.Until(() => Play.Label("GameConsole_pre/GoldNum") == (long.Parse(shown.Replace(",", "")) + 100).ToString("n0"), "the bonus coins never showed");
-            Assert.Equal(play.Server.StartGold - 50 + 100, play.Control.m_DBMgr.m_LvDB.V_GetNowPoint);
+            Assert.Equal(play.Server.StartGold - 2 * cost + 100, play.Control.m_DBMgr.m_LvDB.V_GetNowPoint);
             Assert.Empty(EngineLoop.Exceptions);
         }
     }
@@ -122,7 +129,7 @@ public class SpecialsTests
     {
         using (Play play = new Play().ToGame())
         {
-            Spin(play, "icons", "1,2,3,1,2,3,1,2,3,1,2,3,1,2,3", "win", "50", "line", "1,1,5");
+            Spin(play, "icons", "2,1,3,4,1,5,6,1,7,8,1,9,2,1,3");
             play.Until("alertCamera/FiveInARow_pre(Clone)");
             play.Until(SpinReady, "the five-in-a-row spin never ended");
             Assert.Null(Host.Find("FiveInARow_pre(Clone)"));
@@ -132,13 +139,14 @@ public class SpecialsTests
             play.Until("Slots_5_3Pre/speedUp0");
             play.Until(SpinReady, "the anticipation spin never ended");
 
-            // 4x the total bet (25) is a big win, 10x a mega win; after either the rate prompt comes now and then.
-            Spin(play, "win", "150", "line", "1,1,3");
+            // 4x the total bet (25) is a big win (five lines of four 7s: 150), 10x a mega win (three reels of 6s:
+            // 25 lines of 10); after either the rate prompt comes now and then.
+            Spin(play, "icons", "7,7,7,7,6,4,2,7,7,7,3,2,4,2,3");
             play.Until(() => Host.Find("BigWinPopEff_pre(Clone)/WinNum") != null && Play.Label("BigWinPopEff_pre(Clone)/WinNum") == "150", "the big win never counted up");
             Settle(play);
             for (int i = 0; i < 40 && Host.Find("GoToRate_pre(Clone)") == null; i++)
             {
-                Spin(play, "win", "500", "line", "1,1,3");
+                Spin(play, "icons", "6,6,6,6,6,6,6,6,6,1,2,3,4,5,7");
                 play.Until("alertCamera/MageWinPopEff_pre(Clone)");
                 Settle(play);
             }
@@ -153,10 +161,11 @@ public class SpecialsTests
     {
         using (Play play = new Play().ToGame())
         {
-            Spin(play, "icons", "13,2,3,13,5,6,13,8,9,1,2,3,4,5,6", "special", "0,13,0_3_6", "newfree", "10", "free", "10");
+            Spin(play, "icons", "13,2,3,13,5,6,13,8,9,1,2,3,4,5,6");
             play.Until("alertCamera/FreeSpinStart_pre(Clone)");
-            Queue(play, "win", "75", "line", "1,1,3", "free", "9", "freerst", "10,75", "freebet", "3", "isLock", "4");
-            Queue(play, "free", "8", "freerst", "10,75", "isLock", "4,7");
+            // With the wild locked on cell 4 the grid pays 25, times 3.
+            Queue(play, "icons", "2,7,4,8,1,3,2,3,7,3,2,5,7,1,8", "freebet", "3", "isLock", "4");
+            Queue(play, "isLock", "4,7");
             play.Send("FreeSpinStart_pre(Clone)", "OnClickStart");
 
             play.Until("alertCamera/FreeBet_pre(Clone)");
@@ -185,7 +194,15 @@ public class SpecialsTests
         }
     }
 
-    // From the lobby: the race machine Pharaoh downloaded, its race set to end in two seconds, then entered.
+    // Into the race machine from the lobby, until its race panel fills.
+    static void ToRace(Play play)
+    {
+        play.Send("MissionGroup_0/Mission_3", "OnClick");
+        play.Until(() => Application.loadedLevelName == "Game" && Host.Find("RaceingPanel_pre/NoFBLogin") != null && Play.Label("NoFBLogin/GameRewardPool") != "", "the race panel never filled");
+    }
+
+    // From the lobby: the race machine Pharaoh downloaded and entered, where only players who spin during the race take
+    // part: none yet, then this one after a spin; back in the lobby its race set to end in two seconds, then entered again.
     static Play ToRaceEndingSoon(Play play)
     {
         play.GuestToLobby();
@@ -196,9 +213,15 @@ public class SpecialsTests
         play.Send("ConfireDownLoad_pre(Clone)", "OnClickYes");
         play.Until(() => !play.Control.m_ResHelper.V_IsDownFile && System.IO.File.Exists(System.IO.Path.Combine(play.SaveDir, "ms", "Pharaoh.assetbundle")), "Pharaoh never downloaded");
         Host.Frames(10);
+        ToRace(play);
+        Assert.Equal("0", Play.Label("StartRacePanel/Lab_RaceNum"));
+        play.Until(SpinReady, "the race machine never got ready");
+        Spin(play);
+        play.Until(SpinReady, "the race spin never ended");
+        play.Send("SlotsPanelMgr", "OnClickBackChapter");
+        play.Until(() => Application.loadedLevelName == "Scence" && Host.Find("MissionGroup_0/Mission_3") != null, "no way back to the lobby");
         play.Server.EndRaceIn(2);
-        play.Send("MissionGroup_0/Mission_3", "OnClick");
-        play.Until(() => Application.loadedLevelName == "Game" && Host.Find("RaceingPanel_pre/NoFBLogin") != null && Play.Label("NoFBLogin/GameRewardPool") != "", "the race panel never filled");
+        ToRace(play);
         return play;
     }
 
@@ -221,7 +244,7 @@ public class SpecialsTests
             play.Until("alertCamera/EndHasBonus_pre(Clone)");
             Assert.Equal(new[] { "1", "50,000" }, new[] { Play.Label("EndHasBonus_pre(Clone)/rankNum"), Play.Label("EndHasBonus_pre(Clone)/AllBonus") });
             play.Send("EndHasBonus_pre(Clone)", "OnClickShowBonus");
-            play.Until(() => SpinReady() && Play.Label("GameConsole_pre/GoldNum") == (play.Server.StartGold - 20 + 50000).ToString("n0"), "the race coins never showed");
+            play.Until(() => SpinReady() && Play.Label("GameConsole_pre/GoldNum") == (play.Server.StartGold - 40 + 50000).ToString("n0"), "the race coins never showed");
             Assert.Null(Host.Find("OnlyEndRace_pre(Clone)"));
 
             // More: the history, the ranks and the rewards of the race just ended.

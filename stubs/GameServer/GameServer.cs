@@ -63,7 +63,7 @@ public partial class GameServer : IDisposable
         return s;
     }
 
-    /// <summary>The next spin's reply takes these attributes (icons also decide lines and features).</summary>
+    /// <summary>The next spin's icons and features (Features in Machines.cs); what pays is worked out from them.</summary>
     public void QueueSpin(Dictionary<string, string> attrs)
     {
         lock (m_Lock) m_Queue.Enqueue(new Dictionary<string, string>(attrs));
@@ -314,20 +314,16 @@ FTPServer(('127.0.0.1', int(sys.argv[1])), Handler).serve_forever()
         switch (action)
         {
             case "getLoadingInfo":
-            case "getPlayerInfo":
             {
                 // Everything the loading screen parses from one reply (UserLoadingMgr.BaseInfo_CallBack).
                 // isfb 1 = a social account seen for the first time.
                 string acc = Get(f, "acc"), aid = Get(f, "aid");
-                bool newFb = aid != "" && aid != "0" && p.Aid == "";
+                bool newFb = aid != "" && aid != "0" && p.Aid == "0";
                 if (acc != "") p.Acc = acc;
                 if (newFb) p.Aid = aid;
                 return Root(N("player", PlayerAttrs(p, newFb).Concat(DailyAttrs(p, 0, 0)).ToArray()), SlotNodes(p), ShopNodes(), ActivityNodes(),
                     NewsNodes(), VipNode(p));
             }
-            case "getSlotInfo": return Root(SlotNodes(p));
-            case "getBillingInfo": return Root(ShopNodes());
-            case "getActivities": return Root(ActivityNodes());
             case "getNews": return Root(NewsNodes());
             case "getSlotDynamicInfo": return Root(ClaimNode(p, 0, 0), SlotNodes(p));
             case "getSlotClaim":
@@ -382,7 +378,7 @@ FTPServer(('127.0.0.1', int(sys.argv[1])), Handler).serve_forever()
             case "getNotice": return N("notice", "text", NoticeText);
             case "getPlayerRank": return Root(RankNodes(), VipNode(p));
             case "getFriendsList":
-                return Root(string.Concat(m_Players.Values.Where(x => x.Aid != "").OrderByDescending(x => x.Exp)
+                return Root(string.Concat(m_Players.Values.Where(x => x.Aid != "0").OrderByDescending(x => x.Exp)
                     .Select((x, i) => N("player", "sort", i + 1, "vipid", x.VipExp >= 1000 ? 1 : 0, "aid", x.Aid, "lvl", x.Lv, "exp", x.Exp, "acc", x.Acc))));
             case "getGiftList":
                 // BagDB reads root/bag, FriendGiftDB root/gift: the same received gifts in both shapes.
@@ -402,7 +398,7 @@ FTPServer(('127.0.0.1', int(sys.argv[1])), Handler).serve_forever()
                 int sent = 0;
                 foreach (string to in Get(f, bag ? "friend" : "fid").Split(','))
                 {
-                    Player q = m_Players.Values.FirstOrDefault(x => x != p && (x.Id == to || (to != "" && x.Aid == to)));
+                    Player q = m_Players.Values.FirstOrDefault(x => x != p && (x.Id == to || (to != "0" && x.Aid == to)));
                     if (q == null || p.SentToday >= 5) continue;
                     q.Bag.Add(new Bag { Id = m_NextBag++, Type = 3, From = p.Acc, Aid = p.Aid, Value = value, Msg = "A gift from a friend" });
                     p.SentToday++;
@@ -413,12 +409,9 @@ FTPServer(('127.0.0.1', int(sys.argv[1])), Handler).serve_forever()
             }
             case "getCollectGift":
             {
-                bool bag = f.ContainsKey("bid");
-                string id = Get(f, bag ? "bid" : "gid");
-                Bag g = p.Bag.FirstOrDefault(x => x.Id.ToString() == id);
+                Bag g = p.Bag.FirstOrDefault(x => x.Id.ToString() == Get(f, "bid"));
                 if (g != null) { p.Gold += g.Value; p.Bag.Remove(g); }
-                string res = N("result", "suc", g != null ? 0 : 1, "plg", p.Gold);
-                return bag ? Root(res) : res;
+                return Root(N("result", "suc", g != null ? 0 : 1, "plg", p.Gold));
             }
             case "getInviteFriend": return Root(N("result", "suc", 0));
             case "spin": return Spin(p, f);
@@ -437,12 +430,10 @@ FTPServer(('127.0.0.1', int(sys.argv[1])), Handler).serve_forever()
                 return reply;
             }
             case "getPayVerify":
-            case "getAmazonPayVerify":
-            case "getIOSPayVerify":
             {
                 // <root><vip/><result plg isSuc gold [vipbonus isFirst]/></root>: unpaid (isSuc 1, gold 0) unless AllowPurchase.
                 if (!AllowPurchase) return Root(VipNode(p), N("result", "plg", p.Gold, "isSuc", 1, "gold", 0));
-                Match mt = Regex.Match(Get(f, "pay") + Get(f, "pid"), "gold\\.(\\d+)");
+                Match mt = Regex.Match(Get(f, "pay"), "gold\\.(\\d+)");
                 int i = 0;
                 while (i < Prices.Length - 1 && (!mt.Success || Packs[i, 0].ToString() != mt.Groups[1].Value)) i++;
                 long gold = Packs[i, 0] + Packs[i, 1];
@@ -470,7 +461,6 @@ FTPServer(('127.0.0.1', int(sys.argv[1])), Handler).serve_forever()
             case "tournament_more":
                 if (DateTime.UtcNow >= m_RaceEnd) FinishRace();
                 return N("result", "winplayers", m_Winners, "history", string.Join("|", p.RaceHistory));
-            case "tournament_result": return N("result");
         }
         Console.Error.WriteLine("GameServer: unknown action " + action);
         return Root();
@@ -478,12 +468,12 @@ FTPServer(('127.0.0.1', int(sys.argv[1])), Handler).serve_forever()
 
     IEnumerable<Player> Friends(Player p)
     {
-        return m_Players.Values.Where(x => x != p && x.Aid != "");
+        return m_Players.Values.Where(x => x != p && x.Aid != "0");
     }
 
     List<Player> Racers(Machine m)
     {
-        return m_Players.Values.Where(x => x.M.ContainsKey(m.Sid)).OrderByDescending(x => x.State(m.Sid).RacePts).ToList();
+        return m_Players.Values.Where(x => x.M.ContainsKey(m.Sid) && x.M[m.Sid].Raced).OrderByDescending(x => x.State(m.Sid).RacePts).ToList();
     }
 
     // The current race ends in that many seconds (tests and the host's "race" command).
@@ -492,8 +482,8 @@ FTPServer(('127.0.0.1', int(sys.argv[1])), Handler).serve_forever()
         lock (m_Lock) m_RaceEnd = DateTime.UtcNow.AddSeconds(seconds);
     }
 
-    // Ranks each race machine's players by points: the first three share the pool (50/30/20 %), each racer
-    // gets a history line and a result that istournament reports once; then the next race starts.
+    // Ranks each race machine's players (who spun on it during the race) by points: the first three share the
+    // pool (50/30/20 %), each racer gets a history line and a result that istournament reports once; then the next race starts.
     void FinishRace()
     {
         int[] share = { 50, 30, 20 };
@@ -509,6 +499,7 @@ FTPServer(('127.0.0.1', int(sys.argv[1])), Handler).serve_forever()
                 x.RaceHistory.Add((x.RaceHistory.Count + 1) + "," + m.Name + "," + (i + 1) + "," + reward + "," + DateTime.UtcNow.ToString("yyyy-MM-dd"));
                 x.RaceResult = new object[] { "rank", i + 1, "score", x.State(m.Sid).RacePts, "bonus", reward, "level", m.Name, "vipbonus", 0, "plg", x.Gold };
                 x.State(m.Sid).RacePts = 0;
+                x.State(m.Sid).Raced = false;
             }
         }
         m_RaceEnd = DateTime.UtcNow.AddDays(1);
@@ -530,7 +521,7 @@ FTPServer(('127.0.0.1', int(sys.argv[1])), Handler).serve_forever()
     class Bag
     {
         public int Id, Type;
-        public string From = "", Aid = "", Msg = "";
+        public string From = "", Aid = "0", Msg = "";
         public long Value;
         public DateTime Dt = DateTime.UtcNow;
     }
@@ -540,12 +531,13 @@ FTPServer(('127.0.0.1', int(sys.argv[1])), Handler).serve_forever()
     {
         public int FreeLeft, FreeTotal, Game, Diamonds;
         public long FreeWin, GameBet, LastTotalBet, RacePts;
+        public bool Raced;
         public List<int> Locks = new List<int>();
     }
 
     class Player
     {
-        public string Id, Aid = "", Acc = "Guest";
+        public string Id, Aid = "0", Acc = "Guest";
         public long Gold, Exp, HighWin, HighRatio, VipExp;
         public int Lv = 1, Days, SentToday, FreeSpinsWon, GamesWon;
         public bool FbLike;

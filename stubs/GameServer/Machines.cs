@@ -11,7 +11,8 @@ public partial class GameServer
     /// 2 SameDouble, 3 PicksDouble, 4 PicksMutli); Show = "quick,back,font,triggers,mini" (mini 1 =
     /// the MiniGame scene whatever the type); Require 0 = opens at level Ask, 1 = locked (coming
     /// soon); SType = the game styles its pack's SlotsSet switches on; Feat = the specials the spin
-    /// sends for it.
+    /// sends for it. Every machine has a collection bar of icon 16 (Classic's diamonds, the downloaded
+    /// pack's tellers).
     /// </summary>
     class Machine
     {
@@ -32,7 +33,7 @@ public partial class GameServer
     /// </summary>
     static readonly Machine[] Machines =
     {
-        Mc(1, "Classic", 0, "1,0,1,1,1", 1, 25, "1,2,3,4,6", "lock,freebet,wildch,expwild,long,vampire,block,diamond", shipped: true),
+        Mc(1, "Classic", 0, "1,0,1,1,1", 1, 25, "1,2,3,4,6", "lock,freebet,wildch,expwild,long,vampire,block", shipped: true),
         Mc(2, "Ocean", 1, "1,1,0,0,0", 1, 20),
         Mc(3, "Jungle", 2, "1,0,0,0,0", 1, 20),
         Mc(4, "Pharaoh", 3, "1,0,0,0,0", 1, 20, race: true),
@@ -67,16 +68,15 @@ public partial class GameServer
         {
             Machine m = Machines[i];
             MState s = p.State(m.Sid);
-            bool classic = m.Has("diamond");
-            List<object> a = new List<object> { "sid", m.Sid, "index", i, "name", m.Name, "icons", classic ? "1,2,3,4,5,6,7,8,9,10,11,12,13,14,15,16" : "1,2,3,4,5,6,7,8,9,10,11,12,13",
+            List<object> a = new List<object> { "sid", m.Sid, "index", i, "name", m.Name, "icons", m.Shipped ? "1,2,3,4,5,6,7,8,9,10,11,12,13,14,15,16" : "1,2,3,4,5,6,7,8,9,10,11,12,13",
                 "sicon", BaseAddress + "img/" + m.Name + ".png", "levelani", BaseAddress + "img/" + m.Name + "Ani.png",
                 "free", s.FreeLeft, "freenum", s.FreeTotal, "freebonus", s.FreeWin, "game", s.Game, "gametype", m.GameType,
                 "pool", 50000 * m.Sid, "rule", Math.Min(m.Lines, m_Rules.Count), "require", m.Require, "ask", m.Ask,
                 "isOpen", m.Require == 0 && p.Lv >= m.Ask ? 1 : 0, "istm", m.Race ? 1 : 0, "defBet", 1, "levelbet", 1, "sv", "1.0",
-                "show", m.Show, "isnew", m.Sid == 2 ? 1 : 0, "stype", m.SType };
+                "show", m.Show, "isnew", m.Sid == 2 ? 1 : 0, "stype", m.SType,
+                "iconbet", IconBet(), "icon_num", s.Diamonds, "icon_nums", DiamondsFull, "ic_bonus", 100 };
             if (!m.Shipped) a.AddRange(new object[] { "res", res, "resize", size });
             if (m.Race) a.AddRange(new object[] { "tmdutime", 86400, "tmtime", RaceLeft(), "tmpool", "100,000", "tmplayers", Racers(m).Count });
-            if (classic) a.AddRange(new object[] { "iconbet", IconBet(), "icon_num", s.Diamonds, "icon_nums", DiamondsFull, "ic_bonus", 100 });
             all += N("slots", a.ToArray());
         }
         return all;
@@ -196,7 +196,7 @@ public partial class GameServer
                     break;
             }
         }
-        if (m.Has("diamond") && m_Rng.Next(4) == 0) g[m_Rng.Next(15)] = Diamond;
+        if (m_Rng.Next(4) == 0) g[m_Rng.Next(15)] = Diamond;
     }
 
     /// <summary>
@@ -205,8 +205,11 @@ public partial class GameServer
     /// [ic_num ic_nums ic_bonus ic_coll]/&gt;&lt;/root&gt;. icons: 15 ids, reel by reel, bottom to top;
     /// line: "lineId,iconId,count|..."; special: "0,iconId,cell_cell_cell|..." for 3+ scatters (10 free
     /// spins) or bonus icons (mini game). A free spin costs nothing and carries freerst "total,win".
-    /// Not enough coins: root/error 20001 (msg = coins) and root/event (the offer).
+    /// Not enough coins: root/error 20001 (msg = coins) and root/event (the offer). A queued outcome
+    /// chooses the icons and Features in place of random ones; what pays is worked out as for a random spin.
     /// </summary>
+    static readonly string[] Features = { "newfree", "game", "freebet", "isWildCh", "isExpWild", "isToCh", "isVampire", "isSymbol", "isLock" };
+
     string Spin(Player p, Dictionary<string, string> f)
     {
         Machine m = FindMachine(Get(f, "sid"));
@@ -225,31 +228,31 @@ public partial class GameServer
         Dictionary<string, string> r = new Dictionary<string, string>();
         int[] g = q != null && q.ContainsKey("icons") ? q["icons"].Split(',').Select(int.Parse).ToArray() : RandomGrid();
         if (q == null) Specials(m, s, free, g, r);
+        else foreach (string k in Features.Where(q.ContainsKey)) r[k] = q[k];
+        if (free && m.Has("lock") && r.ContainsKey("isLock")) s.Locks = s.Locks.Union(r["isLock"].Split(',').Select(int.Parse)).ToList();
         if (free) foreach (int c in s.Locks) g[c] = Wild;
+        r["icons"] = string.Join(",", g);
+        // The game's clone then writes its icon over the next reel (the last one's over the fourth): pay that grid.
+        if (m.Has("vampire") && r.ContainsKey("isVampire"))
+            foreach (int[] v in r["isVampire"].Split(',').Select(x => x.Split('_').Select(int.Parse).ToArray())) FillReel(g, v[0] < 4 ? v[0] + 1 : 3, v[1]);
 
         List<string> paid = new List<string>();
         long win = PayLines(g, lines, bet, paid) * (r.ContainsKey("freebet") ? int.Parse(r["freebet"]) : 1);
         List<string> special = new List<string>();
         List<int> sc = Enumerable.Range(0, 15).Where(c => g[c] == Scatter).ToList();
-        if (sc.Count >= 3) { special.Add("0," + Scatter + "," + string.Join("_", sc)); r["newfree"] = "10"; }
+        if (sc.Count >= 3) { special.Add("0," + Scatter + "," + string.Join("_", sc)); r.TryAdd("newfree", "10"); }
         List<int> bo = Enumerable.Range(0, 15).Where(c => g[c] == Bonus).ToList();
-        if (bo.Count >= 3) { special.Add("0," + Bonus + "," + string.Join("_", bo)); r["game"] = "1"; }
-        if (m.Has("diamond"))
-        {
-            s.Diamonds += g.Count(x => x == Diamond);
-            if (s.Diamonds >= DiamondsFull) { r["ic_coll"] = S(bet * 10 * DiamondsFull); s.Diamonds = 0; }
-            r["ic_num"] = S(s.Diamonds);
-            r["ic_nums"] = S(DiamondsFull);
-            r["ic_bonus"] = S(bet * 10 * DiamondsFull);
-        }
-        r["icons"] = string.Join(",", g);
+        if (bo.Count >= 3) { special.Add("0," + Bonus + "," + string.Join("_", bo)); r.TryAdd("game", "1"); }
+        s.Diamonds += g.Count(x => x == Diamond);
+        if (s.Diamonds >= DiamondsFull) { r["ic_coll"] = S(bet * 10 * DiamondsFull); s.Diamonds = 0; }
+        r["ic_num"] = S(s.Diamonds);
+        r["ic_nums"] = S(DiamondsFull);
+        r["ic_bonus"] = S(bet * 10 * DiamondsFull);
         r["win"] = S(win);
         r["line"] = string.Join("|", paid);
         r["special"] = string.Join("|", special);
-        if (q != null) foreach (var kv in q) r[kv.Key] = kv.Value;
 
         // State follows the reply: coins, free spins, pending mini game, experience, race points, records.
-        win = (long)double.Parse(r["win"], System.Globalization.CultureInfo.InvariantCulture);
         p.Gold += win + (r.ContainsKey("ic_coll") ? long.Parse(r["ic_coll"]) : 0);
         int newFree = r.ContainsKey("newfree") ? int.Parse(r["newfree"]) : 0;
         if (free) { s.FreeLeft--; s.FreeWin += win; }
@@ -272,11 +275,9 @@ public partial class GameServer
         if (p.Exp >= ExpUp(p.Lv)) r["isLvlUp"] = "1";
         r["exp"] = S(p.Exp);
         r["cutexp"] = S(p.Exp - LevelStart(p.Lv));
-        if (m.Race) s.RacePts += win;
+        if (m.Race) { s.RacePts += win; s.Raced = true; }
         p.HighWin = Math.Max(p.HighWin, win);
         p.HighRatio = Math.Max(p.HighRatio, win / Math.Max(1, lines * bet));
-        if (q != null) foreach (var kv in q) r[kv.Key] = kv.Value;
-        if (q != null && q.ContainsKey("plg")) p.Gold = long.Parse(q["plg"]);
         r["plg"] = S(p.Gold);
         return Root(N("result", r.SelectMany(kv => new object[] { kv.Key, kv.Value }).ToArray()));
     }
