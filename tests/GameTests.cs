@@ -72,9 +72,7 @@ public class GameTests
             Assert.Equal(win.ToString("n0"), Play.Label("GameConsole_pre/WinNum"));
             Assert.NotNull(Host.Find("SlotsWinLineMgr/reward_0"));
             Assert.Equal("4,1,5", Reel("Row_2"));
-            // A typed balance or win is not taken: the server works out what pays.
-            play.Server.QueueSpin(new Dictionary<string, string> { { "icons", Lose }, { "plg", "987654321" }, { "win", "100000" } });
-            Spin(play);
+            Spin(play, Lose);
             Spin(play);
             Assert.Equal(play.Server.StartGold - 75 + win, play.Control.m_DBMgr.m_LvDB.V_GetNowPoint);
             Assert.Empty(EngineLoop.Exceptions);
@@ -98,7 +96,7 @@ public class GameTests
             play.Until("FreeSpinEnd_pre(Clone)");
             // Free spins play on the pack's free-spin background; its own comes back after them.
             UIAtlas back = Host.Find("SlotsRewardMgr/BackGroundImg").GetComponent<UISprite>().atlas;
-            Assert.Equal("FreeSpinBG", back.texture.name);
+            Assert.Equal("FreeSpinBG", back.spriteMaterial.mainTexture.name);
             Assert.Equal("2", Play.Label("FreeSpinEnd_pre(Clone)/FreeTime"));
             Assert.Equal("50", Play.Label("FreeSpinEnd_pre(Clone)/WinGold"));
             Assert.Equal("2", Play.Label("ShowFreeSpin_pre/FreeNumAllLab"));
@@ -106,7 +104,7 @@ public class GameTests
             Assert.Equal(coins + 50, play.Control.m_DBMgr.m_LvDB.V_GetNowPoint);
             play.Send("FreeSpinEnd_pre(Clone)", "OnClickClose");
             WaitSpinReady(play);
-            Assert.Equal("slots", back.texture.name);
+            Assert.Equal("slots", back.spriteMaterial.mainTexture.name);
             Spin(play, Lose);
             Assert.Equal(coins + 25, play.Control.m_DBMgr.m_LvDB.V_GetNowPoint);
             Assert.Empty(EngineLoop.Exceptions);

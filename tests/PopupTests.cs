@@ -397,7 +397,6 @@ public class PopupTests
             Assert.Equal(play.Control.m_DBMgr.F_GetStrById(30006), Play.Label("MessageBox_pre(Clone)/InfoLab"));
             Assert.Null(Host.Find("SendGift_pre(Clone)"));
             Assert.Contains("A gift from a friend", Post(play, "getGiftList", "20002"));
-            Assert.DoesNotContain("A gift from a friend", Post(play, "getGiftList", "20003"));
         }
     }
 

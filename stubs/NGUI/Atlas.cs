@@ -27,11 +27,6 @@ public class UIAtlas : MonoBehaviour
         set { sprites = value ?? new List<Sprite>(); }
     }
 
-    public Texture texture
-    {
-        get { return material != null ? material.mainTexture : null; }
-    }
-
     public Sprite GetSprite(string name)
     {
         if (string.IsNullOrEmpty(name)) return null;
