@@ -228,6 +228,9 @@ public static class Program
     {
         using (GameServer server = Host.StartAll())
         {
+            // --start-coins N: a new player's coins on the stand-in server; no frame has run, so nobody has logged in yet.
+            int i = Array.IndexOf(args, "--start-coins");
+            if (i >= 0) server.StartGold = long.Parse(args[i + 1]);
             Console.Error.WriteLine("game server on " + server.BaseAddress);
             Host.Run(Console.In, Console.Out);
         }
