@@ -147,6 +147,8 @@ FTPServer(('127.0.0.1', int(sys.argv[1])), Handler).serve_forever()
             {
                 ctx.Response.ContentType = ctx.Request.Url.AbsolutePath.StartsWith("/img/") ? "image/png" : "text/xml; charset=utf-8";
                 ctx.Response.ContentLength64 = body.Length;
+                // The listener drops idle connections while the game's client still pools them: one request a connection.
+                ctx.Response.KeepAlive = false;
                 ctx.Response.OutputStream.Write(body, 0, body.Length);
                 ctx.Response.Close();
             }
