@@ -261,7 +261,8 @@ public static partial class Scenes
         {
             for (int i = 1; i <= 20; i++) atlas.spriteList.Add(new UIAtlas.Sprite { name = i.ToString("00") });
             // An atlas beside a sprite is that sprite's own.
-            if (comp.GetComponent<UISprite>() != null) comp.GetComponent<UISprite>().atlas = atlas;
+            UISprite own = comp.GetComponent<UISprite>();
+            if (own != null) own.atlas = atlas;
         }
         foreach (string s in spec.Concat(Spec(comp.GetType().Name)).Where(s => s.Contains("=")))
         {
