@@ -156,7 +156,7 @@ public class ScenceView : ViewBase, EventHandler
             // Cancel moves to the next activity pop-up; any other result sets the index to the
             // total, so no more are shown.
             m_ControlMgr.m_DBMgr.m_SettingDB.V_ShowActiveIndex++;
-            CloseOtherWin();
+            StartShowActive();
         }
         else
         {

@@ -120,6 +120,11 @@ public class PopupTests
             play.Send("DayBonus_pre(Clone)", "OnClickClose");
             play.Until(() => Host.Find(Alert + "ActiveInfoBox_pre(Clone)/backImg") != null && Host.Find("ActiveInfoBox_pre(Clone)/loadingAnim") == null, "the offer");
             Assert.Equal("active/1_back.png", Host.Find("ActiveInfoBox_pre(Clone)/backImg").GetComponent<UISprite>().spriteName);
+            // With a second activity on offer, closing the first shows it.
+            string link = "\" type=\"5\" img=\"" + play.Server.BaseAddress + "img/a.png\" btnbg=\"" + play.Server.BaseAddress + "img/b.png\" closebg=\"" + play.Server.BaseAddress + "img/c.png\" btn=\"1,1,0,0\" close=\"1,1,0,0\"/>";
+            play.Control.m_DBMgr.m_SettingDB.PreferentialInfo_CallBack("<root><activity eid=\"7\" index=\"1" + link + "<activity eid=\"8\" index=\"2" + link + "</root>");
+            play.Send("ActiveInfoBox_pre(Clone)", "F_ClosedAlert");
+            play.Until(() => Host.Find(Alert + "ActiveInfoBox_pre(Clone)/backImg")?.GetComponent<UISprite>().spriteName == "active/8_back.png", "the next activity");
             play.Send("ActiveInfoBox_pre(Clone)", "F_ClosedAlert");
             Host.Frames(3);
             Assert.False(play.Control.m_AlertMgr.F_IsHasAlert());
