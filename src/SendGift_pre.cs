@@ -102,9 +102,7 @@ public class SendGift_pre : ViewBase, AlertHandler, EventHandler
     #region 给 发送礼物 收取礼物标签页 的回调
     void OnClickSendGift()
     {
-        // Switching to the send tab unregisters this view, so events that arrive after that are no
-        // longer handled.
-        UnregisterObjEvent(this);
+        // The view stays registered for the replies and Esc; OnClickClose unregisters it.
         if (m_IsCollectGift)
         {
             m_IsCollectGift = false;

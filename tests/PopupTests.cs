@@ -378,6 +378,8 @@ public class PopupTests
             Assert.Null(Host.Find("SendGift_pre(Clone)/WaitAnim"));
             play.Send("SendGift_pre(Clone)", "OnClickCollectGift");
             Assert.NotNull(Host.Find("SendGift_pre(Clone)/RecvGift"));
+            // Back on the send tab, Esc still closes it.
+            play.Send("SendGift_pre(Clone)", "OnClickSendGift");
             Host.Key("escape");
             Host.Frames(3);
             Assert.False(play.Control.m_AlertMgr.F_IsHasAlert());
