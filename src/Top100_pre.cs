@@ -131,9 +131,9 @@ public class Top100_pre : ViewBase, AlertHandler, EventHandler
     //滑动结束时需要判断加载PI图片信息
     void OnDragStop()
     {
-        // Maps the scroll value 0..1 onto a start row 0..100, clamped to 0..90; example: 0.37
-        // gives rows 37 to 46.
-        int pageNum = Mathf.CeilToInt(ScrollBar.verticalScrollBar.scrollValue * 100f);
+        // Maps the scroll value 0..1 onto a start row 0..(rows - 10), clamped to 0..90; example:
+        // 0.37 of 100 rows gives rows 34 to 43, and a list of 10 rows or fewer starts at row 0.
+        int pageNum = Mathf.CeilToInt(ScrollBar.verticalScrollBar.scrollValue * (m_TopInfoList.Count - 10));
         if (pageNum < 0)
         {
             pageNum = 0;

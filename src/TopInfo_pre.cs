@@ -85,8 +85,9 @@ public class TopInfo_pre : ViewBase {
 	public void F_StartGetIcon()
 	{
 				
-		// A Facebook id of "0" means no linked account, so the default avatar stays.
-		if(m_info.FBId !=  "0")
+		// A Facebook id of "0" means no linked account, and a row without data has none: the
+		// default avatar stays.
+		if(m_info != null && m_info.FBId !=  "0")
 		{
 			if(m_ControlMgr.m_AtlasMgr.F_IsImgInResDic(m_info.FBId,"AllPngWH"))
 			{
@@ -94,8 +95,8 @@ public class TopInfo_pre : ViewBase {
 			}
 			else
 			{
-				// Guards against a second Graph request while one is still pending; the flag is
-				// never reset, so a failed download is not retried.
+				// Guards against a second Graph request while one is still pending; a failed one
+				// clears the flag, so the next drag asks again.
 				if(!m_IsDownLoadIcon)
 				{
 					m_IsDownLoadIcon=true;
@@ -112,6 +113,7 @@ public class TopInfo_pre : ViewBase {
 		if (result.Error != null)
 		{
 			Debug.LogError("头像获取失败，错误信息为：" + result.Error);
+			m_IsDownLoadIcon=false;
 			return;
 		}
 		else
