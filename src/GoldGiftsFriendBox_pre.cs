@@ -19,14 +19,14 @@ public class GoldGiftsFriendBox_pre : ViewBase, EventHandler
     bool m_NewGoldAddNum = false;
 
     /// <summary>
-    /// Kept as float so the value can step by fractional amounts. The displayed value is truncated
-    /// to whole coins.
+    /// Kept as double so the value can step by fractional amounts whatever the balance (a float
+    /// loses small steps above 16,777,216). The displayed value is truncated to whole coins.
     /// </summary>
-    float m_GoldNum;
-    float m_newGoldNum;
-    float m_ChangeGoldNum;
+    double m_GoldNum;
+    double m_newGoldNum;
+    double m_ChangeGoldNum;
     float m_GoldChangeSpeed;
-    float m_ChangeingGold;
+    double m_ChangeingGold;
 
     float m_updateBagTimeGo;
     float m_updateBagTime = 5.0f;
@@ -54,7 +54,7 @@ public class GoldGiftsFriendBox_pre : ViewBase, EventHandler
         if (m_StartChange)
         {
             m_ChangeingGold += Time.deltaTime * m_GoldChangeSpeed;
-            m_GoldNum = (int)m_ChangeingGold;
+            m_GoldNum = (long)m_ChangeingGold;
             // The end check depends on direction, so overshoot is clamped for both gains and
             // losses.
             if(m_NewGoldAddNum)
@@ -122,7 +122,7 @@ public class GoldGiftsFriendBox_pre : ViewBase, EventHandler
             if (m_ChangeGoldNum > 0)
             {
                 m_NewGoldAddNum = true;
-                m_GoldChangeSpeed = ChangeGoldSpeedByValue(m_ChangeGoldNum);
+                m_GoldChangeSpeed = ChangeGoldSpeedByValue((float)m_ChangeGoldNum);
                 m_ChangeingGold = m_GoldNum;
                 m_StartChange = true;
 
@@ -131,7 +131,7 @@ public class GoldGiftsFriendBox_pre : ViewBase, EventHandler
             else
             {
                 m_NewGoldAddNum = false;
-                m_GoldChangeSpeed = -1f * ChangeGoldSpeedByValue(m_ChangeGoldNum);
+                m_GoldChangeSpeed = -1f * ChangeGoldSpeedByValue((float)m_ChangeGoldNum);
                 if(!m_StartChange)
                 {
                     m_GoldNum = m_newGoldNum;

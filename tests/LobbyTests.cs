@@ -6,9 +6,11 @@ using Xunit;
 public class LobbyTests
 {
     // Into the lobby, once the tiles are laid out and the first sync with the server is in.
-    static Play Lobby(bool ftp = false)
+    static Play Lobby(bool ftp = false, long gold = 5000)
     {
-        Play play = new Play(ftp).GuestToLobby();
+        Play play = new Play(ftp);
+        play.Server.StartGold = gold;
+        play.GuestToLobby();
         try { play.Until(() => Host.Find("MissionGroup_3/Mission_23") != null && Play.Label("CollectBox_pre/CollectNum") == "Collect 1,200", "the lobby never settled"); }
         catch { play.Dispose(); throw; }
         return play;
@@ -83,10 +85,11 @@ public class LobbyTests
     [Fact]
     public void FreeCoinsClaimedWhenReadyRaiseTheCoins()
     {
-        using (Play play = Lobby())
+        // A rich player's coins count up to the last coin.
+        using (Play play = Lobby(gold: 300000001))
         {
             play.Send("CollectBox_pre", "OnClick");
-            play.Until(() => Play.Label("GoldGiftsFriendBox_pre/GoldNum") == "6,200", "the coins did not rise");
+            play.Until(() => Play.Label("GoldGiftsFriendBox_pre/GoldNum") == "300,001,201", "the coins did not rise");
             Assert.Equal(play.Server.StartGold + 1200, Gold(play));
             Assert.StartsWith("Collect 200 coins in 0", Play.Label("CollectBox_pre/ContionNum"));
         }
