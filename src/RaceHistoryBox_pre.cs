@@ -28,13 +28,14 @@ public class RaceHistoryBox_pre : ViewBase
     private RaceDB.HistoryInfo m_info = null;
 
     /// <summary>
-    /// Only stores the index; the data is read in Start, so this must run before the box's first
-    /// frame.
+    /// Stores the index and shows its entry at once, so a reused box whose Start has run shows the
+    /// current data; Start shows it again for a new box.
     /// </summary>
     public void F_InitHistoryBox(int index)
     {
         safeUseDB();
         m_HistoryIndex = index;
+        setHistoryInfo();
     }
 
 	// Use this for initialization

@@ -40,7 +40,8 @@ public class RaceHistory_pre : ViewBase
         for (int i = 0; i < m_NeedShowNum; i++)
         {
             // Assumes every created box had the component; otherwise the list is shorter than
-            // m_NeedShowNum and this index fails.
+            // m_NeedShowNum and this index fails. A box hidden for a shorter list shows again.
+            m_HistoryList[i].gameObject.SetActive(true);
             m_HistoryList[i].F_InitHistoryBox(i);
         }
         CheckCanDragItem();

@@ -64,7 +64,7 @@ public class RacePlayer_pre : ViewBase
     {
         RankNum.text = m_PlayerRankInfo.rank;
         // Points arrive as a string and may have decimals; they are truncated to an int.
-        int perPoint = (int)(float.Parse(m_PlayerRankInfo.pts));
+        int perPoint = (int)(float.Parse(m_PlayerRankInfo.pts, System.Globalization.CultureInfo.InvariantCulture));
         if (m_PlayerRankInfo.VipLv > 0)
         {
             BackImg.spriteName = m_BKIsVip;
@@ -120,7 +120,8 @@ public class RacePlayer_pre : ViewBase
                 // in place.
                 HeadIcon.atlas = NorImgAtlas;
                 HeadIcon.spriteName = "NotFBHead";
-                FB.API(FBHelper.GetPictureURL(m_PlayerRankInfo.FBID, 128, 128, null), Facebook.HttpMethod.GET, Picture_Callback, null); 
+                string fbid = m_PlayerRankInfo.FBID;
+                FB.API(FBHelper.GetPictureURL(fbid, 128, 128, null), Facebook.HttpMethod.GET, result => Picture_Callback(result, fbid), null); 
             }
         }
         else
@@ -130,16 +131,20 @@ public class RacePlayer_pre : ViewBase
         }
     }
 
-    private void Picture_Callback(FBResult result)
+    private void Picture_Callback(FBResult result, string fbid)
     {
         if (result.Error != null)
         {
             Debug.LogError("头像获取失败，错误信息为：" + result.Error);
             return;
         }
+        // A slot given another player meanwhile keeps that player's head.
+        if (fbid != m_PlayerRankInfo.FBID)
+        {
+            return;
+        }
 
-        // Uses the current m_PlayerRankInfo, so if the slot was reassigned meanwhile the picture
-        // is stored under the newer ID; the FBHead tag lets it be deleted when the race ends.
+        // The FBHead tag lets the picture be deleted when the race ends.
         m_ControlMgr.m_AtlasMgr.F_ChangeImageFromTexture2d(HeadIcon, result.Texture,m_PlayerRankInfo.FBID , "AllPngWH", "FBHead");
         HeadIcon.transform.localScale = new Vector3(60, 60, 1);
         Debug.Log("头像加载完成");

@@ -90,7 +90,7 @@ public class RaceRankBox_pre : ViewBase
 			VipFlag.enabled=false;
 		}
 		
-		float tempScore=float.Parse(m_Rank.pts);
+		float tempScore=float.Parse(m_Rank.pts,System.Globalization.CultureInfo.InvariantCulture);
 		
 		// Points are truncated then divided by 100 for display, so "12345.9" shows as 123.
 		int tempScoreNum = (int)tempScore;
@@ -123,7 +123,8 @@ public class RaceRankBox_pre : ViewBase
 				HeadIcon.atlas=NorImgAtlas;
 				HeadIcon.spriteName="RankNotPic";
 				// The placeholder shows until the picture request returns and replaces it.
-				FB.API(FBHelper.GetPictureURL(m_Rank.FBID,128,128), Facebook.HttpMethod.GET,Picture_Callback);
+				string fbid=m_Rank.FBID;
+				FB.API(FBHelper.GetPictureURL(fbid,128,128), Facebook.HttpMethod.GET,result=>Picture_Callback(result,fbid));
 			}
 		}
 		else
@@ -133,14 +134,17 @@ public class RaceRankBox_pre : ViewBase
 		}
 	}
 	
-	void Picture_Callback(FBResult result) {
+	void Picture_Callback(FBResult result,string fbid) {
       
-		// On error the placeholder avatar stays.
+		// On error the placeholder avatar stays; so does the avatar of another player the row
+		// was given meanwhile.
 		if (result.Error != null)
         {
 			Debug.LogError("头像获取失败，错误信息为：" + result.Error);
 			return;
 		}
+		if(fbid!=m_Rank.FBID)
+			return;
 
 		m_ControlMgr.m_AtlasMgr.F_ChangeImageFromTexture2d(HeadIcon,result.Texture,m_Rank.FBID,"AllPngWH","FBHead");
 		
