@@ -95,6 +95,16 @@ public class MissionGroup_pre : ViewBase
 		m_missionShowEach.Enabled=false;
 	}
 	
+	// The timers would tick on after the page is gone.
+	void OnDestroy()
+	{
+		if(m_missionShow!=null)
+		{
+			m_missionShow.Dispose();
+			m_missionShowEach.Dispose();
+		}
+	}
+	
 	public void StartShow(object source,ElapsedEventArgs e)
 	{
 		m_ifStartShow=true;

@@ -66,9 +66,15 @@ public class RaceingPanel_pre : ViewBase,EventHandler
 		
 		m_waitTime.Elapsed +=new ElapsedEventHandler(theout);
 		
-		// Repeats every interval for the panel's lifetime.
+		// Repeats every interval for the panel's lifetime; OnDestroy stops it.
 		m_waitTime.AutoReset = true;
 		m_waitTime.Enabled=true;
+	}
+	
+	void OnDestroy()
+	{
+		if(m_waitTime!=null)
+			m_waitTime.Dispose();
 	}
 	
 	/// <summary>
