@@ -125,12 +125,12 @@ public class ActiveInfoBox_pre : ViewBase, AlertHandler, EventHandler
 
     private void ShowActiveInfo ()
     {
-        // Names are keyed by Id. For example, Id 7 gives "active/7_back.png". Only the back image
-        // is checked, and its presence is taken to mean all three are cached.
+        // Names are keyed by Id. For example, Id 7 gives "active/7_back.png". All three must be
+        // cached; a download cut short leaves one missing.
         this.m_BackImg = "active/" + this.m_activeInfo.Id + "_back.png";
         this.m_GoToImg = "active/" + this.m_activeInfo.Id + "_goto.png";
         this.m_CloseImg = "active/" + this.m_activeInfo.Id + "_close.png";
-        if (this.m_ControlMgr.m_ResHelper.F_IsExitsFileInRes(this.m_BackImg))
+        if (this.m_ControlMgr.m_ResHelper.F_IsExitsFileInRes(this.m_BackImg) && this.m_ControlMgr.m_ResHelper.F_IsExitsFileInRes(this.m_GoToImg) && this.m_ControlMgr.m_ResHelper.F_IsExitsFileInRes(this.m_CloseImg))
         {
             // Presetting 3 makes the callback's increment reach 4, which still passes its ≥ 3
             // test.

@@ -193,14 +193,6 @@ public class CollectBox_pre : ViewBase, EventHandler
             CollectNum.text = string.Format("{0} {1}", m_ControlMgr.m_DBMgr.F_GetStrById(10024), m_CanGetGold.ToString("n0"));
         }
         
-        // m_CoolStr is rebuilt after CheckCanGetInfo has already used it, so the text shows the
-        // previous tick's countdown.
-        if(m_NextPassTime > 0 )
-        {
-            TimeSpan st = new TimeSpan(0, 0, m_NextPassTime);
-            m_CoolStr = string.Format("{0:00}:{1:00}", st.Minutes, st.Seconds);
-
-        }
         TimeDown.sliderValue = m_TimeSlider;
     }
 
@@ -211,6 +203,14 @@ public class CollectBox_pre : ViewBase, EventHandler
         // 0.42.
         m_GetPart = m_PayInfo.m_PassTime / m_PayInfo.m_PayInterval;
         m_AllPart = m_PayInfo.m_coolPayTime / m_PayInfo.m_PayInterval;
+        // The countdown is built before the texts below use it.
+        m_NextPassTime = m_PayInfo.m_PayInterval - (m_PayInfo.m_PassTime % m_PayInfo.m_PayInterval);
+        if(m_NextPassTime > 0 )
+        {
+            TimeSpan st = new TimeSpan(0, 0, m_NextPassTime);
+            m_CoolStr = string.Format("{0:00}:{1:00}", st.Minutes, st.Seconds);
+
+        }
 
         // Once the cooldown is full, the whole PayNum is offered instead of a multiple of PartPay.
         if (m_GetPart >= m_AllPart)
@@ -236,7 +236,6 @@ public class CollectBox_pre : ViewBase, EventHandler
                 ContionNum.text = string.Format(m_ControlMgr.m_DBMgr.F_GetStrById(10001), m_NextGetGold, m_CoolStr);
             }
         }
-        m_NextPassTime = m_PayInfo.m_PayInterval - (m_PayInfo.m_PassTime % m_PayInfo.m_PayInterval);
         m_TimeSlider = (float)m_PayInfo.m_PassTime / (float)m_PayInfo.m_coolPayTime;
     }
 

@@ -62,13 +62,13 @@ public class EndHasBonus_pre : ViewBase, AlertHandler, EventHandler
         }
         MissionIcon.transform.localScale = new Vector3(400, 400, 1);
         //Vip
-        float vipNumTemp = float.Parse(m_ControlMgr.m_DBMgr.m_RaceDB.V_GetRaceEndInfo.VipMore);
+        double vipNumTemp = double.Parse(m_ControlMgr.m_DBMgr.m_RaceDB.V_GetRaceEndInfo.VipMore);
         VipNum.text = vipNumTemp.ToString("n0");
         //赢得比赛
-        float WinTemp = float.Parse(m_ControlMgr.m_DBMgr.m_RaceDB.V_GetRaceEndInfo.Reward);
+        double WinTemp = double.Parse(m_ControlMgr.m_DBMgr.m_RaceDB.V_GetRaceEndInfo.Reward);
         WinNum.text = WinTemp.ToString("n0");
         //总共
-        float allTemp = (vipNumTemp + WinTemp);
+        double allTemp = (vipNumTemp + WinTemp);
         AllBonus.text = allTemp.ToString("n0");
     }
 

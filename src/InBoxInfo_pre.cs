@@ -97,9 +97,9 @@ public class InBoxInfo_pre : ViewBase, AlertHandler, EventHandler
 
         for (int i = 0; i < m_infoList.Count; i++)
         {
-            // Sums collider heights, e.g. three entries of 200 give 600, over 450, so dragging is
-            // turned on.
-            lenth += m_infoList[i].BoxSize.size.y;
+            // Sums the entries' heights as stacked (the collider is twice that), e.g. three entries
+            // of 200 give 600, over 450, so dragging is turned on.
+            lenth += m_infoList[i].V_BoxH;
         }
 
         if (lenth > m_CanDragY)

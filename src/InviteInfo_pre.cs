@@ -47,6 +47,7 @@ public class InviteInfo_pre : ViewBase
         if (result.Error != null)
         {
             Debug.LogError("头像获取失败，错误信息为：" + result.Error);
+            m_IsDownLoadIcon = false;
             return;
         }
         Debug.Log("排行头像加载完成");

@@ -92,13 +92,13 @@ public class MissionBox_pre : ViewBase,EventHandler {
 			{
 				List<string>ShowedMissionName=new List<string>();
 				// Drops every coming-soon name that is already a real mission, so no tile shows a
-				// sprite for a mission that exists.
+				// sprite for a mission that exists; backwards, so a deletion skips no entry.
 				for(int i=0;i<m_ControlMgr.m_DBMgr.m_MissionDB.V_MissionNum;i++)
 				{
 					ShowedMissionName.Add(m_ControlMgr.m_DBMgr.m_MissionDB.F_GetChapterInfoByIndex(i).name);	
 				}
 
-				for(int j=0;j<m_ControlMgr.m_DBMgr.m_MissionDB.V_ComingSoon.Count;j++)
+				for(int j=m_ControlMgr.m_DBMgr.m_MissionDB.V_ComingSoon.Count-1;j>=0;j--)
 				{
 					foreach(string missionShown in ShowedMissionName)
 					{
@@ -415,7 +415,7 @@ public class MissionBox_pre : ViewBase,EventHandler {
 	{
 		System.TimeSpan ts=new System.TimeSpan(0,0,m_missionInfo.CloseTime);
 		
-		CloseTime.text=string.Format("{0:0}:{1:00}:{2:00}",ts.Hours,ts.Minutes,ts.Seconds);
+		CloseTime.text=string.Format("{0:0}:{1:00}:{2:00}",(int)ts.TotalHours,ts.Minutes,ts.Seconds);
 		
 		// Fraction of race time gone, e.g. CloseTime 600 of AllTime 3600 gives 0.83; AllTime 0
 		// divides by zero.

@@ -99,8 +99,8 @@ public class NotEnoughCoinBox_pre : ViewBase, AlertHandler, EventHandler
         m_GoToImg = "active/" + m_notEnoughInfo.Id + "_goto.png";
         m_CloseImg = "active/" + m_notEnoughInfo.Id + "_close.png";
 
-        // Only the back image is checked; if it exists the other two are assumed present too.
-        if (m_ControlMgr.m_ResHelper.F_IsExitsFileInRes(m_BackImg))
+        // All three must be cached; a download cut short leaves one missing.
+        if (m_ControlMgr.m_ResHelper.F_IsExitsFileInRes(m_BackImg) && m_ControlMgr.m_ResHelper.F_IsExitsFileInRes(m_GoToImg) && m_ControlMgr.m_ResHelper.F_IsExitsFileInRes(m_CloseImg))
         {
             // Setting the counter to 3 makes the callback below load at once, as if all downloads
             // had finished.
