@@ -98,9 +98,13 @@ public class EventManager : MonoBehaviour {
     public void SendEvent(EM_GAMEEVENT eventId, object Parameter1 = null, object Parameter2 = null) {
         int iEventId = (int)eventId;
         if (m_EventList.ContainsKey(iEventId)) {
-            // Handlers run in the order they registered.
-            for (int i = 0; i < m_EventList[iEventId].Count; i++) {
-                m_EventList[iEventId][i].HandleEventMsg(eventId, Parameter1, Parameter2);
+            // Handlers run in the order they registered. A copy is walked, so one that unregisters
+            // while handling does not make the next one miss the event; one removed meanwhile is skipped.
+            List<EventHandler> handlers = m_EventList[iEventId];
+            foreach (EventHandler handler in handlers.ToArray()) {
+                if (handlers.Contains(handler)) {
+                    handler.HandleEventMsg(eventId, Parameter1, Parameter2);
+                }
             }
         }
     }

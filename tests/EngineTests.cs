@@ -10,10 +10,11 @@ public class EventWiringTests
     class ProbeView : ViewBase, EventHandler
     {
         public readonly List<object> Got = new List<object>();
+        public bool Once; // unregisters while the first event is being sent
 
         public void Join() { RegisterEventHandle(EM_GAMEEVENT.miniGameOk, this); }
 
-        public void HandleEventMsg(EM_GAMEEVENT EventId, object Parameter1, object Parameter2) { Got.Add(Parameter1); }
+        public void HandleEventMsg(EM_GAMEEVENT EventId, object Parameter1, object Parameter2) { Got.Add(Parameter1); if (Once) UnregisterObjEvent(this); }
     }
 
     [Fact]
@@ -31,10 +32,14 @@ public class EventWiringTests
             ev.transform.parent = root.transform;
             control.m_EventMgr = ev.AddComponent<EventManager>();
         });
+        ProbeView first = new GameObject("First").AddComponent<ProbeView>();
+        first.Once = true;
+        first.Join();
         ProbeView view = new GameObject("View").AddComponent<ProbeView>();
         view.Join();
 
         control.m_EventMgr.SendEvent(EM_GAMEEVENT.miniGameOk, 7);
+        Assert.Equal(new object[] { 7 }, first.Got);
         Assert.Equal(new object[] { 7 }, view.Got);
 
         EngineLoop.Step(); // ControlManager.Start loads "UserLogin" at the end of the frame
