@@ -237,8 +237,8 @@ public class AlertManager : ViewBase,EventHandler {
     void ShowAlertInUpdate() {
         if (m_ShowAlertList[0].AlertObj != null) {
             m_alertView = (GameObject)Instantiate(m_ShowAlertList[0].AlertObj);
-            // A ViewBase that is not an AlertHandler makes this cast throw.
-            AlertHandler alert = (AlertHandler)m_alertView.GetComponent<ViewBase>();
+            // A prefab without an AlertHandler view is dropped from the queue below.
+            AlertHandler alert = m_alertView.GetComponent<ViewBase>() as AlertHandler;
             if (alert != null) {
                 //显示弹框提示的标题、内容
                 m_AlertCamera.transform.gameObject.SetActive(true);
@@ -251,6 +251,9 @@ public class AlertManager : ViewBase,EventHandler {
                 m_IsShowAlert = true;
             } else {
                 Debug.LogWarning("弹出框创建了对象，但是无法拿到调用接口");
+                Destroy(m_alertView);
+                m_alertView = null;
+                m_ShowAlertList.RemoveAt(0);
             }
         } else {
             Debug.LogWarning("弹出框的预制件对象未找到");

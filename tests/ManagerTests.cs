@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The managers of the first scene: the config tables DBManager loads and the run-time atlases.
+// The managers of the first scene: the config tables and data DBManager keeps, the alerts and the run-time atlases.
 public class ManagerTests
 {
     [Fact]
@@ -16,6 +16,19 @@ public class ManagerTests
             Assert.Equal("1,4,7,10,13", db.m_RuleConfig.F_GetRuleInfoById(1));
             Assert.Equal((EM_LineStyle)2, db.m_RuleConfig.F_GetPivotById(2));
             Assert.Equal(new Color(1f, 0f, 0f), db.m_RuleConfig.F_GetLineColorById(1));
+        }
+    }
+
+    [Fact]
+    public void AnAlertWithoutAHandlerIsDroppedAndTheNextShows()
+    {
+        using (Play play = new Play())
+        {
+            play.Until("Camera/UserLoginView/LoginPanel");
+            play.Control.m_AlertMgr.F_ShowAlert(EngineLoop.MakePrefab(new GameObject("Bare")), "");
+            play.Control.m_AlertMgr.F_ShowAlert(EM_AlertStyle.ContactUs, "");
+            play.Until("alertCamera/ContactUs_pre(Clone)");
+            Assert.Null(Host.Find("Bare(Clone)"));
         }
     }
 
