@@ -308,9 +308,9 @@ public class LevelDB : DataBase
   // 玩家创建点数
   public void F_ChangePlayerPoint(long changeNum)
   {
-    // The change is applied only if the result is strictly positive. A change that would bring the
-    // balance to zero or below is dropped without any effect.
-    if (m_NowPoint + changeNum > 0)
+    // The change is applied only if the result is not negative. A change that would bring the
+    // balance below zero is dropped without any effect.
+    if (m_NowPoint + changeNum >= 0)
     {
       F_SetPlayerPoint(m_NowPoint + changeNum);
     }
