@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Xml;
+using System.Globalization;
 
 public class LevelDB : DataBase
 {
@@ -496,7 +497,7 @@ public class LevelDB : DataBase
 
       for (int i = 0; i < MultipleStr.Length; i++)
       {
-        m_Multiple.Add(float.Parse(MultipleStr[i]));
+        m_Multiple.Add(float.Parse(MultipleStr[i], CultureInfo.InvariantCulture));
       }
       m_selMultIndex = m_Multiple.Count - 1;
     }
@@ -550,12 +551,12 @@ public class LevelDB : DataBase
 
       //倍率
       float MaxBet = m_Multiple[m_Multiple.Count - 1];//当前最大倍数
-      float NewBet = float.Parse(MultipleStr[MultipleStr.Length - 1]);//newBet
+      float NewBet = float.Parse(MultipleStr[MultipleStr.Length - 1], CultureInfo.InvariantCulture);//newBet
 
       // 是否是新BET
       if (NewBet > MaxBet)
       {
-        m_NewBetCanUse = float.Parse(MultipleStr[MultipleStr.Length - 1]);
+        m_NewBetCanUse = float.Parse(MultipleStr[MultipleStr.Length - 1], CultureInfo.InvariantCulture);
       }
       else
       {
@@ -567,7 +568,7 @@ public class LevelDB : DataBase
       m_Multiple.Clear();
       for (int i = 0; i < MultipleStr.Length; i++)
       {
-        m_Multiple.Add(float.Parse(MultipleStr[i]));
+        m_Multiple.Add(float.Parse(MultipleStr[i], CultureInfo.InvariantCulture));
       }
 
       m_ControlMgr.m_EventMgr.SendEvent(EM_GAMEEVENT.PlayerInfoChange, null, null);
@@ -593,7 +594,7 @@ public class LevelDB : DataBase
           {
             string[] BetNum = bet.Split('_');
             //关卡图标可用的倍数
-            tmpInfo.IconBet.Add(float.Parse(BetNum[0]), int.Parse(BetNum[1]));
+            tmpInfo.IconBet.Add(float.Parse(BetNum[0], CultureInfo.InvariantCulture), int.Parse(BetNum[1]));
           }
         }
       }
@@ -623,7 +624,7 @@ public class LevelDB : DataBase
       m_PlayerPayInfo.m_PassTime = int.Parse(node.Attributes["lasttime"].Value);
       m_PlayerPayInfo.m_PayInterval = int.Parse(node.Attributes["onetime"].Value);
       m_PlayerPayInfo.m_PayNum = int.Parse(node.Attributes["claimgold"].Value);
-      m_PlayerPayInfo.m_PartPay = float.Parse(node.Attributes["onegold"].Value);
+      m_PlayerPayInfo.m_PartPay = float.Parse(node.Attributes["onegold"].Value, CultureInfo.InvariantCulture);
       m_PlayerPayInfo.m_GetPay = int.Parse(node.Attributes["bonus"].Value);
       m_PlayerPayInfo.m_stu = int.Parse(node.Attributes["stu"].Value) == 1 ? true : false;
       if (node.Attributes["bagnum"] != null)

@@ -1,4 +1,5 @@
 using System.Xml;
+using System.Globalization;
 using System.Collections.Generic;
 
 /// <summary>
@@ -265,7 +266,7 @@ public class MissionDB : DataBase {
                 }
                 temp.FreeTime = int.Parse(SlotNodeList[i].Attributes["free"].Value);
                 temp.FreeAll = int.Parse(SlotNodeList[i].Attributes["freenum"].Value);
-                temp.FreeBonusAll = float.Parse(SlotNodeList[i].Attributes["freebonus"].Value);
+                temp.FreeBonusAll = float.Parse(SlotNodeList[i].Attributes["freebonus"].Value, CultureInfo.InvariantCulture);
                 temp.MiniGame = int.Parse(SlotNodeList[i].Attributes["game"].Value);
                 if (SlotNodeList[i].Attributes["gametype"] != null)
                 {
@@ -303,15 +304,15 @@ public class MissionDB : DataBase {
                 {
                     temp.FileSize = long.Parse(SlotNodeList[i].Attributes["resize"].Value);//文件大小
                 }
-                temp.LastUseBet = float.Parse(SlotNodeList[i].Attributes["defBet"].Value);
+                temp.LastUseBet = float.Parse(SlotNodeList[i].Attributes["defBet"].Value, CultureInfo.InvariantCulture);
                 if (SlotNodeList[i].Attributes["levelbet"] != null)
                 {
-                    temp.ConstUseBet = float.Parse(SlotNodeList[i].Attributes["levelbet"].Value);//注码
+                    temp.ConstUseBet = float.Parse(SlotNodeList[i].Attributes["levelbet"].Value, CultureInfo.InvariantCulture);//注码
                 }
                 // isOpen == 0 means locked. Any other value unlocks the level.
                 temp.islcok = int.Parse( SlotNodeList[i].Attributes["isOpen"].Value)==0;//是否开启
                 temp.isRace = int.Parse(SlotNodeList[i].Attributes["istm"].Value)==1;//是否是锦标赛
-                temp.NeedVer = float.Parse(SlotNodeList[i].Attributes["sv"].Value);
+                temp.NeedVer = float.Parse(SlotNodeList[i].Attributes["sv"].Value, CultureInfo.InvariantCulture);
 
                 if (SlotNodeList[i].Attributes["stype"] != null)
                 {
@@ -392,7 +393,7 @@ public class MissionDB : DataBase {
                         foreach (string info in iconMulSet)
                         {
                             string[] iconMul = info.Split('_');
-                            temp.IconBet.Add(float.Parse(iconMul[0]), int.Parse(iconMul[1]));
+                            temp.IconBet.Add(float.Parse(iconMul[0], CultureInfo.InvariantCulture), int.Parse(iconMul[1]));
                         }
                     }
                 }
@@ -451,7 +452,7 @@ public class MissionDB : DataBase {
                     m_MissionDic[index].name = SlotNodeList[i].Attributes["name"].Value;
                     m_MissionDic[index].FreeTime = int.Parse(SlotNodeList[i].Attributes["free"].Value);
                     m_MissionDic[index].MiniGame = int.Parse(SlotNodeList[i].Attributes["game"].Value);
-                    m_MissionDic[index].LastUseBet = float.Parse(SlotNodeList[i].Attributes["defBet"].Value);
+                    m_MissionDic[index].LastUseBet = float.Parse(SlotNodeList[i].Attributes["defBet"].Value, CultureInfo.InvariantCulture);
                     m_MissionDic[index].islcok = int.Parse(SlotNodeList[i].Attributes["isOpen"].Value) == 0;//是否开启
                     m_MissionDic[index].isRace = int.Parse(SlotNodeList[i].Attributes["istm"].Value) == 1;//是否是锦标赛
 

@@ -3,6 +3,7 @@ using System.Collections;
 using Facebook;
 using System.Collections.Generic;
 using System.Xml;
+using System.Globalization;
 
 public class PhoneHelper : ViewBase
 {
@@ -58,7 +59,7 @@ public class PhoneHelper : ViewBase
         AndroidSlotUitlsClass = m_ControlMgr.m_DBMgr.F_GetStrById(50006);
         AndroidBillingClass = m_ControlMgr.m_DBMgr.F_GetStrById(50007);
         m_PublicKey = m_ControlMgr.m_DBMgr.F_GetStrById(50008);
-        m_gameVer       = float.Parse(m_ControlMgr.m_DBMgr.F_GetStrById(50009));
+        m_gameVer       = float.Parse(m_ControlMgr.m_DBMgr.F_GetStrById(50009), CultureInfo.InvariantCulture);
     }
     #region 功能模块
     #region 支付模块
@@ -527,7 +528,7 @@ public class PhoneHelper : ViewBase
             else
             {
                 m_IsCheckVer = true;
-                float.TryParse(node.Attributes["version"].Value, out newVer);
+                float.TryParse(node.Attributes["version"].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out newVer);
 
                 m_serverUrl = "http://" + node.Attributes["server"].Value + "/slot/";
                 m_GooglePlayAdd = node.Attributes["rate"].Value;

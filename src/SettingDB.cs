@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Xml;
 using System.IO;
+using System.Globalization;
 
 public class SettingDB : DataBase
 {
@@ -299,9 +300,8 @@ public class SettingDB : DataBase
                          string[] thirInfo = twoInfo[x].Split(new char[] { ',' });
                          tempMisSid = int.Parse(thirInfo[0]);
                          // float.Parse and the float ToString in GetSaveBetStr both use the
-                         // current culture, so the stored text reads back the same way under the
-                         // same culture.
-                         tempUseBet = float.Parse(thirInfo[1]);
+                         // invariant culture, so a decimal comma never meets the field separator.
+                         tempUseBet = float.Parse(thirInfo[1], CultureInfo.InvariantCulture);
                          if (m_UseBetInfo.ContainsKey(tempMisSid))
                          {
                              m_UseBetInfo[tempMisSid] = tempUseBet;
@@ -341,7 +341,7 @@ public class SettingDB : DataBase
             {
                str += "|";
             }
-            str = str + info.Key + "," + info.Value.ToString();
+            str = str + info.Key + "," + info.Value.ToString(CultureInfo.InvariantCulture);
         }
 
         return str;
@@ -408,7 +408,7 @@ public class SettingDB : DataBase
         // At version 1.15 or below, the flag stays 0 and the check repeats on every apply.
         if (m_BaseInfoFile.Clean4_5Res == 0)
         {
-            float tempNum = float.Parse(m_ControlMgr.m_DBMgr.F_GetStrById(50009));
+            float tempNum = float.Parse(m_ControlMgr.m_DBMgr.F_GetStrById(50009), CultureInfo.InvariantCulture);
             if (tempNum > 1.15f)
             {
                 //只有在版本大於1.15的時候才進行刪除，否則不刪除
@@ -1264,7 +1264,7 @@ public class SettingDB : DataBase
         XmlNode nodeTemp = m_xmlDoc.SelectSingleNode("player");
         if (nodeTemp != null)
         {
-            float money = float.Parse(nodeTemp.Attributes["highwin"].Value);
+            float money = float.Parse(nodeTemp.Attributes["highwin"].Value, CultureInfo.InvariantCulture);
             // Values of a million or more are shown in millions with "n0" rounding, for example
             // 3,400,000 becomes "3M".
             if (money >= 1000000)
@@ -1276,7 +1276,7 @@ public class SettingDB : DataBase
                 m_SelfLog.HightWin = money.ToString("n0");
             }
 
-            money = float.Parse(nodeTemp.Attributes["ration"].Value);
+            money = float.Parse(nodeTemp.Attributes["ration"].Value, CultureInfo.InvariantCulture);
             // The ratio uses M at a million and K at a thousand, for example 12,000 becomes
             // "12K:1" and 850 becomes "850:1".
             if (money >= 1000000)

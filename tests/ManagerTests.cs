@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -16,6 +17,22 @@ public class ManagerTests
             Assert.Equal("1,4,7,10,13", db.m_RuleConfig.F_GetRuleInfoById(1));
             Assert.Equal((EM_LineStyle)2, db.m_RuleConfig.F_GetPivotById(2));
             Assert.Equal(new Color(1f, 0f, 0f), db.m_RuleConfig.F_GetLineColorById(1));
+        }
+    }
+
+    [Fact]
+    public void UnderADecimalCommaCultureTheVersionMachinesAndSavedBetsReadAsSent()
+    {
+        using (Play play = new Play())
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            play.ToGame(); // the machine's version "1.0" is not above the game's
+            Assert.Equal(1.2f, play.Control.m_PhoneHelper.V_GameVer);
+            play.Control.m_DBMgr.m_SettingDB.F_SaveMissionUseBet(3, 0.5f);
+            play.Restart();
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            play.Until("Camera/UserLoginView");
+            Assert.Equal(0.5f, play.Control.m_DBMgr.m_SettingDB.F_GetMissionUseBet(3));
         }
     }
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Xml;
+using System.Globalization;
 
 namespace NetManager
 {
@@ -36,7 +37,7 @@ namespace NetManager
 
                 foreach (DictionaryEntry de in Parameter)
                 {
-                    par.AddField(de.Key.ToString(), de.Value.ToString());
+                    par.AddField(de.Key.ToString(), System.Convert.ToString(de.Value, CultureInfo.InvariantCulture));
                 }
             }
 
@@ -99,7 +100,7 @@ namespace NetManager
                     {
                         Url += "&";
                     }
-                    Url = Url + de.Key.ToString() + "=" + de.Value.ToString();
+                    Url = Url + de.Key.ToString() + "=" + System.Convert.ToString(de.Value, CultureInfo.InvariantCulture);
                 }
             }
             StartCoroutine(GetInfo(Url, callBackFun));
