@@ -326,7 +326,7 @@ public class PhoneHelper : ViewBase
         else
         {
 
-            Debug.LogWarning("选择好友成功：" + result.Text + "AccessToken=" + FB.AccessToken);
+            Debug.LogWarning("选择好友成功：" + result.Text);
             string Request = string.Empty;
             string recFBID = string.Empty;
             string recDID = string.Empty;

@@ -294,8 +294,13 @@ public class PopupTests
             Assert.Equal(new[] { "Bob", "Cid" }, new[] { Play.Label("Invite_0/InviteName"), Play.Label("Invite_1/InviteName") });
             play.Send("Invite_0", "OnClickYes");
             Assert.NotNull(Host.Find("Invite_0/BtnAdd"));
+            List<string> log = new List<string>();
+            System.Action<string> sink = EngineLoop.LogSink;
+            EngineLoop.LogSink = s => { log.Add(s); sink(s); };
             play.Send("FriendSystem_pre(Clone)", "OnClickInvite");
             play.Until(Friends + "InviteEndPanel");
+            EngineLoop.LogSink = sink;
+            Assert.DoesNotContain(log, s => s.Contains(FB.AccessToken)); // the sign-in token stays out of the log
             Assert.Null(Host.Find(Friends + "InvitePanel"));
             Assert.Empty(EngineLoop.Exceptions);
         }
