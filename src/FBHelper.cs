@@ -11,8 +11,8 @@ public class FBHelper : ViewBase
     public bool V_IsInitSuccess=false;
     
     /// <summary>
-    /// One timer shared by all three timeouts. Overlapping waits add to it together and reset it
-    /// together.
+    /// One timer shared by all three timeouts. Each request starts it from zero; overlapping waits
+    /// add to it together and reset it together.
     /// </summary>
     private float m_FBCount=0f;
     /// <summary>
@@ -42,6 +42,7 @@ public class FBHelper : ViewBase
         // OnInitComplete calls back.
         FB.Init(OnInitComplete, OnHideUnity,null);
 
+        m_FBCount=0f;
         m_StartInit=true;
 
     }
@@ -78,6 +79,8 @@ public class FBHelper : ViewBase
                 if(InitCompleteCallBack!=null)
                 {
                     InitCompleteCallBack(string.Empty);
+                    // A late OnInitComplete then does not call back a second time.
+                    InitCompleteCallBack=null;
                 }
             }
         }
@@ -239,6 +242,7 @@ public class FBHelper : ViewBase
     //传送响应nickname和好友
     public void FB_GetUserNickNameAndFriend(NetManager.RequestCallbackStringTable CompleteCallBack)
     {
+        m_FBCount=0f;
         m_StartNick=true;
         NickNameCompleteCallBack=CompleteCallBack;
         FB.API("me",Facebook.HttpMethod.GET,JustMe_Callback);
@@ -246,6 +250,7 @@ public class FBHelper : ViewBase
     public void FB_GetUserFriend()
     {
         Debug.LogError("FB_GetUserFriend");
+        m_FBCount=0f;
         m_StartFriend=true;
         FB.API("me?fields=id,first_name,friends.limit(50).fields(first_name,id)",Facebook.HttpMethod.GET,Friend_Callback);
     }
@@ -268,10 +273,11 @@ public class FBHelper : ViewBase
             Debug.Log("收到个人信息返回信息："+result.Text);
             Dictionary<string,string> _UserInfo=NickNameJSON(result.Text);
                 
-            m_ControlMgr.m_DBMgr.m_LvDB.V_UserNickName=_UserInfo["first_name"];//直接存到lv里，好友请求得到的存在servers里面
-            Debug.Log(_UserInfo["first_name"]);
+            // Without a first name the stored nickname stands in, as on an error.
+            m_ControlMgr.m_DBMgr.m_LvDB.V_UserNickName=_UserInfo.ContainsKey("first_name")?_UserInfo["first_name"]:m_ControlMgr.m_DBMgr.m_SettingDB.V_FBNickName;//直接存到lv里，好友请求得到的存在servers里面
+            Debug.Log(m_ControlMgr.m_DBMgr.m_LvDB.V_UserNickName);
             m_ControlMgr.m_DBMgr.m_SettingDB.V_FBNickName=m_ControlMgr.m_DBMgr.m_LvDB.V_UserNickName;//记录操作性昵称
-            m_ControlMgr.m_DBMgr.m_LvDB.V_FBHeadImgAddress=(string)result.Text;
+            m_ControlMgr.m_DBMgr.m_LvDB.V_FBHeadImgAddress=GetPictureURL(FB.UserId);
 
         }
         if(NickNameCompleteCallBack!=null)
@@ -369,6 +375,8 @@ public class FBHelper : ViewBase
                 if (NickNameCompleteCallBack!=null)
                 {
                     NickNameCompleteCallBack(string.Empty);
+                    // A late JustMe_Callback then does not call back a second time.
+                    NickNameCompleteCallBack=null;
                 }
             }
         }

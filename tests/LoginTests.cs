@@ -80,6 +80,25 @@ public class LoginTests
     }
 
     [Fact]
+    public void AFacebookProfileWithoutAFirstNameLoadsWithTheStoredNickname()
+    {
+        string name = FB.LocalUserName;
+        FB.LocalUserName = null;
+        try
+        {
+            using (Play play = new Play())
+            {
+                play.Until("Camera/UserLoginView/LoginPanel");
+                play.Send("LoginPanel", "OnClickFBLogin");
+                bool loginShown;
+                Assert.Equal(1f, LoadToLobby(play, out loginShown)[^1]);
+                Assert.Equal(play.Control.m_DBMgr.m_SettingDB.V_FBNickName, play.Control.m_DBMgr.m_LvDB.V_UserNickName);
+            }
+        }
+        finally { FB.LocalUserName = name; }
+    }
+
+    [Fact]
     public void HelpOpensContactUsEscapeClosesItThenEscapeAndYesQuit()
     {
         using (Play play = new Play())

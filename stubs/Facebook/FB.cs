@@ -118,6 +118,8 @@ public sealed class FB
                 { "id", LocalUserId },
                 { "first_name", LocalUserName },
             };
+            // A profile without a first name leaves the field out.
+            if (LocalUserName == null) me.Remove("first_name");
             if (args.Contains("friends"))
             {
                 List<object> friends = new List<object>();
