@@ -41,6 +41,13 @@ public class DBManager : ViewBase{
         m_waitTime.Enabled = true; //是否执行System.Timers.Timer.Elapsed事件；
     }
 
+    // The timer stops with the manager.
+    void OnDestroy() {
+        if (m_waitTime != null) {
+            m_waitTime.Dispose();
+        }
+    }
+
     //处理5分钟定时事件，读取一下服务器玩家金币数量信息
     public void theout(object source, ElapsedEventArgs e) {
         m_IsNeedGetInfo = true;

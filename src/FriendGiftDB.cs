@@ -270,7 +270,7 @@ public class FriendGiftDB : DataBase
         m_xmlDoc.LoadXml(xml);
         XmlNodeList result = m_xmlDoc.SelectNodes("root/win");
 
-        if (result != null)
+        if (result != null && result.Count > 0)
         {
             if (result.Count > 0)
             {
@@ -283,8 +283,7 @@ public class FriendGiftDB : DataBase
                     m_getFBInviteNum = result[i].Attributes["value"].Value;
                     m_getFBInviteBonus = result[i].Attributes["bonus"].Value;
                 }
-                // With no win elements the flag is left as it was; it is reset to false only when
-                // SelectNodes returns null.
+                // A reply with no win elements resets the flag to false below.
                 m_ifGetFBInviteInfo = true;
             }
         }

@@ -147,13 +147,12 @@ public class MissionDB : DataBase {
     }
     /// <summary>
     /// Returns the Index-th entry in ascending key order, which is not necessarily the level whose
-    /// Index field equals the argument. Index == Count passes the range check, falls through the
-    /// loop and returns null without logging.
+    /// Index field equals the argument. An index out of range logs an error and returns null.
     /// </summary>
     public MissionInfo F_GetChapterInfoByIndex(int Index)
     {
         int i = 0;
-        if(Index>m_MissionDic.Count || Index<0)
+        if(Index>=m_MissionDic.Count || Index<0)
         {
             UnityEngine.Debug.LogError("没有找到对应index下的章节信息，章节序号为：" + Index);
         }
