@@ -100,7 +100,7 @@ namespace NetManager
                     {
                         Url += "&";
                     }
-                    Url = Url + de.Key.ToString() + "=" + System.Convert.ToString(de.Value, CultureInfo.InvariantCulture);
+                    Url = Url + de.Key.ToString() + "=" + System.Uri.EscapeDataString(System.Convert.ToString(de.Value, CultureInfo.InvariantCulture));
                 }
             }
             StartCoroutine(GetInfo(Url, callBackFun));
