@@ -1,7 +1,8 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
-// The managers of the first scene: the config tables DBManager loads and the run-time atlases.
+// The managers of the first scene: the config tables and data DBManager keeps, the alerts and the run-time atlases.
 public class ManagerTests
 {
     [Fact]
@@ -16,6 +17,48 @@ public class ManagerTests
             Assert.Equal("1,4,7,10,13", db.m_RuleConfig.F_GetRuleInfoById(1));
             Assert.Equal((EM_LineStyle)2, db.m_RuleConfig.F_GetPivotById(2));
             Assert.Equal(new Color(1f, 0f, 0f), db.m_RuleConfig.F_GetLineColorById(1));
+        }
+    }
+
+    [Fact]
+    public void UnderADecimalCommaCultureTheVersionMachinesAndSavedBetsReadAsSent()
+    {
+        using (Play play = new Play())
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            play.ToGame(); // the machine's version "1.0" is not above the game's
+            Assert.Equal(1.2f, play.Control.m_PhoneHelper.V_GameVer);
+            play.Control.m_DBMgr.m_SettingDB.F_SaveMissionUseBet(3, 0.5f);
+            play.Restart();
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            play.Until("Camera/UserLoginView");
+            Assert.Equal(0.5f, play.Control.m_DBMgr.m_SettingDB.F_GetMissionUseBet(3));
+        }
+    }
+
+    [Fact]
+    public void ASpinOfTheWholeBalanceLeavesNoCoins()
+    {
+        Play p = new Play();
+        p.Server.StartGold = 25;
+        using (Play play = p.ToGame())
+        {
+            play.Until(() => Play.Label("GameConsole_pre/GoldNum") == "25", "the coins never showed");
+            play.Send("GameConsole_pre", "OnClickSpin");
+            Assert.Equal(0, play.Control.m_DBMgr.m_LvDB.V_GetNowPoint);
+        }
+    }
+
+    [Fact]
+    public void AnAlertWithoutAHandlerIsDroppedAndTheNextShows()
+    {
+        using (Play play = new Play())
+        {
+            play.Until("Camera/UserLoginView/LoginPanel");
+            play.Control.m_AlertMgr.F_ShowAlert(EngineLoop.MakePrefab(new GameObject("Bare")), "");
+            play.Control.m_AlertMgr.F_ShowAlert(EM_AlertStyle.ContactUs, "");
+            play.Until("alertCamera/ContactUs_pre(Clone)");
+            Assert.Null(Host.Find("Bare(Clone)"));
         }
     }
 
