@@ -60,8 +60,8 @@ public class RewardBoxNew_pre : ViewBase {
 
     private int m_BoxAnimMaxCount = 15;
     /// <summary>
-    /// A special animation ends after this many completed loops; long symbols use 39, the others
-    /// 27.
+    /// A special animation ends after this many frames (its handle calls back on each); long
+    /// symbols use 39, the others 27.
     /// </summary>
     private int m_AnimMaxCount = 27;	  //默认只有一种Icon有动画 
 
@@ -220,6 +220,8 @@ public class RewardBoxNew_pre : ViewBase {
         m_NeedShowAnim = true;
         m_ShowBonus = false;
         m_ShowScatter = false;
+        m_ShowIcon_8 = false;
+        m_ShowIcon_9 = false;
         m_ShowWild = false;
         m_ShowLongIcon = false;
         m_showBox = false;
@@ -356,7 +358,7 @@ public class RewardBoxNew_pre : ViewBase {
             IconImg.enabled = false;
             if (!m_WildAnim.IsPlayingAnim) {
                 m_AnimCount = 0;
-                m_WildAnim.F_StartPlayAnim(true, true, null, string.Empty);
+                m_WildAnim.F_StartPlayAnim(true, true, this.gameObject, "PlayAnimLastFrame");
                 m_ControlMgr.m_EventMgr.SendEvent(EM_GAMEEVENT.StartPlayIconAnim, m_IconInSlotIndex);
             }
         }
@@ -370,7 +372,7 @@ public class RewardBoxNew_pre : ViewBase {
             IconAnim.enabled = false;
             if (!m_Icon_8_Anim.IsPlayingAnim) {
                 m_AnimCount = 0;
-                m_Icon_8_Anim.F_StartPlayAnim(true, true, null, string.Empty);
+                m_Icon_8_Anim.F_StartPlayAnim(true, true, this.gameObject, "PlayAnimLastFrame");
                 m_ControlMgr.m_EventMgr.SendEvent(EM_GAMEEVENT.StartPlayIconAnim, m_IconInSlotIndex);
             }
         }
@@ -381,7 +383,7 @@ public class RewardBoxNew_pre : ViewBase {
             IconAnim.enabled = false;
             if (!m_Icon_9_Anim.IsPlayingAnim) {
                 m_AnimCount = 0;
-                m_Icon_9_Anim.F_StartPlayAnim(true, true, null, string.Empty);
+                m_Icon_9_Anim.F_StartPlayAnim(true, true, this.gameObject, "PlayAnimLastFrame");
                 m_ControlMgr.m_EventMgr.SendEvent(EM_GAMEEVENT.StartPlayIconAnim, m_IconInSlotIndex);
             }
         }
@@ -417,13 +419,13 @@ public class RewardBoxNew_pre : ViewBase {
         m_AnimCount = 0;
         if (m_ShowBonus) {
             if (!m_BounsAnim.IsPlayingAnim) {
-                m_BounsAnim.F_StartPlayAnim(true, true, null, string.Empty);
+                m_BounsAnim.F_StartPlayAnim(true, true, this.gameObject, "PlayAnimLastFrame");
                 m_ControlMgr.m_EventMgr.SendEvent(EM_GAMEEVENT.StartPlayIconAnim, m_IconInSlotIndex);
             }
         }
         else if (m_ShowScatter) {
             if (!m_ScatterAnim.IsPlayingAnim) {
-                m_ScatterAnim.F_StartPlayAnim(true, true, null, string.Empty);
+                m_ScatterAnim.F_StartPlayAnim(true, true, this.gameObject, "PlayAnimLastFrame");
                 m_ControlMgr.m_EventMgr.SendEvent(EM_GAMEEVENT.StartPlayIconAnim, m_IconInSlotIndex);
             }
         }
@@ -438,7 +440,7 @@ public class RewardBoxNew_pre : ViewBase {
 
             if (!m_LongIconAnim.IsPlayingAnim) {
                 m_AnimCount = 0;
-                m_LongIconAnim.F_StartPlayAnim(true, true, null, string.Empty);
+                m_LongIconAnim.F_StartPlayAnim(true, true, this.gameObject, "PlayAnimLastFrame");
             }
         }
     }
@@ -467,8 +469,8 @@ public class RewardBoxNew_pre : ViewBase {
     /// 播放一次特殊图标动画
     /// </summary>
     private void PlayAnimLastFrame() {
-        // Called once per completed loop; after more than m_AnimMaxCount loops the end is sent and
-        // every animation stops.
+        // Called on each frame of a special animation; after more than m_AnimMaxCount frames the end
+        // is sent and every animation stops.
         m_AnimCount++;
 
         if (m_AnimCount > m_AnimMaxCount) {

@@ -79,6 +79,20 @@ public class GameTests
         }
     }
 
+    // A winning symbol's own animation (icon 8 here) ends after its frames.
+    [Fact]
+    public void AWinningSymbolsAnimationEndsByItself()
+    {
+        using (Play play = ToGame(new Play()))
+        {
+            Spin(play, "2,8,3,4,8,5,6,8,7,1,8,9,2,3,4");
+            UISprite anim = Host.Find("reward_0/Box_0/SpecAnimImg").GetComponent<UISprite>();
+            Assert.Equal("Anim_icon_8_Anim", anim.atlas.name);
+            play.Until(() => !anim.enabled, "the icon 8 animation never ended");
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
     [Fact]
     public void FreeSpinsRunByThemselvesWithoutCostThenShowTheirTotal()
     {
