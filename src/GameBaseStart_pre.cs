@@ -20,8 +20,8 @@ public class GameBaseStart_pre : ViewBase {
 	private void InitWin() 
 	{
 		string[] winStr = m_StartWinInfo["startBtn"].ToString().Split(',');
-		float x = float.Parse(winStr[0]);
-		float y = float.Parse(winStr[1]);
+		float x = float.Parse(winStr[0], System.Globalization.CultureInfo.InvariantCulture);
+		float y = float.Parse(winStr[1], System.Globalization.CultureInfo.InvariantCulture);
 		StartBtn.transform.localPosition = new Vector3(x, y, StartBtn.transform.localPosition.z);
 	}
 

@@ -37,8 +37,8 @@ public class InfoAddMulit_pre : ViewBase {
 		{
 			// Size entries are "x,y" scale factors; z stays 1.
 			string[] valStr = m_gameInfo["MutilLabSize"].ToString().Split(',');
-			float size_x = float.Parse(valStr[0]);
-			float size_y = float.Parse(valStr[1]);
+			float size_x = float.Parse(valStr[0], System.Globalization.CultureInfo.InvariantCulture);
+			float size_y = float.Parse(valStr[1], System.Globalization.CultureInfo.InvariantCulture);
 			AddMulit.transform.localScale = new Vector3(size_x, size_y, 1);
 		}
 		
