@@ -310,9 +310,10 @@ public class GameConsole_pre : ViewBase,EventHandler {
             case EM_GAMEEVENT.DelayCoinsAdd:
                 float speed = 0;
                 // Slows both count-ups to a tenth of the remaining amount per second, about ten
-                // seconds to finish. E.g. 5,000 coins to go counts at 500 per second.
+                // seconds to finish. E.g. 5,000 coins to go counts at 500 per second. A coin count
+                // going down keeps its negative speed.
                 speed = Mathf.Abs(m_ChangeGoldNum) / 10;
-                m_GoldChangeSpeed = speed;
+                m_GoldChangeSpeed = m_NewGoldAddNum ? speed : -speed;
                 speed = Mathf.Abs(m_NewWinNum) / 10;
                 m_WinChangeSpeed = speed;
                 break;
@@ -745,7 +746,7 @@ public class GameConsole_pre : ViewBase,EventHandler {
         if (m_NewWinNum > m_winNum)
         {
             m_ChangeWinNum = m_winNum;
-            m_WinChangeSpeed = ChangeGoldSpeedByValue((int)m_NewWinNum);
+            m_WinChangeSpeed = ChangeGoldSpeedByValue(m_NewWinNum);
             m_IsWinChange = true;
         }
     }
