@@ -105,6 +105,10 @@ public class LvExpShow_pre : ViewBase, EventHandler {
         }
         else
         {
+            // A gain still animating ends here, so its tween no longer drives the bar.
+            m_AnimPlay = false;
+            AddExpAnim.enabled = false;
+            AddExpAnim.Reset();
             m_UpLevelPercent = m_NeedUpInfo;
             ExpSlider.sliderValue = m_UpLevelPercent;
         }
