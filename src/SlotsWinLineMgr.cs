@@ -179,8 +179,8 @@ public class SlotsWinLineMgr :ViewBase, EventHandler {
             {
                 case EM_RewardStyle.noReward:
                     {
-                        CheckIsEndFreeSpin(true);
-                        if(!m_WaitFreeSpinBox)
+                        // No CanSpin while the free-spin end box shows; closing it sends one.
+                        if(!CheckIsEndFreeSpin(true))
                         {
                                 m_ControlMgr.m_EventMgr.SendEvent(EM_GAMEEVENT.CanSpin, null, null);
                         }
