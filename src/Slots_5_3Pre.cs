@@ -1106,6 +1106,8 @@ public class Slots_5_3Pre : ViewBase ,EventHandler {
 	private void EndBeforeBounsAnim(int index)
 	{
 		if(m_bonusList[index] > 0) {
+			m_bonusList[index] = 0;
+			
 			CreateFreeSpinAniObj(index);
 			
 		
