@@ -130,8 +130,8 @@ public class BigWinPopEff_pre : ViewBase, AlertHandler,EventHandler
     //动画计时
     void initTime()
     {
-        // Fires every m_delayTime, 2000 ms. AutoReset stays true and the timer is never disabled,
-        // so m_NeedQuit is simply set true again.
+        // Fires every m_delayTime, 2000 ms. AutoReset stays true and the timer runs until the
+        // pop-up is destroyed, so m_NeedQuit is simply set true again.
         m_waitTime = new System.Timers.Timer();
         m_waitTime.Interval = m_delayTime;
         m_waitTime.Elapsed += new ElapsedEventHandler(theout);
@@ -141,6 +141,12 @@ public class BigWinPopEff_pre : ViewBase, AlertHandler,EventHandler
     public void theout(object source, System.Timers.ElapsedEventArgs e)
     {
         m_NeedQuit = true;
+    }
+
+    void OnDestroy()
+    {
+        // Closed before Start, the pop-up has no timer.
+        if (m_waitTime != null) { m_waitTime.Dispose(); }
     }
 
     #region 动画消息

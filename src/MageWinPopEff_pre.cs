@@ -147,14 +147,20 @@ public class MageWinPopEff_pre : ViewBase, AlertHandler,EventHandler
         m_waitTime = new System.Timers.Timer();
         m_waitTime.Interval = m_delayTime;
         m_waitTime.Elapsed += new ElapsedEventHandler(theout);
-        // AutoReset keeps firing every 2000 ms. The flag being set again has no further effect
-        // once the alert is closed.
+        // AutoReset keeps firing every 2000 ms until the pop-up is destroyed. The flag being set
+        // again has no further effect once the alert is closed.
         m_waitTime.AutoReset = true;
         m_waitTime.Enabled = false;
     }
     public void theout(object source, ElapsedEventArgs e)
     {
         m_NeedQuit = true;
+    }
+
+    void OnDestroy()
+    {
+        // Closed before Start, the pop-up has no timer.
+        if (m_waitTime != null) { m_waitTime.Dispose(); }
     }
 
     void FontAnimPlayOnce()
