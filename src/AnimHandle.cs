@@ -108,7 +108,8 @@ public class AnimHandle
                 m_AnimPlayIndex++;
                 m_Delta -= m_AnimTime;
                 int AtlasIndex = countNowUseAtlas();
-                if (m_allAtlas.Count > AtlasIndex)
+                // A non-looping animation that just stopped stays on its last frame.
+                if (m_isPlaying && m_allAtlas.Count > AtlasIndex)
                 {
                     m_PlaySprite.atlas = m_allAtlas[AtlasIndex];
                     m_PlaySprite.spriteName = m_AnimPlayImg[AtlasIndex][m_localAtlasIndex];
