@@ -10,6 +10,7 @@ public class PlayGameMovie_pre : ViewBase, AlertHandler, EventHandler
     public UISprite MovieRimImg;
     private bool m_IsEndPlay = false;
     private AudioClip m_Audio;
+    private AudioSource m_EffSource;
     private string m_MoviePath = string.Empty;
     private string m_MovieRim = string.Empty;
     private string m_WaitAudio = string.Empty;
@@ -48,7 +49,7 @@ public class PlayGameMovie_pre : ViewBase, AlertHandler, EventHandler
         PlayMovie.gameObject.SetActive(true);
         // This audio plays even when sound effects are turned off in settings, unlike the other
         // alerts.
-        m_ControlMgr.m_SoundMgr.F_PlayNewAudioClip(m_Audio, false);
+        m_EffSource = m_ControlMgr.m_SoundMgr.F_PlayNewAudioClip(m_Audio, false);
     }
 
     #endregion
@@ -79,6 +80,12 @@ public class PlayGameMovie_pre : ViewBase, AlertHandler, EventHandler
     {
         Debug.Log(sender.Path + " has finished ");
         m_IsEndPlay = true;
+    }
+
+    void OnDestroy()
+    {
+        // The movie's sound ends with the alert, however it closes.
+        if (m_EffSource != null) { m_EffSource.Stop(); }
     }
     #endregion
 
