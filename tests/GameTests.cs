@@ -169,7 +169,7 @@ public class GameTests
     public void ASpinTheCoinsCannotPayShowsTheOfferAndDoesNotSpin()
     {
         Play p = new Play();
-        p.Server.StartGold = 30;
+        p.Server.StartGold = 25;
         using (Play play = ToGame(p))
         {
             play.Send("GameConsole_pre", "OnClickAdd");
@@ -180,10 +180,14 @@ public class GameTests
             play.Until("NotEnoughCoinBox_pre(Clone)");
             play.Send("NotEnoughCoinBox_pre(Clone)", "OnClickClose");
             WaitSpinReady(play);
-            Assert.Equal("30", Play.Label("GameConsole_pre/GoldNum"));
+            Assert.Equal("25", Play.Label("GameConsole_pre/GoldNum"));
             Assert.Equal("25", Play.Label("GameConsole_pre/TotalBet"));
-            Spin(play, Lose);
-            Assert.Equal("5", Play.Label("GameConsole_pre/GoldNum"));
+            // A bet of the whole balance is taken at once, leaving no coins.
+            play.Server.QueueSpin(new Dictionary<string, string> { { "icons", Lose } });
+            play.Send("GameConsole_pre", "OnClickSpin");
+            Assert.Equal(0, play.Control.m_DBMgr.m_LvDB.V_GetNowPoint);
+            WaitSpinReady(play);
+            Assert.Equal("0", Play.Label("GameConsole_pre/GoldNum"));
             Assert.Empty(EngineLoop.Exceptions);
         }
     }

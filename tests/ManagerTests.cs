@@ -37,19 +37,6 @@ public class ManagerTests
     }
 
     [Fact]
-    public void ASpinOfTheWholeBalanceLeavesNoCoins()
-    {
-        Play p = new Play();
-        p.Server.StartGold = 25;
-        using (Play play = p.ToGame())
-        {
-            play.Until(() => Play.Label("GameConsole_pre/GoldNum") == "25", "the coins never showed");
-            play.Send("GameConsole_pre", "OnClickSpin");
-            Assert.Equal(0, play.Control.m_DBMgr.m_LvDB.V_GetNowPoint);
-        }
-    }
-
-    [Fact]
     public void AnAlertWithoutAHandlerIsDroppedAndTheNextShows()
     {
         using (Play play = new Play())
