@@ -221,6 +221,8 @@ public class SpecialsTests
         play.Until(() => Application.loadedLevelName == "Scence" && Host.Find("MissionGroup_0/Mission_3") != null, "no way back to the lobby");
         play.Server.EndRaceIn(2);
         ToRace(play);
+        // The panel's countdown may start part of a second in and end early: the server's race ends now, before it.
+        play.Server.EndRaceIn(0);
         return play;
     }
 
