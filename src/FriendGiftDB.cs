@@ -272,20 +272,17 @@ public class FriendGiftDB : DataBase
 
         if (result != null && result.Count > 0)
         {
-            if (result.Count > 0)
+
+            // With several win elements only the last one's values are kept.
+            for (int i = 0; i < result.Count; ++i)
             {
 
-                // With several win elements only the last one's values are kept.
-                for (int i = 0; i < result.Count; ++i)
-                {
-
-                    m_getFBInviteID = int.Parse(result[i].Attributes["bid"].Value);
-                    m_getFBInviteNum = result[i].Attributes["value"].Value;
-                    m_getFBInviteBonus = result[i].Attributes["bonus"].Value;
-                }
-                // A reply with no win elements resets the flag to false below.
-                m_ifGetFBInviteInfo = true;
+                m_getFBInviteID = int.Parse(result[i].Attributes["bid"].Value);
+                m_getFBInviteNum = result[i].Attributes["value"].Value;
+                m_getFBInviteBonus = result[i].Attributes["bonus"].Value;
             }
+            // A reply with no win elements resets the flag to false below.
+            m_ifGetFBInviteInfo = true;
         }
         else
         {
