@@ -82,6 +82,12 @@ public sealed class Play : IDisposable
         return (T)o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
     }
 
+    // A server reply the stand-in server does not give, handed to the game's own (private) reply handler.
+    public static void Reply(object db, string handler, string xml)
+    {
+        db.GetType().GetMethod(handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(db, new object[] { xml });
+    }
+
     // A label's text on the screen.
     public static string Label(string path)
     {

@@ -169,8 +169,7 @@ public class PopupTests
             Assert.Equal("ConisImg", Host.Find("Top100_pre(Clone)/TopListRoot/top_0/InfoTypeImg").GetComponent<UISprite>().spriteName);
             // Two players tied first, then the third (sorts 1, 1, 3): the second row has no data; a drag over it loads the icons it can.
             System.Func<int, int, string> row = (sort, id) => "<player sort=\"" + sort + "\" id=\"" + id + "\" aid=\"3000" + id + "\" acc=\"P" + id + "\" vipid=\"0\" lvl=\"3\"/>";
-            typeof(SettingDB).GetMethod("AllPlayerRank_CallBack", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                .Invoke(play.Control.m_DBMgr.m_SettingDB, new object[] { "<root><rank_lvl>" + row(1, 7) + row(1, 8) + row(3, 9) + "</rank_lvl></root>" });
+            Play.Reply(play.Control.m_DBMgr.m_SettingDB, "AllPlayerRank_CallBack", "<root><rank_lvl>" + row(1, 7) + row(1, 8) + row(3, 9) + "</rank_lvl></root>");
             Host.Frames(2);
             play.Send("Top100_pre(Clone)", "OnDragStop");
             Assert.Empty(EngineLoop.Exceptions);

@@ -260,10 +260,9 @@ public class SpecialsTests
             Assert.Equal("50000", Play.Label("RewardBox_0/rewardNum"));
 
             // Later replies (two races, one, two): the reused boxes show each one's history, also the box hidden meanwhile.
-            System.Reflection.MethodInfo more = typeof(RaceDB).GetMethod("RaceMore_CallBack", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
             foreach (string h in new[] { "1,Jungle,3,0,2026-01-01|2,Pharaoh,1,50000,2026-01-02", "1,Jungle,3,0,2026-01-01", "1,Jungle,3,0,2026-01-01|2,Pharaoh,1,50000,2026-01-02" })
             {
-                more.Invoke(play.Control.m_DBMgr.m_RaceDB, new object[] { "<result winplayers=\"\" history=\"" + h + "\"/>" });
+                Play.Reply(play.Control.m_DBMgr.m_RaceDB, "RaceMore_CallBack", "<result winplayers=\"\" history=\"" + h + "\"/>");
                 play.Send("MorePanelControl", "OnClickRank");
                 play.Send("MorePanelControl", "OnClickHistory");
                 Host.Frames(2);
@@ -272,7 +271,7 @@ public class SpecialsTests
             // A rank row given another player before the first one's picture comes keeps its own head.
             foreach (string w in new[] { "20001,1,900,50000,Ann,7,0", "0,1,900,50000,Bob,8,0" })
             {
-                more.Invoke(play.Control.m_DBMgr.m_RaceDB, new object[] { "<result winplayers=\"" + w + "\" history=\"\"/>" });
+                Play.Reply(play.Control.m_DBMgr.m_RaceDB, "RaceMore_CallBack", "<result winplayers=\"" + w + "\" history=\"\"/>");
                 play.Send("MorePanelControl", "OnClickReward");
                 play.Send("MorePanelControl", "OnClickRank");
             }
