@@ -145,7 +145,7 @@ public class SettingDB : DataBase
         // Loading the settings also applies sound volumes, the one-time resource cleanup and the
         // last played group (through SettingApply). The bet file loads afterwards and does not
         // depend on it.
-        LoadMissionInfo();
+        LoadSettingInfo();
         LoadUseBetInfo();
     }
 
@@ -169,14 +169,14 @@ public class SettingDB : DataBase
     /// defaults for the missing ones. Every non-empty line is applied in turn, so the last line
     /// wins. If the file cannot be read, the current defaults are written out as a new file.
     /// </summary>
-    private void LoadMissionInfo()
+    private void LoadSettingInfo()
     {
-        ConfigHelper hleplerFile = new ConfigHelper();
-        if (hleplerFile.F_ReadSavFile(this.m_savePath))
+        ConfigHelper helperFile = new ConfigHelper();
+        if (helperFile.F_ReadSavFile(this.m_savePath))
         {
-            for (int i = 0; i < hleplerFile.V_SavLineNum; i++)
+            for (int i = 0; i < helperFile.V_SavLineNum; i++)
             {
-                string msgStr = hleplerFile.F_GetSavFileByLine(i);
+                string msgStr = helperFile.F_GetSavFileByLine(i);
                 if (msgStr != string.Empty)
                 {
                     string[] tempInfo = msgStr.Split(new char[] { ',' });
@@ -245,7 +245,7 @@ public class SettingDB : DataBase
                         m_ifNoviceTipsSave = m_BaseInfoFile.IfNoviceTips;
                         if (m_ifNoviceTipsSave == 0) {
                             m_ifNoviceTipsSave = 1;
-                            SaveMisInfo();
+                            SaveSettingInfo();
                         }
 
                         SettingApply();
@@ -257,18 +257,18 @@ public class SettingDB : DataBase
         {
             // No readable file, so the in-memory defaults (sound and effects 1, ids "0") become
             // the first saved copy.
-            SaveMisInfo();
+            SaveSettingInfo();
         }
     }
 
-    private void SaveMisInfo()
+    private void SaveSettingInfo()
     {
-        ConfigHelper helerFil = new ConfigHelper();
-        helerFil.F_SaveFileInfo(m_savePath, GetSavFileStr(), false);
+        ConfigHelper helperFile = new ConfigHelper();
+        helperFile.F_SaveFileInfo(m_savePath, GetSavFileStr(), false);
     }
 
     /// <summary>
-    /// Field order must match the indexes LoadMissionInfo parses. The tenth field comes from
+    /// Field order must match the indexes LoadSettingInfo parses. The tenth field comes from
     /// m_ifNoviceTipsSave, not from m_BaseInfoFile.IfNoviceTips. Example: "0,1,1,0,0,0,0,3,1,1".
     /// </summary>
     private string GetSavFileStr()
@@ -285,23 +285,23 @@ public class SettingDB : DataBase
     /// needs both parts to parse.
     /// </summary>
     private void LoadUseBetInfo() {
-        ConfigHelper hleplerFile = new ConfigHelper();
-        if (hleplerFile.F_ReadSavFile(this.m_BetPath))
+        ConfigHelper helperFile = new ConfigHelper();
+        if (helperFile.F_ReadSavFile(this.m_BetPath))
         {
-            for (int i = 0; i < hleplerFile.V_SavLineNum; i++)
+            for (int i = 0; i < helperFile.V_SavLineNum; i++)
             {
-                string msgStr = hleplerFile.F_GetSavFileByLine(i);
+                string msgStr = helperFile.F_GetSavFileByLine(i);
                 if (msgStr != string.Empty)
                 {
                     int tempMisSid = 0;
                     float tempUseBet = 0f;
-                    string[] twoInfo = msgStr.Split(new char[] { '|' });
-                    for (int x = 0; x < twoInfo.Length; x++) {
-                         string[] thirInfo = twoInfo[x].Split(new char[] { ',' });
-                         tempMisSid = int.Parse(thirInfo[0]);
+                    string[] pairs = msgStr.Split(new char[] { '|' });
+                    for (int x = 0; x < pairs.Length; x++) {
+                         string[] pair = pairs[x].Split(new char[] { ',' });
+                         tempMisSid = int.Parse(pair[0]);
                          // float.Parse and the float ToString in GetSaveBetStr both use the
                          // invariant culture, so a decimal comma never meets the field separator.
-                         tempUseBet = float.Parse(thirInfo[1], CultureInfo.InvariantCulture);
+                         tempUseBet = float.Parse(pair[1], CultureInfo.InvariantCulture);
                          if (m_UseBetInfo.ContainsKey(tempMisSid))
                          {
                              m_UseBetInfo[tempMisSid] = tempUseBet;
@@ -319,8 +319,8 @@ public class SettingDB : DataBase
 
     private void SaveBetInfo()
     {
-        ConfigHelper helerFil = new ConfigHelper();
-        helerFil.F_SaveFileInfo(m_BetPath, GetSaveBetStr(), false);
+        ConfigHelper helperFile = new ConfigHelper();
+        helperFile.F_SaveFileInfo(m_BetPath, GetSaveBetStr(), false);
     }
 
     /// <summary>
@@ -415,7 +415,7 @@ public class SettingDB : DataBase
                 string resPath = Path.Combine(m_ControlMgr.m_DBMgr.V_ResPath, "ms");
                 m_ControlMgr.m_ResHelper.F_DelPathAllFile(resPath);
                 m_BaseInfoFile.Clean4_5Res = 1;
-                SaveMisInfo();
+                SaveSettingInfo();
             }
         }
         else { 
@@ -442,7 +442,7 @@ public class SettingDB : DataBase
         }
         m_BaseInfoFile.FBUserId = userId;
         SettingApply();
-        SaveMisInfo();
+        SaveSettingInfo();
     }
 
     /// <summary>
@@ -498,7 +498,7 @@ public class SettingDB : DataBase
         set
         {
             m_BaseInfoFile.IsFBLogin = value;
-            SaveMisInfo();
+            SaveSettingInfo();
         }
     }
 
@@ -511,7 +511,7 @@ public class SettingDB : DataBase
         set
         {
             m_BaseInfoFile.soundOpen = value;
-            SaveMisInfo();
+            SaveSettingInfo();
         }
     }
 
@@ -524,7 +524,7 @@ public class SettingDB : DataBase
         set
         {
             m_BaseInfoFile.effectOpen = value;
-            SaveMisInfo();
+            SaveSettingInfo();
         }
     }
 
@@ -609,7 +609,7 @@ public class SettingDB : DataBase
         set
         {
             m_BaseInfoFile.UsedUserId = value;
-            SaveMisInfo();
+            SaveSettingInfo();
         }
     }
 
@@ -622,7 +622,7 @@ public class SettingDB : DataBase
         set
         {
             m_BaseInfoFile.FBUserId = value;
-            SaveMisInfo();
+            SaveSettingInfo();
         }
     }
 
@@ -657,7 +657,7 @@ public class SettingDB : DataBase
             {
                 m_BaseInfoFile.ViewPlayStore = 0;
             }
-            SaveMisInfo();
+            SaveSettingInfo();
         }
 
     }
@@ -671,7 +671,7 @@ public class SettingDB : DataBase
         set
         {
             m_BaseInfoFile.FBNick = value;
-            SaveMisInfo();
+            SaveSettingInfo();
         }
     }
 
@@ -709,7 +709,7 @@ public class SettingDB : DataBase
 
 
     /// <summary>
-    /// Write-only. The value is read back only through LoadMissionInfo and SettingApply on the next
+    /// Write-only. The value is read back only through LoadSettingInfo and SettingApply on the next
     /// load.
     /// </summary>
     public int V_LastShowGroup
@@ -717,7 +717,7 @@ public class SettingDB : DataBase
         set
         {
             m_BaseInfoFile.LastPlayMissionIndex = value;
-            SaveMisInfo();
+            SaveSettingInfo();
         }
     }
 
@@ -727,7 +727,7 @@ public class SettingDB : DataBase
         }
         set {
             m_BaseInfoFile.IfNoviceTips = value;
-            SaveMisInfo();
+            SaveSettingInfo();
         }    
     }
 
@@ -1166,7 +1166,7 @@ public class SettingDB : DataBase
                 NotEnoughCoinsInfo singleInfo = new NotEnoughCoinsInfo();
                 singleInfo.Id = int.Parse(nodeList[i].Attributes["eid"].Value);
                 // Overwritten for each node, so after the loop this holds the last event's id.
-                // m_ifShopFirst at line 1095 works the same way.
+                // m_ifShopFirst below works the same way.
                 m_notEnoughCoinId = singleInfo.Id;
                 singleInfo.ActiveImgAdd = nodeList[i].Attributes["img"].Value;
                 singleInfo.GotoImgAdd = nodeList[i].Attributes["btnbg"].Value;
