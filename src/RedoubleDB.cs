@@ -160,11 +160,11 @@ public class RedoubleDB : DataBase
 	/// </summary>
 	public void F_GetMiniGameInfo()
 	{
-		NetManager.RequestCallbackStringTable fuc = new NetManager.RequestCallbackStringTable(MiniGameInfo_CallBack);
+		NetManager.RequestCallbackStringTable callback = new NetManager.RequestCallbackStringTable(MiniGameInfo_CallBack);
 		Hashtable hash = new Hashtable();
 		hash.Add("sid", m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.Id);
 		hash.Add("aid", m_ControlMgr.m_DBMgr.m_LvDB.V_FBAccount);
-		m_ControlMgr.m_WebHelper.F_PostInfoGetResult("getMiniGameInfo", hash, fuc);
+		m_ControlMgr.m_WebHelper.F_PostInfoGetResult("getMiniGameInfo", hash, callback);
 	}
 
 	private void MiniGameInfo_CallBack(string xml)

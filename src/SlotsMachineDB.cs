@@ -263,7 +263,7 @@ public class SlotsMachineDB : DataBase
 				// A cell already set by another winning line to a different icon becomes 11, so
 				// two lines never overwrite each other's icon; a cell still 0 takes this line's
 				// icon.
-				m_slotsIcon[index]=11;
+				m_slotsIcon[index]=(int)EM_SoltsIconInfo.icon_wild;
 			}
 		}
 	}
@@ -305,7 +305,7 @@ public class SlotsMachineDB : DataBase
 	{
 		List<int> temp = new List<int> (m_iconStyle);
 		// Icon 11 is never drawn at random; it is only placed where winning lines disagree.
-		temp.Remove (11);
+		temp.Remove ((int)EM_SoltsIconInfo.icon_wild);
 		// Cells are stored column by column, three per column: pos 0..2 is column 0, 3..5 column
 		// 1, up to 12..14 for column 4. For pos 7, column 1, so cells 0..2 are excluded.
 		int tempIndex = pos / 3;
@@ -323,15 +323,15 @@ public class SlotsMachineDB : DataBase
 		}
 		// Icons 13 and 12 may appear at most once on the grid through random filling, so filler
 		// never adds a second one.
-		bool IsexitsScatte = HasSameIcon (13);
-		bool IsexitsShanghuo = HasSameIcon (12);
+		bool IsexitsScatte = HasSameIcon ((int)EM_SoltsIconInfo.icon_scattee);
+		bool IsexitsShanghuo = HasSameIcon ((int)EM_SoltsIconInfo.icon_bonus);
 		if (IsexitsScatte)
 		{
-			temp.Remove (13);
+			temp.Remove ((int)EM_SoltsIconInfo.icon_scattee);
 		}
 		if (IsexitsShanghuo)
 		{
-			temp.Remove (12);
+			temp.Remove ((int)EM_SoltsIconInfo.icon_bonus);
 		}
 		// If every candidate was removed, icon 1 is returned so the grid still gets filled; the
 		// error log marks the position.
@@ -344,7 +344,7 @@ public class SlotsMachineDB : DataBase
 		// picks an index, slightly biased when 1000 is not a multiple of the count.
 		int randNum = Random.Range (0, 1000);
 		randNum = randNum % temp.Count;
-		return (int)temp [randNum];
+		return temp [randNum];
 	}
 
 	//输出老虎机的图标数据
@@ -428,8 +428,7 @@ public class SlotsMachineDB : DataBase
 		// Unlike RandSlotsIcon, this may return any icon of the machine, including 11, 12 and 13,
 		// and ignores neighbours.
 		NumRandom %= m_iconStyle.Count;
-		int icon0 = m_iconStyle [NumRandom];
-		return icon0;
+		return m_iconStyle [NumRandom];
 	}
 
 	public int V_SelectRuleNum
@@ -511,14 +510,14 @@ public class SlotsMachineDB : DataBase
 		}
 		else 
 		{
-			NetManager.RequestCallbackStringTable fuc = new NetManager.RequestCallbackStringTable (RandResult_CallBack);
+			NetManager.RequestCallbackStringTable callback = new NetManager.RequestCallbackStringTable (RandResult_CallBack);
 			Hashtable hash = new Hashtable ();
 			hash.Add ("line", m_lineNum);
 			hash.Add ("bet", m_selMult);
 			hash.Add ("sid", m_NowMission.Id);
 			hash.Add ("aid", m_ControlMgr.m_DBMgr.m_LvDB.V_FBAccount);
 			// The server answers through RandResult_CallBack; until then the grid holds zeros.
-			m_ControlMgr.m_WebHelper.F_PostInfoGetResult ("spin", hash, fuc);
+			m_ControlMgr.m_WebHelper.F_PostInfoGetResult ("spin", hash, callback);
 		}
 	}
 
@@ -545,19 +544,19 @@ public class SlotsMachineDB : DataBase
 			m_lastWin = float.Parse (tempNode.Attributes ["win"].Value);
 			if (!string.IsNullOrEmpty (tempNode.Attributes ["line"].Value))
 			{
-				string[] Slots = tempNode.Attributes ["line"].Value.Split ('|');
-				for (int t = 0; t < Slots.Length; t++) 
+				string[] lines = tempNode.Attributes ["line"].Value.Split ('|');
+				for (int t = 0; t < lines.Length; t++) 
 				{
 					// Each line entry is "lineId,iconId,count", e.g. "8,1,4" is line 8 paying icon
 					// 1 four times. Entries are separated by '|'.
-					string[] Temp = Slots [t].Split (',');
+					string[] Temp = lines [t].Split (',');
 					//初始化获得的数据
 					m_winLine.Add(int.Parse(Temp[0]));
 					m_winPoint.Add(int.Parse(Temp[1]));
 					m_winNum.Add(int.Parse(Temp[2]));
 				}
 				// More than one winning line counts as a multi-line reward.
-				if (Slots.Length > 1)
+				if (lines.Length > 1)
 				{
 					m_SlotsResult = EM_RewardStyle.multiGoldReward;
 				}
@@ -569,25 +568,25 @@ public class SlotsMachineDB : DataBase
 			if (!string.IsNullOrEmpty (tempNode.Attributes ["special"].Value))
 			{
 				Debug.LogWarning ("发现特殊中奖，特殊中奖为：" + tempNode.Attributes ["special"].Value);
-				string[] isSpecs = tempNode.Attributes ["special"].Value.Split ('|');
-				if (isSpecs.Length >= 2)
+				string[] specs = tempNode.Attributes ["special"].Value.Split ('|');
+				if (specs.Length >= 2)
 				{
-					string[] TempInfo = isSpecs[0].Split(',');
+					string[] TempInfo = specs[0].Split(',');
 					// When two special entries exist, the one whose icon is 12 is always stored
 					// first.
-					if(int.Parse(TempInfo[1])== 12)
+					if(int.Parse(TempInfo[1])== (int)EM_SoltsIconInfo.icon_bonus)
 					{
-						SplitSpecWinStr(isSpecs[0]);
-						SplitSpecWinStr(isSpecs[1]);
+						SplitSpecWinStr(specs[0]);
+						SplitSpecWinStr(specs[1]);
 					}else
 					{
-						SplitSpecWinStr(isSpecs[1]);
-						SplitSpecWinStr(isSpecs[0]);
+						SplitSpecWinStr(specs[1]);
+						SplitSpecWinStr(specs[0]);
 					}
 				}
-				else if(isSpecs.Length > 0)
+				else if(specs.Length > 0)
 				{
-					SplitSpecWinStr(isSpecs[0]);
+					SplitSpecWinStr(specs[0]);
 				}
 				else
 				{
@@ -1833,16 +1832,16 @@ public class SlotsMachineDB : DataBase
 	/// </summary>
 	private void CheckLongIcon()
 	{
-		int isLongStart=-1;
+		int longStart=-1;
 		//检查每行可不可以播放长图像，如果可以的话记录在BigIconStartIndex
 		//Index 行数   返回 0 1 2 3 4 (0~4)
 		for (int i=0;i<5;i++)
 		{
-			isLongStart = IsExitsBigIconInRow (i);
+			longStart = IsExitsBigIconInRow (i);
 			//替换长图标需要注意每行有几个大的图标的问题
-			if (isLongStart > -1)
+			if (longStart > -1)
 			{
-				ChangeResultForBigIcon (i, isLongStart);
+				ChangeResultForBigIcon (i, longStart);
 			}
 		}
 	}
@@ -1895,18 +1894,18 @@ public class SlotsMachineDB : DataBase
 	//返回指定图标需要播放的图标情况，如果是-1，则正常显示
 	public string F_IsNeedChangeForBigIcon(int row,int index)
 	{
-		// Callers must pass a column 0..4; Bounds is the long icon id whose show list is used.
-		int Bounds = m_BigIconInRow [row];
-		if (Bounds != -1)
+		// Callers must pass a column 0..4; the show list of the long icon longIconId is used.
+		int longIconId = m_BigIconInRow [row];
+		if (longIconId != -1)
 		{
-			int MaxLong = m_CanShowLongIcon[Bounds].show.Count;
+			int MaxLong = m_CanShowLongIcon[longIconId].show.Count;
 			int LongStart = m_BigIconStartIndex [row];
 			// The visible part of the long icon is indexed back from the start, e.g. start 2 with
 			// three shown pieces covers index 2,1,0 and returns show[0], show[1], show[2].
 			int LowerBound = LongStart - MaxLong ;
 			if (index <= LongStart && index > LowerBound)
 			{
-				return m_CanShowLongIcon [Bounds].show [LongStart - index];
+				return m_CanShowLongIcon [longIconId].show [LongStart - index];
 			}
 		}
 		return "-1";
@@ -1955,18 +1954,18 @@ public class SlotsMachineDB : DataBase
 	{
 		int IconNow = 0;
 		int Index = 0;
-		int isExists = -1;
+		int longStart = -1;
 		for(int i=0;i<3;i++)
 		{
 			Index = rowNum*3 + i;
 			IconNow=m_slotsIcon[Index];
 			if (m_CanShowLongIcon.ContainsKey(IconNow))
 			{
-				isExists =LongIconStartIndex(rowNum,IconNow);
+				longStart =LongIconStartIndex(rowNum,IconNow);
 				break;
 			}
 		}
-		return isExists;
+		return longStart;
 	}
 
 	public int F_GetExitsBigIconByRow(int rowNum)
