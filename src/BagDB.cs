@@ -175,7 +175,7 @@ public class BagDB : DataBase
             return m_StartGameRewardList[0].StartGameBagAid;
         }
     }
-    public string V_tartGameBagDT
+    public string V_StartGameBagDT
     {
         get
         {
@@ -189,14 +189,14 @@ public class BagDB : DataBase
             return m_gcmBagId;
         }
     }
-    public string V_gcmBagTex
+    public string V_gcmBagText
     {
         get
         {
             return m_gcmBagText;
         }
     }
-    public string V_m_gcmBagBtn
+    public string V_gcmBagBtn
     {
         get
         {
@@ -599,7 +599,7 @@ public class BagDB : DataBase
     /// <summary>
     /// Returns the received gift at index, or null when the index is past the end.
     /// </summary>
-    public BagBonus F_GetRankByIndex(int index)
+    public BagBonus F_GetBagBonusByIndex(int index)
     {
         if (index < V_BagBonusList.Count)
         {
@@ -616,10 +616,10 @@ public class BagDB : DataBase
 
 
     //领取指定礼物
-    public void F_GetGiftById(int index)
+    public void F_GetGiftById(int bagId)
     {
         Hashtable _parame = new Hashtable();
-        _parame.Add("bid", System.Convert.ToString(index));
+        _parame.Add("bid", System.Convert.ToString(bagId));
         NetManager.RequestCallbackStringTable callback = new NetManager.RequestCallbackStringTable(RecvGift_CallBack);
         m_ControlMgr.m_WebHelper.F_PostInfoGetResult("getCollectGift", _parame, callback);
     }

@@ -95,6 +95,6 @@ public class BagInfo_pre : ViewBase
     }
     private void GetInfoByStyle(int index)
     {
-        myBagInfo = m_ControlMgr.m_DBMgr.m_BagDB.F_GetRankByIndex(index);
+        myBagInfo = m_ControlMgr.m_DBMgr.m_BagDB.F_GetBagBonusByIndex(index);
     }
 }

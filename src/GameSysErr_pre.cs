@@ -148,8 +148,8 @@ public class GameSysErr_pre : ViewBase,AlertHandler,EventHandler
                m_BtnStr = m_ControlMgr.m_DBMgr.m_BagDB.V_StartGameBagBtn;
                break;
            case EM_ErrType.StartGameGcm:
-               m_InfoStr = m_ControlMgr.m_DBMgr.m_BagDB.V_gcmBagTex;
-               m_BtnStr = m_ControlMgr.m_DBMgr.m_BagDB.V_m_gcmBagBtn;
+               m_InfoStr = m_ControlMgr.m_DBMgr.m_BagDB.V_gcmBagText;
+               m_BtnStr = m_ControlMgr.m_DBMgr.m_BagDB.V_gcmBagBtn;
                break;
            case EM_ErrType.MaintainNetWork:
                m_InfoStr = m_ControlMgr.m_PhoneHelper.V_MaintainText;
