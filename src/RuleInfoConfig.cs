@@ -87,7 +87,7 @@ public class RuleInfoConfig : ConfigBase
         if (m_Rule.ContainsKey(id))
         {
             // Channels are scaled to 0..1; 255, 128, 0 gives about 1, 0.502, 0. Alpha is 1.
-            return new Color((float)(m_Rule[id].R/255f),(float)(m_Rule[id].G/255f),(float)(m_Rule[id].B/255f));
+            return new Color(m_Rule[id].R/255f,m_Rule[id].G/255f,m_Rule[id].B/255f);
         }
         else
         {

@@ -154,13 +154,13 @@ namespace NetManager
                     {
                         restr = errNode.Attributes["msg"].Value;
                     }
-                    if ((int)err == (int)EM_ErrType.MontyNotEnought)
+                    if (err == (int)EM_ErrType.MontyNotEnought)
                     {
                         m_ControlMgr.m_DBMgr.m_SettingDB.NotEnoughCoinsInfo_CallBack(xml);
                         this.m_notEnoughId = m_ControlMgr.m_DBMgr.m_SettingDB.V_NotEnoughCoinId;
                         this.m_ifShop = m_ControlMgr.m_DBMgr.m_SettingDB.V_IfShopFirst;
                     }
-                    HandleErrInfo((int)err,restr);
+                    HandleErrInfo(err,restr);
                     return true;
                 }
 
