@@ -467,7 +467,7 @@ public class LevelDB : DataBase
       int intFlag = int.Parse(node.Attributes["flag"].Value);
       if (intFlag == 1)
       {
-        m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.errInfo, "30003", null, string.Empty);
+        m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.errInfo, ((int)EM_ErrType.accountErr).ToString(), null, string.Empty);
       }
     }
 
@@ -640,7 +640,7 @@ public class LevelDB : DataBase
       // 0) always reports CollectOk.
       if (m_PlayerPayInfo.m_stu && m_PlayerPayInfo.m_GetPay <= 0)
       {
-        m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.errInfo, "30004", null, string.Empty);
+        m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.errInfo, ((int)EM_ErrType.BonusErr).ToString(), null, string.Empty);
         m_ControlMgr.m_EventMgr.SendEvent(EM_GAMEEVENT.CollectNotOk, null, null);
       }
       else
@@ -778,7 +778,7 @@ public class LevelDB : DataBase
       bool stu = int.Parse(node.Attributes["stu"].Value) == 1 ? true : false;
       if (stu && m_PlayerDayBonus.Bonus <= 0)
       {
-        m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.errInfo, "30004", null, string.Empty);
+        m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.errInfo, ((int)EM_ErrType.BonusErr).ToString(), null, string.Empty);
       }
 
       m_ControlMgr.m_EventMgr.SendEvent(EM_GAMEEVENT.CheckDayBonus, null, null);
@@ -819,7 +819,7 @@ public class LevelDB : DataBase
       int bonus = int.Parse(node.Attributes["bonus"].Value);
       if (bonus > 0)
       {
-        m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.errInfo, 99996.ToString(), null, string.Empty);
+        m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.errInfo, ((int)EM_ErrType.FBUserLike).ToString(), null, string.Empty);
       }
 
       long pay = long.Parse(node.Attributes["gold"].Value);
