@@ -311,10 +311,10 @@ public class AlertManager : ViewBase,EventHandler {
             animObj.transform.localPosition = new Vector3(0, 0, -500);
             animObj.transform.localScale = new Vector3(2000, 2000, 1);
 
-            ChangeScence_pre tmp = animObj.GetComponentInChildren<ChangeScence_pre>();
-            if (tmp != null) {
-                tmp.CallObj = ChangeScenceCallObj;
-                tmp.F_ShowAAnim(isChange);
+            ChangeScence_pre changeAnim = animObj.GetComponentInChildren<ChangeScence_pre>();
+            if (changeAnim != null) {
+                changeAnim.CallObj = ChangeScenceCallObj;
+                changeAnim.F_ShowAAnim(isChange);
             }
         }
     }

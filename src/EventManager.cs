@@ -57,11 +57,11 @@ public class EventManager : MonoBehaviour {
         #region  反注册
         int iEventId = (int)eventId;
         if (m_EventList.ContainsKey(iEventId)) {
-            int ver = FindSameObj(iEventId, obj);
-            if (ver == -1) {
+            int index = FindSameObj(iEventId, obj);
+            if (index == -1) {
                 return false;
             }
-            m_EventList[iEventId].RemoveAt(ver);
+            m_EventList[iEventId].RemoveAt(index);
             return true;
         }
         return false;
@@ -109,9 +109,9 @@ public class EventManager : MonoBehaviour {
         }
     }
 
-    int FindSameObj(int evId, EventHandler s) {
+    int FindSameObj(int evId, EventHandler obj) {
         for (int i = 0; i < m_EventList[evId].Count; i++) {
-            if (m_EventList[evId][i] == s) {
+            if (m_EventList[evId][i] == obj) {
                 return i;
             }
         }

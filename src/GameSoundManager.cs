@@ -98,8 +98,7 @@ public class GameSoundManager : ViewBase {
 
     //获取Resources内部的音频文件
     public AudioClip F_GetResAudioClip(string AudioName) {
-        AudioClip clip = Resources.Load(AudioName) as AudioClip;
-        return clip;
+        return Resources.Load(AudioName) as AudioClip;
     }
 
     //媒体管理器在界面管理的一个很重要部分就是特效声音文件播放管理

@@ -332,8 +332,7 @@ public class MissionDB : DataBase {
                         string[] movieSet = showSet[3].Split('_');//影片trigger idx
                         for (int j = 0; j < movieSet.Length; j++)
                         {
-                            EM_PlayMovieTrigger temP = (EM_PlayMovieTrigger)int.Parse(movieSet[j]);
-                            temp.requireMovie.Add(temP);
+                            temp.requireMovie.Add((EM_PlayMovieTrigger)int.Parse(movieSet[j]));
                         }
                     }
                    

@@ -282,11 +282,10 @@ public class PhoneHelper : ViewBase
     {
         string inviteTitle = string.Format(m_ControlMgr.m_DBMgr.F_GetStrById(40009), m_ControlMgr.m_DBMgr.F_GetStrById(50001));
         string message = string.Format(m_ControlMgr.m_DBMgr.F_GetStrById(40010), m_ControlMgr.m_DBMgr.F_GetStrById(50001));
-        string title = message;
         string filter = "[\"all\",\"app_users\",\"app_non_users\"]";
         string data = "{}";
 
-        string to = string.Empty;
+        string excludeString = string.Empty;
         string maxString = string.Empty;
         int? max_recipients = null;
 
@@ -301,12 +300,12 @@ public class PhoneHelper : ViewBase
                 Debug.LogError("上限数目出错：" + ex.Message);
             }
         }
-        string[] filters = to == string.Empty ? null : to.Split(new[] { ',' });
+        string[] excludeIds = excludeString == string.Empty ? null : excludeString.Split(new[] { ',' });
         FB.AppRequest(
-            message: title,
+            message: message,
             to: FBIDInvite,
             filters: filter,
-            excludeIds: filters,
+            excludeIds: excludeIds,
             maxRecipients: max_recipients,
             data: data,
             title: inviteTitle,

@@ -317,8 +317,8 @@ public class RaceDB : DataBase
                 m_raceEndInfo.RaceMissionName = resultN.Attributes["level"].Value;
                 m_raceEndInfo.VipMore = resultN.Attributes["vipbonus"].Value;
 
-                int newPlayerLv = int.Parse(resultN.Attributes["plg"].Value);
-                m_ControlMgr.m_DBMgr.m_LvDB.F_SetPlayerPoint(newPlayerLv);
+                int newPoint = int.Parse(resultN.Attributes["plg"].Value);
+                m_ControlMgr.m_DBMgr.m_LvDB.F_SetPlayerPoint(newPoint);
 
                 m_isHaveRankBonus = true;
                 m_getRankBonus = true;

@@ -25,10 +25,10 @@ public class ResHelper : ViewBase
             return;
         }
 
-        StartCoroutine(GetTextureInResPack(name, path, callBackObj, BackFun, isTestExits));
+        StartCoroutine(LoadResPack(name, path, callBackObj, BackFun, isTestExits));
     }
 
-    IEnumerator GetTextureInResPack(string packName, string path, GameObject callBackObj, string BackFun, bool isTestExits)
+    IEnumerator LoadResPack(string packName, string path, GameObject callBackObj, string BackFun, bool isTestExits)
     {
         string AllPath = Path.Combine(Application.persistentDataPath, path);
         if (!F_IsExitsFileInRes(path))
