@@ -51,11 +51,11 @@ public class GameSoundManager : ViewBase {
 
     void Update() {
         if (m_ChangeType != EM_BGMusic.None) {
-            playerBGMusic();
+            playBGMusic();
         }
     }
 
-    bool playerBGMusic() {
+    bool playBGMusic() {
         if (m_BackGroundObj != null) {
             int musicIndex = (int)m_ChangeType;
             // An index outside the clip array that is not -1 leaves playback as it was, yet the

@@ -308,7 +308,7 @@ public class MissionBox_pre : ViewBase,EventHandler {
 		}
 		else
 		{
-			m_ControlMgr.m_DBMgr.m_MissionDB.V_GroupScoreIndex = m_GroupIndex;
+			m_ControlMgr.m_DBMgr.m_MissionDB.V_NowGroupIndex = m_GroupIndex;
 			// -1 means no entry is pending; this blocks a second load while one tile is already
 			// loading its pack.
 			if(m_ControlMgr.m_DBMgr.m_MissionDB.V_WantEnterMission==-1)

@@ -57,7 +57,7 @@ public class MissionDB : DataBase {
         public int IconBonus;    
     }
     int m_NowGroupIndexVal = 0;
-    public int V_GroupScoreIndex
+    public int V_NowGroupIndex
     {
         get { return m_NowGroupIndexVal; }
         // Every write is also pushed to the setting store's V_LastShowGroup, so the two values

@@ -58,7 +58,7 @@ public class SelScenceMgr : ViewBase {
     //显示最后一次玩的项
     void ShowLastGroup() {
         //玩过该关卡则直接显示该关卡
-        int index = m_ControlMgr.m_DBMgr.m_MissionDB.V_GroupScoreIndex;
+        int index = m_ControlMgr.m_DBMgr.m_MissionDB.V_NowGroupIndex;
         UICenterOnChild uiCenterOnChild = this.ChildRoot.GetComponent<UICenterOnChild>();
         // Only a positive index recenters the pager; index 0 leaves it where it is.
         if (uiCenterOnChild!=null && index>0) {

@@ -423,7 +423,7 @@ public class SettingDB : DataBase
         }
 
         // Restores the last played group into the mission data each time settings are applied.
-        m_ControlMgr.m_DBMgr.m_MissionDB.V_GroupScoreIndex = m_BaseInfoFile.LastPlayMissionIndex;
+        m_ControlMgr.m_DBMgr.m_MissionDB.V_NowGroupIndex = m_BaseInfoFile.LastPlayMissionIndex;
 
     }
 

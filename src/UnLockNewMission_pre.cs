@@ -105,7 +105,7 @@ public class UnLockNewMission_pre : ViewBase, AlertHandler, EventHandler
                     int Index = openMission.Index;
                     // The hall opens on the group holding this mission, with 6 missions per group.
                     // For example, index 14 gives group 2.
-                    m_ControlMgr.m_DBMgr.m_MissionDB.V_GroupScoreIndex = Index / 6;
+                    m_ControlMgr.m_DBMgr.m_MissionDB.V_NowGroupIndex = Index / 6;
                     m_ControlMgr.m_DBMgr.F_ChangeScence("Scence");
                 }
             }

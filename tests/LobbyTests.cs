@@ -39,7 +39,7 @@ public class LobbyTests
             play.Send("MissionGroup_2", "OnClickUp");
             Assert.Equal("MissionGroup_1", pager.centeredObject.name);
             // The page of the machine last played opens at the next start.
-            play.Control.m_DBMgr.m_MissionDB.V_GroupScoreIndex = 2;
+            play.Control.m_DBMgr.m_MissionDB.V_NowGroupIndex = 2;
             play.Restart();
             play.Until(() => Application.loadedLevelName == "Scence" && Host.Find("MissionGroup_3") != null, "no lobby after the restart");
             Assert.Equal(-2560f, Host.Find("SelScenceMgr/ChildRoot").transform.localPosition.x);
