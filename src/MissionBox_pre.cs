@@ -69,7 +69,7 @@ public class MissionBox_pre : ViewBase,EventHandler {
 	private bool m_DownLoadedLevelAni;
 	private bool m_delayEnter;
 	private float m_delayEnterTimeGo;
-	private int i;
+	private int m_PlayAnimCount;
 	
 	/// <summary>
 	/// Must run before Start, since Start branches on m_missionInfo set here; a null info marks a
@@ -130,7 +130,7 @@ public class MissionBox_pre : ViewBase,EventHandler {
 	{
 		if(m_missionInfo!=null)
 		{
-			i++;
+			m_PlayAnimCount++;
 			if(m_DownLoadedLevelAni)
 			{
 				MissionAnim.F_StartPlay();
@@ -230,7 +230,7 @@ public class MissionBox_pre : ViewBase,EventHandler {
 			if(m_IsDownAbort)
 			{
 				m_IsDownAbort=false;
-				m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.errInfo,99999.ToString(),null,string.Empty);
+				m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.errInfo,((int)EM_ErrType.NetConnectLost).ToString(),null,string.Empty);
 			}
 			ShowMissionDownLoad();
 			Debug.Log("下载成功后更新信息");
@@ -297,7 +297,7 @@ public class MissionBox_pre : ViewBase,EventHandler {
 				}
 				else
 				{
-					m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.errInfo,30002.ToString(),null,string.Empty);
+					m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.errInfo,((int)EM_ErrType.FreeSpaceNotEnough).ToString(),null,string.Empty);
 				}
 			}
 			
@@ -419,15 +419,15 @@ public class MissionBox_pre : ViewBase,EventHandler {
 		
 		// Fraction of race time gone, e.g. CloseTime 600 of AllTime 3600 gives 0.83; AllTime 0
 		// divides by zero.
-		float PricessSlider=1-((float)m_missionInfo.CloseTime/(float)m_missionInfo.AllTime);
+		float progress=1-((float)m_missionInfo.CloseTime/(float)m_missionInfo.AllTime);
 		
-		CloseSlider.sliderValue=PricessSlider;
+		CloseSlider.sliderValue=progress;
 		// Up to 70% elapsed uses the normal sprite, up to 90% yellow, beyond that red.
-		if(PricessSlider<=0.7f)
+		if(progress<=0.7f)
 		{
 			SliderFontImg.spriteName=m_FullTime;
 		}
-		else if(PricessSlider>0.7f && PricessSlider<=0.9f)
+		else if(progress>0.7f && progress<=0.9f)
 		{
 			SliderFontImg.spriteName=m_LittleTime;
 		}
@@ -579,7 +579,7 @@ public class MissionBox_pre : ViewBase,EventHandler {
 	
 	private void Confirm_CallBack()
 	{
-		if((int)m_ControlMgr.m_AlertMgr.V_getLastAlertRetVal==(int)EM_AlertRetVal.OK)
+		if(m_ControlMgr.m_AlertMgr.V_getLastAlertRetVal==EM_AlertRetVal.OK)
 		{
 			m_ControlMgr.m_ResHelper.F_StartDownLoadResPack(m_missionInfo.DownUrl,m_MissionResPackPath,m_missionInfo.name,DownLoadFinsh_CallBack);
 		}
@@ -588,8 +588,8 @@ public class MissionBox_pre : ViewBase,EventHandler {
 	
 	private bool IsEnoughFreeSpace()
 	{
-		long Freeing=m_ControlMgr.m_PhoneHelper.F_GetCanUseSpace();
-		if(Freeing<m_missionInfo.FileSize)
+		long freeSpace=m_ControlMgr.m_PhoneHelper.F_GetCanUseSpace();
+		if(freeSpace<m_missionInfo.FileSize)
 		{
 			return false;
 		}

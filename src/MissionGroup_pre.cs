@@ -72,8 +72,8 @@ public class MissionGroup_pre : ViewBase
 			m_ifStartShowEach=false;
 			m_missionBoxScr[m_missionAniIndex].MissionPlayAnim();
 			m_missionAniIndex++;
-			// Stops after the sixth tile, matching m_GroupMaxMissionNum.
-			if(m_missionAniIndex>=6)
+			// Stops after the group's last tile.
+			if(m_missionAniIndex>=m_GroupMaxMissionNum)
 				m_missionShowEach.Enabled=false;
 		}
 		

@@ -196,7 +196,7 @@ public class ScenceView : ViewBase, EventHandler
         // CloseOtherWin.
         if (m_ControlMgr.m_DBMgr.m_LvDB.V_IsFBFirstLogin)
         {
-            m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.errInfo, "99998", this.gameObject, "CloseOtherWin");
+            m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.errInfo, ((int)EM_ErrType.FBUserFirstLogin).ToString(), this.gameObject, "CloseOtherWin");
             return false;
         }
         return true;
@@ -210,7 +210,7 @@ public class ScenceView : ViewBase, EventHandler
             m_checkFBInviteFirst = true;
             if (m_ControlMgr.m_DBMgr.m_FriendGiftDB.V_IsFBFriendInvited)
             {
-                m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.errInfo, "100000", this.gameObject, "CloseFBInviteBonus");
+                m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.errInfo, ((int)EM_ErrType.FBInvite).ToString(), this.gameObject, "CloseFBInviteBonus");
                 return false;
             }
         }
@@ -225,7 +225,7 @@ public class ScenceView : ViewBase, EventHandler
             m_checkBagFirst = true;
             if (m_ControlMgr.m_DBMgr.m_BagDB.V_BagBonusList.Count > 0)
             {
-                m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.errInfo, "99995", this.gameObject, "CloseBagBonus");
+                m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.errInfo, ((int)EM_ErrType.BagBonus).ToString(), this.gameObject, "CloseBagBonus");
                 return false;
             }
         }
@@ -246,7 +246,7 @@ public class ScenceView : ViewBase, EventHandler
         {
             if (m_ControlMgr.m_DBMgr.m_BagDB.V_StartGameBagNum > 0)
             {
-                m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.errInfo, "100001", this.gameObject, "CloseStartGameBag");
+                m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.errInfo, ((int)EM_ErrType.StartGameBag).ToString(), this.gameObject, "CloseStartGameBag");
                 return false;
             }
             else
@@ -294,8 +294,8 @@ public class ScenceView : ViewBase, EventHandler
         }
         else
         {
-            bool ifLogin = m_ControlMgr.m_DBMgr.m_LvDB.F_GetUserDayBonus(false);
-            if (!ifLogin)
+            bool isRequested = m_ControlMgr.m_DBMgr.m_LvDB.F_GetUserDayBonus(false);
+            if (!isRequested)
             {
                 if (m_ifDayActive)
                 {
@@ -370,12 +370,12 @@ public class ScenceView : ViewBase, EventHandler
     }
     void ShowVipInfo()
     {
-        int temp = m_ControlMgr.m_DBMgr.m_VipDB.V_VipInfo.Lv;
+        int vipLv = m_ControlMgr.m_DBMgr.m_VipDB.V_VipInfo.Lv;
         // A negative level is shown as 0.
-        if (temp >= 0)
+        if (vipLv >= 0)
         {
             vipLvNum.enabled = true;
-            vipLvNum.text = temp.ToString();
+            vipLvNum.text = vipLv.ToString();
         }
         else
         {

@@ -58,8 +58,7 @@ public class UserInitMgr : ViewBase, EventHandler
         }
         else
         {
-            int _ErrId=99999;
-            m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.errInfo,_ErrId.ToString(),gameObject,"CheckVerAgain");
+            m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.errInfo,((int)EM_ErrType.NetConnectLost).ToString(),gameObject,"CheckVerAgain");
         }
 
     }
@@ -144,7 +143,7 @@ public class UserInitMgr : ViewBase, EventHandler
         // space.
         if (m_ControlMgr.m_PhoneHelper.F_GetCanUseSpace()<1048576)
         {
-            m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.errInfo,30002.ToString(),gameObject,"CallBack_FreeSpace");
+            m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.errInfo,((int)EM_ErrType.FreeSpaceNotEnough).ToString(),gameObject,"CallBack_FreeSpace");
         }
         else
         {

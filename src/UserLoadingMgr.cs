@@ -160,8 +160,7 @@ public class UserLoadingMgr : ViewBase, EventHandler
         {
             // An empty root means the server sent nothing usable. The alert's callback resends the
             // same request.
-            int _ErrId=99999;
-            m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.errInfo,_ErrId.ToString(),gameObject,"GetBaseInfoAgain");
+            m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.errInfo,((int)EM_ErrType.NetConnectLost).ToString(),gameObject,"GetBaseInfoAgain");
 
         }
         else
