@@ -23,7 +23,7 @@ public class BagInfo_pre : ViewBase
         parentScr = parent.GetComponent<CheckBag_pre>();
         m_index = index;
         safeUseDB();
-        GetInfoByStyle(m_index);
+        GetInfoByIndex(m_index);
         // An index with no entry leaves the labels empty; myBagInfo stays null and F_StartGetIcon
         // would then fail.
         if (myBagInfo != null)
@@ -93,7 +93,7 @@ public class BagInfo_pre : ViewBase
         }
         BagSendTime.text = myBagInfo.Time;
     }
-    private void GetInfoByStyle(int index)
+    private void GetInfoByIndex(int index)
     {
         myBagInfo = m_ControlMgr.m_DBMgr.m_BagDB.F_GetBagBonusByIndex(index);
     }

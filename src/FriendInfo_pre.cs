@@ -33,7 +33,7 @@ public class FriendInfo_pre : ViewBase
         parentScr = parent.GetComponent<FriendSystem_pre>();
         m_index = index;
         safeUseDB();
-        GetInfoByStyle(m_index);
+        GetInfoByIndex(m_index);
         // With no entry for the index the row stays blank, and F_StartGetIcon would fail on the
         // null entry.
         if (myBagInfo != null)
@@ -87,32 +87,32 @@ public class FriendInfo_pre : ViewBase
         BagScre.text= myBagInfo.Msg;
         BagReceiveBtn.text = myBagInfo.Btn;
         // Types outside 1-6 keep whatever sprite the prefab already has.
-        if(myBagInfo.Type == 1)     //FB好友礼物
+        if(myBagInfo.Type == (int)EM_BonusStyle.invite)     //FB好友礼物
         {
             BagSprite.spriteName = m_FBGift;
         }
-        else if(myBagInfo.Type == 2)
+        else if(myBagInfo.Type == (int)EM_BonusStyle.send)
         {
             BagSprite.spriteName = m_FriendGift;
         }
-        else if (myBagInfo.Type == 3)
+        else if (myBagInfo.Type == (int)EM_BonusStyle.receive)
         {
             BagSprite.spriteName = m_GiftBack;
         }
-        else if (myBagInfo.Type == 4)
+        else if (myBagInfo.Type == (int)EM_BonusStyle.GCM)
         {
             BagSprite.spriteName = m_GcmGift;
         }
-        else if (myBagInfo.Type == 5)
+        else if (myBagInfo.Type == (int)EM_BonusStyle.LevelUP)
         {
             BagSprite.spriteName = m_LevelGift;
         }
-        else if (myBagInfo.Type == 6)
+        else if (myBagInfo.Type == (int)EM_BonusStyle.Race)
         {
             BagSprite.spriteName = m_RaceGift;
         }
     }
-    private void GetInfoByStyle(int index)
+    private void GetInfoByIndex(int index)
     {
         myBagInfo = m_ControlMgr.m_DBMgr.m_BagDB.F_GetBagBonusByIndex(index);
     }

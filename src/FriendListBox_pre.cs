@@ -33,8 +33,7 @@ public class FriendListBox_pre : ViewBase {
     {
         // NGUI colour markup turns only the level number yellow inside the localized text.
         string Lvstr = "[f4f627]" + (m_info.LV) + "[-]";
-        string Str = string.Format(m_ControlMgr.m_DBMgr.F_GetStrById(10022),Lvstr);
-        LevelStr.text = Str;
+        LevelStr.text = string.Format(m_ControlMgr.m_DBMgr.F_GetStrById(10022),Lvstr);
         NameStr.text = m_info.nick;
         if (m_info.vipLv > 0)
         {

@@ -795,8 +795,7 @@ public class FriendSystem_pre : ViewBase , AlertHandler ,EventHandler
 	{
 		// The enabled state of the select-all sprite serves as the toggle state. When enabled,
 		// every item is deselected and the selection list is cleared after those callbacks run.
-		bool beg=InviteSelectAll.enabled;
-		if (beg==true) 
+		if (InviteSelectAll.enabled) 
 		{ 
 			InviteSelectAll.enabled=false;
 			foreach(InviteInfo_pre item in m_inviteInfoScr)
@@ -825,10 +824,10 @@ public class FriendSystem_pre : ViewBase , AlertHandler ,EventHandler
 		{
 			InvitePanel.SetActive(false);
 			//传入list变成arry
-			string[] beg = m_FBIDRealInviteList.ToArray ();
-			Debug.LogError ("发送到facebook的:"+beg);
+			string[] inviteIds = m_FBIDRealInviteList.ToArray ();
+			Debug.LogError ("发送到facebook的:"+inviteIds);
 
-			m_ControlMgr.m_PhoneHelper.F_FBInvitFriend(beg);
+			m_ControlMgr.m_PhoneHelper.F_FBInvitFriend(inviteIds);
 
 			CleanAllInviteScr ();
 
@@ -857,8 +856,7 @@ public class FriendSystem_pre : ViewBase , AlertHandler ,EventHandler
 	void OnClickGiftsSelectAll()
 	{
 		NoBagNotice.SetActive (false);
-		bool beg=GiftsSelectAll.enabled;
-		if (beg==true) 
+		if (GiftsSelectAll.enabled) 
 		{ 
 			GiftsSelectAll.enabled=false;
 			foreach(GiftsInfo_pre item in m_GiftsInfoScr)
@@ -904,19 +902,19 @@ public class FriendSystem_pre : ViewBase , AlertHandler ,EventHandler
 			GiftsPanel.SetActive(false);
 			WaitAnim.SetActive (true);
 			//传入list变成arry
-			string beg2=string.Empty;
+			string playerIds=string.Empty;
 			// Joins the selected player IDs with commas and no trailing separator, for example
 			// "a,b,c".
 			for(int i=0;i<m_FBIDRealGiftsList.Count;i++)
 			{
-				beg2+=m_FBIDRealGiftsList[i];
+				playerIds+=m_FBIDRealGiftsList[i];
 				if(i<m_FBIDRealGiftsList.Count-1)
 				{
-					beg2+=",";
+					playerIds+=",";
 				}
 			}
 
-			m_ControlMgr.m_DBMgr.m_BagDB.F_SendGiftsFriend(beg2,m_giftID);
+			m_ControlMgr.m_DBMgr.m_BagDB.F_SendGiftsFriend(playerIds,m_giftID);
 
 			// Cleanup runs right after the request is sent, so the gift list is rebuilt when this
 			// panel opens again.

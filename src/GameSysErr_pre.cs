@@ -8,7 +8,7 @@ public class GameSysErr_pre : ViewBase,AlertHandler,EventHandler
 
     public AudioClip CloseSound;
 
-    private EM_ErrType m_IsErrType;
+    private EM_ErrType m_ErrType;
     private string m_titleStr = string.Empty;
     private string m_InfoStr = string.Empty;
     private string m_BtnStr = string.Empty;
@@ -32,7 +32,7 @@ public class GameSysErr_pre : ViewBase,AlertHandler,EventHandler
     public void F_ShowAlert(string Parameter)
     {
         safeUseDB();
-        m_IsErrType =(EM_ErrType)(int.Parse(Parameter));
+        m_ErrType =(EM_ErrType)(int.Parse(Parameter));
         SetInfoValue();
     }
 
@@ -79,7 +79,7 @@ public class GameSysErr_pre : ViewBase,AlertHandler,EventHandler
    {
        // Types with no case here, or BagBonus, leave the strings at their previous values, which
        // start empty.
-       switch (m_IsErrType)
+       switch (m_ErrType)
        {
            case EM_ErrType.GameIsPlayed:
                m_titleStr = m_ControlMgr.m_DBMgr.F_GetStrById(30017);
@@ -168,20 +168,20 @@ public class GameSysErr_pre : ViewBase,AlertHandler,EventHandler
     /// </summary>
     void ErrOnClose()
     {
-        if (m_IsErrType == EM_ErrType.GameIsPlayed)
+        if (m_ErrType == EM_ErrType.GameIsPlayed)
         {
             //进游戏
             m_ControlMgr.m_DBMgr.F_ChangeScence("Game");
         }
-        else if (m_IsErrType == EM_ErrType.NetConnectLost)
+        else if (m_ErrType == EM_ErrType.NetConnectLost)
         {
         }
-        else if (m_IsErrType == EM_ErrType.FBInitTimeOut)
+        else if (m_ErrType == EM_ErrType.FBInitTimeOut)
         {
             //退出游戏
             m_ControlMgr.m_DBMgr.F_ChangeScence("Quit");
         }
-        else if (m_IsErrType == EM_ErrType.accountErr)
+        else if (m_ErrType == EM_ErrType.accountErr)
         {
             m_ControlMgr.m_PhoneHelper.F_SendEmail();
         }
@@ -189,15 +189,15 @@ public class GameSysErr_pre : ViewBase,AlertHandler,EventHandler
 
     void ErrOnCloseSpc()
     {
-        if (m_IsErrType == EM_ErrType.NetConnectLost)
+        if (m_ErrType == EM_ErrType.NetConnectLost)
         {
 
         }
-        else if (m_IsErrType == EM_ErrType.FBInitTimeOut)
+        else if (m_ErrType == EM_ErrType.FBInitTimeOut)
         {
             m_ControlMgr.m_DBMgr.F_ChangeScence("Quit");
         }
-        else if (m_IsErrType == EM_ErrType.accountErr)
+        else if (m_ErrType == EM_ErrType.accountErr)
         {
             m_ControlMgr.m_PhoneHelper.F_SendEmail();
         }

@@ -82,11 +82,11 @@ public class InBoxInfo_pre : ViewBase, AlertHandler, EventHandler
         obj.transform.localPosition = new Vector3(0, m_StartY, -1);
         obj.transform.localScale = new Vector3(1, 1, 1);
 
-        InBoxListBox_pre temp = obj.GetComponent<InBoxListBox_pre>();
-        if (temp != null)
+        InBoxListBox_pre listBox = obj.GetComponent<InBoxListBox_pre>();
+        if (listBox != null)
         {
-            temp.F_InitInfo(index);
-            m_infoList.Add(temp);
+            listBox.F_InitInfo(index);
+            m_infoList.Add(listBox);
         }
     }
 

@@ -165,12 +165,12 @@ public class InviteFriend_pre : ViewBase, AlertHandler, EventHandler
         float tempPosX = m_ColIndex * m_ItemW + m_ListStartX;
         float tempPosY = m_ListStartY - m_RowIndex * m_ItemH;
 
-        GameObject m_obj = (GameObject)Instantiate(FriendItemObj);
-        m_obj.name = "sort_" + index;
-        m_obj.transform.parent = FriendListRoot;
-        m_obj.transform.localPosition = new Vector3(tempPosX, tempPosY, -1.0f);
-        m_obj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-        FriendListBox_pre tempScript = m_obj.GetComponent<FriendListBox_pre>();
+        GameObject obj = (GameObject)Instantiate(FriendItemObj);
+        obj.name = "sort_" + index;
+        obj.transform.parent = FriendListRoot;
+        obj.transform.localPosition = new Vector3(tempPosX, tempPosY, -1.0f);
+        obj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+        FriendListBox_pre tempScript = obj.GetComponent<FriendListBox_pre>();
         if (tempScript != null)
         {
             tempScript.F_CreatFriendBox(index);
