@@ -39,8 +39,7 @@ public class AboutUs_pre : ViewBase, AlertHandler, EventHandler
         safeUseDB();
         RegisterEventHandle(EM_GAMEEVENT.EscCloseAlert, this);
         // String 10037 is a format string whose {0} takes the game version.
-        string Info = string.Format(m_ControlMgr.m_DBMgr.F_GetStrById(10037), m_ControlMgr.m_PhoneHelper.V_GameVer);
-        CopyInfo.text = Info;
+        CopyInfo.text = string.Format(m_ControlMgr.m_DBMgr.F_GetStrById(10037), m_ControlMgr.m_PhoneHelper.V_GameVer);
     }
 
     #region Button相应

@@ -77,7 +77,7 @@ public class ActiveInfoBox_pre : ViewBase, AlertHandler, EventHandler
 
     private void OnClickClose ()
     {
-        if (this.m_ControlMgr.m_DBMgr.m_SettingDB.V_Effect != 0x0)
+        if (this.m_ControlMgr.m_DBMgr.m_SettingDB.V_Effect != 0)
         {
             this.m_ControlMgr.m_SoundMgr.F_PlayNewAudioClip(this.CloseSound, false);
         }
@@ -161,13 +161,12 @@ public class ActiveInfoBox_pre : ViewBase, AlertHandler, EventHandler
         // Images are applied only after all three files are present.
         if (this.m_FinshNum >= 3)
         {
-            Texture2D _textured1 = null;
-            _textured1 = this.m_ControlMgr.m_ResHelper.F_LoadImgFromResFile(this.m_BackImg);
-            this.m_ControlMgr.m_AtlasMgr.F_ChangeImageAtlasFromResPack(this.backImg, this.m_BackImg, _textured1, "AllPngWH", "active");
-            _textured1 = this.m_ControlMgr.m_ResHelper.F_LoadImgFromResFile(this.m_GoToImg);
-            this.m_ControlMgr.m_AtlasMgr.F_ChangeImageAtlasFromResPack(this.BtnImg, this.m_GoToImg, _textured1, "AllPngWH", "active");
-            _textured1 = this.m_ControlMgr.m_ResHelper.F_LoadImgFromResFile(this.m_CloseImg);
-            this.m_ControlMgr.m_AtlasMgr.F_ChangeImageAtlasFromResPack(this.CloseImg, this.m_CloseImg, _textured1, "AllPngWH", "active");
+            Texture2D texture = this.m_ControlMgr.m_ResHelper.F_LoadImgFromResFile(this.m_BackImg);
+            this.m_ControlMgr.m_AtlasMgr.F_ChangeImageAtlasFromResPack(this.backImg, this.m_BackImg, texture, "AllPngWH", "active");
+            texture = this.m_ControlMgr.m_ResHelper.F_LoadImgFromResFile(this.m_GoToImg);
+            this.m_ControlMgr.m_AtlasMgr.F_ChangeImageAtlasFromResPack(this.BtnImg, this.m_GoToImg, texture, "AllPngWH", "active");
+            texture = this.m_ControlMgr.m_ResHelper.F_LoadImgFromResFile(this.m_CloseImg);
+            this.m_ControlMgr.m_AtlasMgr.F_ChangeImageAtlasFromResPack(this.CloseImg, this.m_CloseImg, texture, "AllPngWH", "active");
             this.loadingAnim.SetActive(false);
             this.backImg.enabled = true;
             this.CloseImg.enabled = true;

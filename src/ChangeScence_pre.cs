@@ -50,13 +50,13 @@ public class ChangeScence_pre : ViewBase
                 m_AllTime -= Time.deltaTime;
             }
         }
-        ChangeAph();
+        ChangeAlpha();
     }
 
-    void ChangeAph()
+    void ChangeAlpha()
     {
-        float Aaph = m_AllTime / Duration;
-        BackImg.color = new Color(1.0f, 1.0f, 1.0f, Aaph);
+        float alpha = m_AllTime / Duration;
+        BackImg.color = new Color(1.0f, 1.0f, 1.0f, alpha);
         // Each frame after the fade ends this check is still true, so the message is sent again
         // every frame until something stops this object.
         if (m_AllTime < 0 || m_AllTime >= Duration)

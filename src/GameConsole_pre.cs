@@ -51,7 +51,7 @@ public class GameConsole_pre : ViewBase,EventHandler {
 
     private float m_ChangeGoldNum;
     private float m_ChangeingGold;
-    private bool m_NewGoldAddNum;
+    private bool m_IsGoldAdd;
 
     private float m_winNum;
     private float m_NewWinNum;
@@ -313,7 +313,7 @@ public class GameConsole_pre : ViewBase,EventHandler {
                 // seconds to finish. E.g. 5,000 coins to go counts at 500 per second. A coin count
                 // going down keeps its negative speed.
                 speed = Mathf.Abs(m_ChangeGoldNum) / 10;
-                m_GoldChangeSpeed = m_NewGoldAddNum ? speed : -speed;
+                m_GoldChangeSpeed = m_IsGoldAdd ? speed : -speed;
                 speed = Mathf.Abs(m_NewWinNum) / 10;
                 m_WinChangeSpeed = speed;
                 break;
@@ -400,7 +400,7 @@ public class GameConsole_pre : ViewBase,EventHandler {
             m_ChangeingGold += Time.deltaTime * m_GoldChangeSpeed;
             m_GoldNum = (int)m_ChangeingGold;
 
-            if (m_NewGoldAddNum)
+            if (m_IsGoldAdd)
             {
                 if (m_GoldNum >= m_newGoldNum)
                 {
@@ -557,7 +557,7 @@ public class GameConsole_pre : ViewBase,EventHandler {
             if (m_ChangeGoldNum > 0)
             {
 
-                m_NewGoldAddNum = true;
+                m_IsGoldAdd = true;
                 m_GoldChangeSpeed = ChangeGoldSpeedByValue(m_ChangeGoldNum);
                 m_ChangeingGold = m_GoldNum;
                 m_StartChange = true;
@@ -571,7 +571,7 @@ public class GameConsole_pre : ViewBase,EventHandler {
             }
             else
             {
-                m_NewGoldAddNum = false;
+                m_IsGoldAdd = false;
                 // The speed is negated so that the += step in Update moves the count downward.
                 m_GoldChangeSpeed = -1 * ChangeGoldSpeedByValue(m_ChangeGoldNum);
 
@@ -666,7 +666,7 @@ public class GameConsole_pre : ViewBase,EventHandler {
 
             // Snapping to the target before charging makes the bet deduction start from the final
             // coin value.
-            m_NewGoldAddNum = false;
+            m_IsGoldAdd = false;
             m_GoldNum = m_newGoldNum;
             m_StartChange = false;
             ShowGoldChange();
@@ -687,7 +687,7 @@ public class GameConsole_pre : ViewBase,EventHandler {
 
     private void StartFreeSpin()
     {
-        m_NewGoldAddNum = false;
+        m_IsGoldAdd = false;
         m_StartChange = false;
         m_GoldNum = m_newGoldNum;
         ShowGoldChange();

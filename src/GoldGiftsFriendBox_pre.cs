@@ -16,7 +16,7 @@ public class GoldGiftsFriendBox_pre : ViewBase, EventHandler
     
 
     bool m_StartChange = false;
-    bool m_NewGoldAddNum = false;
+    bool m_IsGoldAdd = false;
 
     /// <summary>
     /// Kept as double so the value can step by fractional amounts whatever the balance (a float
@@ -57,7 +57,7 @@ public class GoldGiftsFriendBox_pre : ViewBase, EventHandler
             m_GoldNum = (long)m_ChangeingGold;
             // The end check depends on direction, so overshoot is clamped for both gains and
             // losses.
-            if(m_NewGoldAddNum)
+            if(m_IsGoldAdd)
             {
                 if (m_GoldNum >= m_newGoldNum)
                 {
@@ -121,7 +121,7 @@ public class GoldGiftsFriendBox_pre : ViewBase, EventHandler
         {
             if (m_ChangeGoldNum > 0)
             {
-                m_NewGoldAddNum = true;
+                m_IsGoldAdd = true;
                 m_GoldChangeSpeed = ChangeGoldSpeedByValue((float)m_ChangeGoldNum);
                 m_ChangeingGold = m_GoldNum;
                 m_StartChange = true;
@@ -130,7 +130,7 @@ public class GoldGiftsFriendBox_pre : ViewBase, EventHandler
             }
             else
             {
-                m_NewGoldAddNum = false;
+                m_IsGoldAdd = false;
                 m_GoldChangeSpeed = -1f * ChangeGoldSpeedByValue((float)m_ChangeGoldNum);
                 if(!m_StartChange)
                 {

@@ -43,9 +43,9 @@ public class RaceRankBox_pre : ViewBase
 	void SetRankInfo()
 	{
 		// The rank string must parse as an integer, or this throws.
-		int num=int.Parse(m_Rank.rank);
+		int rank=int.Parse(m_Rank.rank);
 		
-		if(num>3)
+		if(rank>3)
 		{
 			TopNumIcon.enabled=false;
 			RankNum.enabled=true;
@@ -62,7 +62,7 @@ public class RaceRankBox_pre : ViewBase
 			
 			// Only ranks 1 to 3 get a trophy sprite; a rank of 0 or less keeps the previous
 			// sprite.
-			switch(num)
+			switch(rank)
 			{
 				case 1:
 					TopNumIcon.spriteName=m_Top1Str;

@@ -57,16 +57,16 @@ public class RaceReward_pre : ViewBase
 	
 	void CreateBox(int index)
 	{
-		GameObject newRankBox=(GameObject)Instantiate(RewardBoxPre);
-		newRankBox.name="RewardBox_"+index;
-		newRankBox.transform.parent=ListRoot.transform;
-		newRankBox.transform.localPosition=new Vector3(0,m_StartY+index*m_BoxHeght,-1);
-		newRankBox.transform.localScale=new Vector3(1,1,1);
+		GameObject newRewardBox=(GameObject)Instantiate(RewardBoxPre);
+		newRewardBox.name="RewardBox_"+index;
+		newRewardBox.transform.parent=ListRoot.transform;
+		newRewardBox.transform.localPosition=new Vector3(0,m_StartY+index*m_BoxHeght,-1);
+		newRewardBox.transform.localScale=new Vector3(1,1,1);
 		
-		RaceRewardBox_pre rankBox=newRankBox.GetComponentInChildren<RaceRewardBox_pre>();
-		if(rankBox!=null)
+		RaceRewardBox_pre rewardBox=newRewardBox.GetComponentInChildren<RaceRewardBox_pre>();
+		if(rewardBox!=null)
 		{
-			m_RewardList.Add(rankBox);
+			m_RewardList.Add(rewardBox);
 		}
 	}
 	

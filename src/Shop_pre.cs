@@ -179,10 +179,10 @@ public class Shop_pre : ViewBase, AlertHandler,EventHandler
 
 	private void IsShopImgExit()
 	{
-		string url = m_ControlMgr.m_DBMgr.m_ShopDB.V_ShopBGPic;
-		string url2 = m_ControlMgr.m_DBMgr.m_ShopDB.V_ShopClosePic;
-		string url3 = m_ControlMgr.m_DBMgr.m_ShopDB.V_ShopBuyPic;
-		string url4 = m_ControlMgr.m_DBMgr.m_ShopDB.V_NotEnoughPic;
+		string backUrl = m_ControlMgr.m_DBMgr.m_ShopDB.V_ShopBGPic;
+		string closeUrl = m_ControlMgr.m_DBMgr.m_ShopDB.V_ShopClosePic;
+		string buyUrl = m_ControlMgr.m_DBMgr.m_ShopDB.V_ShopBuyPic;
+		string notEnoughUrl = m_ControlMgr.m_DBMgr.m_ShopDB.V_NotEnoughPic;
 		
 		m_BackImg = "shop/" + m_ControlMgr.m_DBMgr.m_ShopDB.V_ShopInfoId + "_back.png";
 		m_GoToImg = "shop/" + m_ControlMgr.m_DBMgr.m_ShopDB.V_ShopInfoId + "_goto.png";
@@ -204,10 +204,10 @@ public class Shop_pre : ViewBase, AlertHandler,EventHandler
 			// V_ShopInfoId cannot linger.
 			m_ControlMgr.m_ResHelper.F_DelPathAllFile(fullPath);
 			
-			m_ControlMgr.m_ResHelper.F_DownLoadFile(url,m_BackImg,DownFinsh_CallBack);
-			m_ControlMgr.m_ResHelper.F_DownLoadFile(url2,m_CloseImg,DownFinsh_CallBack);
-			m_ControlMgr.m_ResHelper.F_DownLoadFile(url3,m_GoToImg,DownFinsh_CallBack);
-			m_ControlMgr.m_ResHelper.F_DownLoadFile(url4,m_NotEnough,DownFinsh_CallBack);
+			m_ControlMgr.m_ResHelper.F_DownLoadFile(backUrl,m_BackImg,DownFinsh_CallBack);
+			m_ControlMgr.m_ResHelper.F_DownLoadFile(closeUrl,m_CloseImg,DownFinsh_CallBack);
+			m_ControlMgr.m_ResHelper.F_DownLoadFile(buyUrl,m_GoToImg,DownFinsh_CallBack);
+			m_ControlMgr.m_ResHelper.F_DownLoadFile(notEnoughUrl,m_NotEnough,DownFinsh_CallBack);
 		}	
 	}
 	

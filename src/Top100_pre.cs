@@ -133,23 +133,23 @@ public class Top100_pre : ViewBase, AlertHandler, EventHandler
     {
         // Maps the scroll value 0..1 onto a start row 0..(rows - 10), clamped to 0..90; example:
         // 0.37 of 100 rows gives rows 34 to 43, and a list of 10 rows or fewer starts at row 0.
-        int pageNum = Mathf.CeilToInt(ScrollBar.verticalScrollBar.scrollValue * (m_TopInfoList.Count - 10));
-        if (pageNum < 0)
+        int startRow = Mathf.CeilToInt(ScrollBar.verticalScrollBar.scrollValue * (m_TopInfoList.Count - 10));
+        if (startRow < 0)
         {
-            pageNum = 0;
+            startRow = 0;
         }
-        else if (pageNum > 90)
+        else if (startRow > 90)
         {
-            pageNum = 90;
+            startRow = 90;
         }
-        int EndNum = pageNum + 10;
+        int endRow = startRow + 10;
         // Clamped to the row count, so short rankings do not read past the list.
-        if (EndNum > m_TopInfoList.Count)
+        if (endRow > m_TopInfoList.Count)
         {
-            EndNum = m_TopInfoList.Count;
+            endRow = m_TopInfoList.Count;
         }
 
-        for (int i = pageNum; i < EndNum; i++)
+        for (int i = startRow; i < endRow; i++)
         {
             m_TopInfoList[i].F_StartGetIcon();
         }

@@ -134,13 +134,13 @@ public class TopInfo_pre : ViewBase {
 	/// </summary>
 	void GetInfoByStyle()
 	{
-		SettingDB settB = m_ControlMgr.m_DBMgr.m_SettingDB;
+		SettingDB settingDB = m_ControlMgr.m_DBMgr.m_SettingDB;
 		switch (m_style) {
-			case EM_TopStyle.LvTop: m_info = settB.F_GetRankByIndex(m_index);  InfoTypeImg.spriteName = m_start; break;
-			case EM_TopStyle.BestWin: m_info = settB.F_GetWinByIndex(m_index); InfoTypeImg.spriteName = m_gold;break;
+			case EM_TopStyle.LvTop: m_info = settingDB.F_GetRankByIndex(m_index);  InfoTypeImg.spriteName = m_start; break;
+			case EM_TopStyle.BestWin: m_info = settingDB.F_GetWinByIndex(m_index); InfoTypeImg.spriteName = m_gold;break;
 			
-			case EM_TopStyle.WinRatio: m_info = settB.F_GetRatioByIndex(m_index);InfoTypeImg.spriteName = m_start; break;
-			case EM_TopStyle.Contests: m_info = settB.F_GetContByIndex(m_index);InfoTypeImg.spriteName = m_gold; break;
+			case EM_TopStyle.WinRatio: m_info = settingDB.F_GetRatioByIndex(m_index);InfoTypeImg.spriteName = m_start; break;
+			case EM_TopStyle.Contests: m_info = settingDB.F_GetContByIndex(m_index);InfoTypeImg.spriteName = m_gold; break;
 			
 		}
 	}
