@@ -229,12 +229,12 @@ public class GameConsole_pre : ViewBase,EventHandler {
             //转动结束
             case EM_GAMEEVENT.SpinEnd:
 
-                // The spin sound is left playing when V_NoWin is "0" and V_RewardStyle is 0, or
+                // The spin sound is left playing when V_NoWin is "0" and V_RewardStyle is noReward, or
                 // when a diamond bar is set and V_IfGetDiamond is true. Every other case stops it
                 // here.
                 if (m_ControlMgr.m_DBMgr.m_slotsDB.V_NoWin == "0")
                 {
-                    if (m_ControlMgr.m_DBMgr.m_slotsDB.V_RewardStyle != 0)
+                    if (m_ControlMgr.m_DBMgr.m_slotsDB.V_RewardStyle != EM_RewardStyle.noReward)
                     {
                         if (m_ControlMgr.m_DBMgr.m_slotsDB.V_DiamondBarName != string.Empty)
                         {
@@ -291,7 +291,7 @@ public class GameConsole_pre : ViewBase,EventHandler {
                 // The flag is cleared before StartGoldChange runs, so the level-up bonus is
                 // counted once as an animated bonus and is not also subtracted from the target.
                 m_ControlMgr.m_DBMgr.m_LvDB.V_GetLvUpBonue = false;
-                StartGoldChange((int)m_ControlMgr.m_DBMgr.m_LvDB.V_LvUpGetBonus);
+                StartGoldChange(m_ControlMgr.m_DBMgr.m_LvDB.V_LvUpGetBonus);
                 m_ifAddCoinAnimStart = true;
                 break;
 
@@ -490,13 +490,13 @@ public class GameConsole_pre : ViewBase,EventHandler {
         // set flags that Update reads.
         m_CoolDown = new System.Timers.Timer();
         m_CoolDown.Interval = m_freeSpinCoolTime;
-        m_CoolDown.Elapsed+= new System.Timers.ElapsedEventHandler(StartChange);
+        m_CoolDown.Elapsed+= new System.Timers.ElapsedEventHandler(FreeSpinCoolDownEnd);
         m_CoolDown.AutoReset = true;
         m_CoolDown.Enabled = false;
         
     }
 
-    public void StartChange(object source,System.Timers.ElapsedEventArgs e)
+    public void FreeSpinCoolDownEnd(object source,System.Timers.ElapsedEventArgs e)
     {
         // Disabling the timer makes each CanSpin produce exactly one free spin, even though
         // AutoReset is true.
@@ -774,25 +774,25 @@ public class GameConsole_pre : ViewBase,EventHandler {
     // 音效
     private void InitScenceSpinEff()
     {
-        m_PlusBtnAudio = (AudioClip)m_ControlMgr.m_SoundMgr.F_GetResAudioClip("Sound/UI/ClickPlus");
-        m_MinusBtnAudio =(AudioClip)m_ControlMgr.m_SoundMgr.F_GetResAudioClip("Sound/UI/ClickMinus");
+        m_PlusBtnAudio = m_ControlMgr.m_SoundMgr.F_GetResAudioClip("Sound/UI/ClickPlus");
+        m_MinusBtnAudio = m_ControlMgr.m_SoundMgr.F_GetResAudioClip("Sound/UI/ClickMinus");
         string misssionName = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name;
-        m_SpinAudio =(AudioClip)m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(misssionName, "Spin");
+        m_SpinAudio = m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(misssionName, "Spin");
 
-        m_FreeSpinAudio =(AudioClip)m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(misssionName, "FreeSpin");
+        m_FreeSpinAudio = m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(misssionName, "FreeSpin");
 
-        string temp = m_ControlMgr.m_DBMgr.m_slotsDB.V_BGSound;
+        string soundName = m_ControlMgr.m_DBMgr.m_slotsDB.V_BGSound;
 
-        if (temp != string.Empty)
+        if (soundName != string.Empty)
         {
-            m_BGSoundAudio = m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(misssionName, temp);
+            m_BGSoundAudio = m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(misssionName, soundName);
         }
 
-        temp = m_ControlMgr.m_DBMgr.m_slotsDB.V_BGFreeSound;
+        soundName = m_ControlMgr.m_DBMgr.m_slotsDB.V_BGFreeSound;
 
-        if (temp != string.Empty)
+        if (soundName != string.Empty)
         {
-            m_BGFreeAudio = m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(misssionName, temp);
+            m_BGFreeAudio = m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(misssionName, soundName);
         }
         
     }

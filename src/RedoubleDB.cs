@@ -117,18 +117,18 @@ public class RedoubleDB : DataBase
 		string layoutName = "MiniGame";
 		if (!tempMission.IsUseMiniGame)
 		{
-			switch ((int)tempMission.GameType)
+			switch (tempMission.GameType)
 			{
-			case 1:
+			case EM_MiniGameType.Selectlimit:
 				layoutName = "Redouble";
 				break;
-			case 2:
+			case EM_MiniGameType.SelectSame:
 				layoutName = "SameDouble";
 				break;
-			case 3:
+			case EM_MiniGameType.SelectPickNum:
 				layoutName = "PicksDouble";
 				break;
-			case 4:
+			case EM_MiniGameType.SelectMutli:
 				layoutName = "PicksMutli";
 				break;
 			}

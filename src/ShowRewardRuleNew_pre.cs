@@ -275,7 +275,7 @@ public class ShowRewardRuleNew_pre : ViewBase
                 m_IsPlayedSpecAudio = true;
                 // Special icon 12 triggers the bonus sound and animation, and 13 triggers the
                 // scatter ones. Normal lines set -1, so they never match.
-                if (m_SpecIcon == 12)
+                if (m_SpecIcon == (int)EM_SoltsIconInfo.icon_bonus)
                 {
                     m_ControlMgr.m_SoundMgr.F_PlayNewAudioClip(m_BounsAudio, false);
                     for (int i = 0; i < m_NeedBoxNum; i++)
@@ -291,7 +291,7 @@ public class ShowRewardRuleNew_pre : ViewBase
             // Marked as played even when the object is not active, so the scatter sound does not
             // come back for this init.
             m_IsPlayedFreeAudio = true;
-            if (m_SpecIcon == 13 && m_IsActive)
+            if (m_SpecIcon == (int)EM_SoltsIconInfo.icon_scattee && m_IsActive)
             {
                 m_ControlMgr.m_SoundMgr.F_PlayNewAudioClip(m_ScatterAudio, false);
                 for (int i = 0; i < m_NeedBoxNum; i++)

@@ -314,7 +314,7 @@ public class ShowRewardRule_pre : ViewBase
             if (!m_IsPlayedSpecAudio)
             {
                 m_IsPlayedSpecAudio = true;
-                if (m_SpecIcon == 12)
+                if (m_SpecIcon == (int)EM_SoltsIconInfo.icon_bonus)
                 {
                     m_ControlMgr.m_SoundMgr.F_PlayNewAudioClip(m_BounsAudio, false);
                     for (int i = 0; i < m_NeedBoxNum; i++)
@@ -328,7 +328,7 @@ public class ShowRewardRule_pre : ViewBase
         if (!m_IsPlayedFreeAudio)
         {
             m_IsPlayedFreeAudio = true;
-            if (m_SpecIcon == 13 && m_IsActive)
+            if (m_SpecIcon == (int)EM_SoltsIconInfo.icon_scattee && m_IsActive)
             {
                 m_ControlMgr.m_SoundMgr.F_PlayNewAudioClip(m_ScatterAudio, false);
                 for (int i = 0; i < m_NeedBoxNum; i++)

@@ -733,23 +733,23 @@ public class SlotsWinLineMgr :ViewBase, EventHandler {
     /// </summary>
     private void initSoundEff()
     {
-        string missionId = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name;
-        if (m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(missionId, "SmallWin"))
+        string missionName = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name;
+        if (m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(missionName, "SmallWin"))
         {
-            m_SmallWinAudio = m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(missionId, "SmallWin");
+            m_SmallWinAudio = m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(missionName, "SmallWin");
         }
         else
         {
-            m_SmallWinAudio = m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(missionId, "Win");
+            m_SmallWinAudio = m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(missionName, "Win");
         }
 
-        if (m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(missionId, "MidWin"))
+        if (m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(missionName, "MidWin"))
         {
-            m_MidWinAudio = m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(missionId, "MidWin");
+            m_MidWinAudio = m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(missionName, "MidWin");
         }
         else
         {
-            m_MidWinAudio = m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(missionId, "Win");
+            m_MidWinAudio = m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(missionName, "Win");
         }
     }
 
@@ -1093,24 +1093,24 @@ public class SlotsWinLineMgr :ViewBase, EventHandler {
         }
         else
         {
-            switch ((int)m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.GameType)
+            switch (m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.GameType)
             {
-                case 2:
+                case EM_MiniGameType.SelectSame:
                     {
                         m_ControlMgr.m_DBMgr.F_ChangeScence("SameDouble");  
                         break;
                     }
-                case 1:
+                case EM_MiniGameType.Selectlimit:
                     {
                         m_ControlMgr.m_DBMgr.F_ChangeScence("Redouble");     
                         break;
                     }
-                case 3:
+                case EM_MiniGameType.SelectPickNum:
                     {
                         m_ControlMgr.m_DBMgr.F_ChangeScence("PicksDouble");     
                         break;
                     }
-                case 4:
+                case EM_MiniGameType.SelectMutli:
                     {
                         m_ControlMgr.m_DBMgr.F_ChangeScence("PicksMutli"); 
                         break;

@@ -354,12 +354,12 @@ public class Slots_5_3Pre : ViewBase ,EventHandler {
 			{
 				// Symbol index row*3+column: for example, row 2, column 1 is index 7. Ids 12 and
 				// 13 feed the bonus and scatter lists respectively.
-				if(m_ControlMgr.m_DBMgr.m_slotsDB.F_GetIconIntByIndex(row*3+column) == 12) {
+				if(m_ControlMgr.m_DBMgr.m_slotsDB.F_GetIconIntByIndex(row*3+column) == (int)EM_SoltsIconInfo.icon_bonus) {
 
 					m_bonusList[row]++;
 				}
 				
-				if(m_ControlMgr.m_DBMgr.m_slotsDB.F_GetIconIntByIndex(row*3+column) == 13) {
+				if(m_ControlMgr.m_DBMgr.m_slotsDB.F_GetIconIntByIndex(row*3+column) == (int)EM_SoltsIconInfo.icon_scattee) {
 					
 					m_scatterList[row]++;
 				}
@@ -1068,7 +1068,7 @@ public class Slots_5_3Pre : ViewBase ,EventHandler {
 			if(m_bonusList[d] > 0) {
 				m_bonusList[d] = 0;
 				
-				CreateFreeSpinAniObj(d);
+				CreateSpeedUpAnimObj(d);
 			}
 			
 		}
@@ -1081,7 +1081,7 @@ public class Slots_5_3Pre : ViewBase ,EventHandler {
 			if(m_scatterList[d] > 0) {
 				m_scatterList[d] = 0;
 				
-				CreateFreeSpinAniObj(d,true);
+				CreateSpeedUpAnimObj(d,true);
 			}
 		}
 	}
@@ -1093,13 +1093,13 @@ public class Slots_5_3Pre : ViewBase ,EventHandler {
 		if(m_bonusList[index] > 0) {
 			m_bonusList[index] = 0;
 			
-			CreateFreeSpinAniObj(index);
+			CreateSpeedUpAnimObj(index);
 		}
 		
 		if(m_scatterList[index] > 0) {
 			m_scatterList[index] = 0;
 			
-			CreateFreeSpinAniObj(index,true);
+			CreateSpeedUpAnimObj(index,true);
 		}
 	}
 	
@@ -1108,7 +1108,7 @@ public class Slots_5_3Pre : ViewBase ,EventHandler {
 		if(m_bonusList[index] > 0) {
 			m_bonusList[index] = 0;
 			
-			CreateFreeSpinAniObj(index);
+			CreateSpeedUpAnimObj(index);
 			
 		
 		}
@@ -1119,7 +1119,7 @@ public class Slots_5_3Pre : ViewBase ,EventHandler {
 		if(m_scatterList[index] > 0) {
 			m_scatterList[index] = 0;
 			
-			CreateFreeSpinAniObj(index,true);
+			CreateSpeedUpAnimObj(index,true);
 			
 		
 		}
@@ -1136,7 +1136,7 @@ public class Slots_5_3Pre : ViewBase ,EventHandler {
 	/// Every instance is added to one of the two lists so it can be destroyed later, even when the
 	/// SpeedUpAnim_pre component is missing.
 	/// </summary>
-	private void CreateFreeSpinAniObj(int rowNum,bool ifScatter = false)
+	private void CreateSpeedUpAnimObj(int rowNum,bool ifScatter = false)
 	{
 		
 		GameObject inst =	(GameObject) Instantiate(speedUpAnim_pre);

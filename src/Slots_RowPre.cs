@@ -193,7 +193,7 @@ public class Slots_RowPre : ViewBase
                     m_IsRollEndNeedAnim = false;
                     m_NextCheckPos -= m_RollBackHeight;
 
-                    m_movePos = -m_RollSpeed * 184;
+                    m_movePos = -m_RollSpeed * m_IconH;
                     m_IsSlowDown = true;
                     m_IsSlowDownStart = true;
                     m_IsEndAnimStart = true;
@@ -406,10 +406,10 @@ public class Slots_RowPre : ViewBase
 
     void StopChangeHasIcon()
     {
-        float fvakue = (m_nowRollPos - m_NextCheckPos) / m_IconH;
+        float iconsLeft = (m_nowRollPos - m_NextCheckPos) / m_IconH;
         // Example: 5.3 icons left rounds up to 6, so 2 top icons go and the check rises by 2 *
         // 184.
-        int needStopNum = Mathf.CeilToInt(fvakue);
+        int needStopNum = Mathf.CeilToInt(iconsLeft);
         int changeNum = 0;
         if (needStopNum > 4)
         {
@@ -426,8 +426,8 @@ public class Slots_RowPre : ViewBase
     }
     void StopAddNoneIcon()
     {
-        float fvakue = (m_nowRollPos - m_NextCheckPos) / m_IconH;
-        int needStopNum = Mathf.CeilToInt(fvakue);
+        float iconsLeft = (m_nowRollPos - m_NextCheckPos) / m_IconH;
+        int needStopNum = Mathf.CeilToInt(iconsLeft);
         // Example: 2.5 icons left rounds up to 3, so 1 icon is added and the check drops by 184.
         int addNumber = 4 - needStopNum;
         AddRollIcon(addNumber);
