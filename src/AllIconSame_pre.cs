@@ -65,8 +65,7 @@ public class AllIconSame_pre : ViewBase, AlertHandler, EventHandler
         }
         else
         {
-            NetManager.RequestCallbackStringTable theintancedelgate = null;
-            m_ControlMgr.m_FbHelper.FB_CallFBLogin(theintancedelgate);
+            m_ControlMgr.m_FbHelper.FB_CallFBLogin(null);
         }
        
     }

@@ -73,8 +73,8 @@ public class BigWinPopEff_pre : ViewBase, AlertHandler,EventHandler
         {
             // Shows two decimals only when the win has a fraction, e.g. 12.5 gives "12.50" and 12
             // gives "12".
-            float tt = m_WinAllNum - (int)m_WinAllNum;
-            if (tt > 0.0f)
+            float fraction = m_WinAllNum - (int)m_WinAllNum;
+            if (fraction > 0.0f)
             {
                 WinNum.text = ChangeAnim.transform.localPosition.x.ToString("n2"); 
             }
@@ -116,8 +116,8 @@ public class BigWinPopEff_pre : ViewBase, AlertHandler,EventHandler
 
     void ShowWinText()
     {
-        float tt = m_WinAllNum - (int)m_WinAllNum;
-        if (tt > 0.0f)
+        float fraction = m_WinAllNum - (int)m_WinAllNum;
+        if (fraction > 0.0f)
         {
             WinNum.text = m_WinAllNum.ToString("n2");
         }

@@ -37,8 +37,7 @@ public class DelayAnim_pre : ViewBase {
 		
 		safeUseDB();
 		
-		string name = "CollectAnim";
-		DelayImg.atlas = InitWildAnimRes(name, m_DelayAtlas);
+		DelayImg.atlas = InitWildAnimRes("CollectAnim", m_DelayAtlas);
 		DelayImg.spriteName = "01";
         DelayImg.MakePixelPerfect();
 		m_DelayAnim.F_AddAnimAtlas(DelayImg.atlas);

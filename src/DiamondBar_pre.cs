@@ -509,18 +509,18 @@ public class DiamondBar_pre : ViewBase, EventHandler {
     ///创建金币特效动画
     private void CreateDelayAnim(Vector3 Pos)
     {
-        GameObject Icon_16Obj = (GameObject)Object.Instantiate(TellersAnimPre);
-        Icon_16Obj.name = "DelayAnim";
-        Icon_16Obj.transform.parent = this.transform;
-        Icon_16Obj.transform.position = new Vector3(Pos.x, Pos.y, Pos.z+5);
-        Icon_16Obj.transform.localScale = new Vector3(2, 2, 2);
-        DelayAnim_pre Icon_16sc = Icon_16Obj.GetComponent<DelayAnim_pre>();
+        GameObject DelayAnimObj = (GameObject)Object.Instantiate(TellersAnimPre);
+        DelayAnimObj.name = "DelayAnim";
+        DelayAnimObj.transform.parent = this.transform;
+        DelayAnimObj.transform.position = new Vector3(Pos.x, Pos.y, Pos.z+5);
+        DelayAnimObj.transform.localScale = new Vector3(2, 2, 2);
+        DelayAnim_pre DelayAnimsc = DelayAnimObj.GetComponent<DelayAnim_pre>();
 		float PosX = 0;
         float PosY = 0;
 
-        if (Icon_16sc != null)
+        if (DelayAnimsc != null)
         {
-            Icon_16sc.F_Init(PosX, PosY);
+            DelayAnimsc.F_Init(PosX, PosY);
             
         }
     }

@@ -66,12 +66,12 @@ public class DiamondBonus_Pre : ViewBase, AlertHandler
 
     void initSoundEff()
     {
-        string ezname = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name;
+        string room = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name;
         // Uses the current mission's "CollectBonus" clip from its resource pack when present, and
         // the inspector clip otherwise.
-        if (m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(ezname, "CollectBonus"))
+        if (m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(room, "CollectBonus"))
         {
-            m_CollectBonus = m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(ezname, "CollectBonus");
+            m_CollectBonus = m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(room, "CollectBonus");
         }
         else
         {

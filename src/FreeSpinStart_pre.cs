@@ -20,12 +20,12 @@ public class FreeSpinStart_pre : ViewBase, AlertHandler, EventHandler
 
         RegisterEventHandle(EM_GAMEEVENT.EscCloseAlert, this);
 
-        int OldFreeSpin = m_ControlMgr.m_DBMgr.m_slotsDB.V_NewFreeSpin;
-        int NewSpin = m_ControlMgr.m_DBMgr.m_slotsDB.V_FreeSpinNum;
+        int newFreeSpin = m_ControlMgr.m_DBMgr.m_slotsDB.V_NewFreeSpin;
+        int allFreeSpin = m_ControlMgr.m_DBMgr.m_slotsDB.V_FreeSpinNum;
 
         // A positive difference means spins were added to a round already running. Both panels
         // show V_NewFreeSpin.
-        if (NewSpin - OldFreeSpin > 0)
+        if (allFreeSpin - newFreeSpin > 0)
         {
             MoreFreeSpinObj.SetActive(true);
             FreeMoreNum.text = m_ControlMgr.m_DBMgr.m_slotsDB.V_NewFreeSpin.ToString();

@@ -30,8 +30,7 @@ public class Icon_16Anim_pre : ViewBase {
 		
 		safeUseDB();
 		
-		string name = "icon_16_Anim";
-		Icon_16Img.atlas = InitWildAnimRes(name, m_Icon_16Atlas);
+		Icon_16Img.atlas = InitWildAnimRes("icon_16_Anim", m_Icon_16Atlas);
 		Icon_16Img.spriteName = "01";
         Icon_16Img.MakePixelPerfect();
 		m_Icon_16Anim.F_AddAnimAtlas(Icon_16Img.atlas);

@@ -83,8 +83,8 @@ public class MageWinPopEff_pre : ViewBase, AlertHandler,EventHandler
         if (m_IsAnimPlay)
         {
             // The fractional part picks the format: 2.5 counts in "n2", and 300 counts in "n0".
-            float WinFlow = m_WinAllNum - (int)m_WinAllNum;
-            if(WinFlow>0)
+            float fraction = m_WinAllNum - (int)m_WinAllNum;
+            if(fraction>0)
             {
                 WinNum.text = ChangeAnim.transform.localPosition.x.ToString("n2");
             }
@@ -131,8 +131,8 @@ public class MageWinPopEff_pre : ViewBase, AlertHandler,EventHandler
 
     void ShowWinText()
     {
-        float WinFlow = m_WinAllNum - (int)m_WinAllNum;
-        if (WinFlow > 0)
+        float fraction = m_WinAllNum - (int)m_WinAllNum;
+        if (fraction > 0)
         {
             WinNum.text = m_WinAllNum.ToString("n2");
         }

@@ -24,8 +24,8 @@ public class PlayGameMovie_pre : ViewBase, AlertHandler, EventHandler
         m_MoviePath = m_ControlMgr.m_DBMgr.m_slotsDB.V_CombMovie;
         m_MovieRim = m_ControlMgr.m_DBMgr.m_slotsDB.V_CombMovieRim;
         m_WaitAudio = m_ControlMgr.m_DBMgr.m_slotsDB.V_AudioMovie;
-        string GameResPatche = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name;
-        m_Audio = m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(GameResPatche, m_WaitAudio);
+        string packName = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name;
+        m_Audio = m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(packName, m_WaitAudio);
     }
 
     public void F_ClosedAlert()
@@ -100,8 +100,8 @@ public class PlayGameMovie_pre : ViewBase, AlertHandler, EventHandler
     private void ChangeRim()
     {
         Texture2D Tex2D = null;
-        string GameResPatche = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name;
-        Tex2D = m_ControlMgr.m_ResHelper.F_GetTextureInResPack(GameResPatche,m_MovieRim);
+        string packName = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name;
+        Tex2D = m_ControlMgr.m_ResHelper.F_GetTextureInResPack(packName,m_MovieRim);
         m_ControlMgr.m_AtlasMgr.F_ChangeImageAtlasFromResPack(MovieRimImg, m_MovieRim, Tex2D, "AllPngWH", string.Empty);
     }
     #endregion

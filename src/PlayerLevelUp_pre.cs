@@ -118,12 +118,12 @@ public class PlayerLevelUp_pre : ViewBase, AlertHandler, EventHandler
 
     void showNewBetInfo()
     {
-        float NewBet_ = m_ControlMgr.m_DBMgr.m_LvDB.V_NewBet;
+        float newBet = m_ControlMgr.m_DBMgr.m_LvDB.V_NewBet;
         // A value of 0 or less means no new bet was unlocked, so the bet text and its heading are
         // hidden. String 10050 is formatted with the bet value.
-        if (NewBet_ > 0)
+        if (newBet > 0)
         {
-            BetNUm.text = string.Format(m_ControlMgr.m_DBMgr.F_GetStrById(10050), NewBet_);
+            BetNUm.text = string.Format(m_ControlMgr.m_DBMgr.F_GetStrById(10050), newBet);
         }
         else
         {

@@ -16,14 +16,14 @@ public class RewardAnim_pre : ViewBase
         safeUseDB();
         // The atlas is built from the game's resource-pack texture only once and then reused from
         // the atlas cache under the same name.
-        UIAtlas wildDic = m_ControlMgr.m_AtlasMgr.F_IsResInResDic("lockWild");
-        if (wildDic == null)
+        UIAtlas wildAtlas = m_ControlMgr.m_AtlasMgr.F_IsResInResDic("lockWild");
+        if (wildAtlas == null)
         {
             string gameName = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name;
             Texture2D tex = m_ControlMgr.m_ResHelper.F_GetTextureInResPack(gameName, "WildAnim");
-            wildDic = m_ControlMgr.m_AtlasMgr.F_ChangeAnimFromTexture2d(tex, "lockWild", WildAtlas, "lockWild");
+            wildAtlas = m_ControlMgr.m_AtlasMgr.F_ChangeAnimFromTexture2d(tex, "lockWild", WildAtlas, "lockWild");
         }
-        WildSpr.atlas = wildDic;
+        WildSpr.atlas = wildAtlas;
     }
 
 }

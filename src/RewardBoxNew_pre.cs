@@ -394,18 +394,18 @@ public class RewardBoxNew_pre : ViewBase {
     /// the fallback.
     /// </summary>
     private UIAtlas InitWildAnimRes(string resName, UIAtlas modelAtlas, bool ifBox = false) {
-        UIAtlas resDic = m_ControlMgr.m_AtlasMgr.F_IsResInResDic(resName);
-        if (resDic == null) {
+        UIAtlas atlas = m_ControlMgr.m_AtlasMgr.F_IsResInResDic(resName);
+        if (atlas == null) {
             string gameName = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name;
             Texture2D tex = m_ControlMgr.m_ResHelper.F_GetTextureInResPack(gameName, resName);
             if (tex != null) {
-                resDic = m_ControlMgr.m_AtlasMgr.F_ChangeAnimFromTexture2d(tex, resName, modelAtlas, "line");
+                atlas = m_ControlMgr.m_AtlasMgr.F_ChangeAnimFromTexture2d(tex, resName, modelAtlas, "line");
             }
         }
-        if (resDic == null && ifBox) {
-            resDic = m_ControlMgr.m_AtlasMgr.F_ChangeAnimFromTexture2d(BoxPic, resName, modelAtlas, "line");
+        if (atlas == null && ifBox) {
+            atlas = m_ControlMgr.m_AtlasMgr.F_ChangeAnimFromTexture2d(BoxPic, resName, modelAtlas, "line");
         }
-        return resDic;
+        return atlas;
     }
 
     /// <summary>
@@ -531,10 +531,10 @@ public class RewardBoxNew_pre : ViewBase {
             if (bigIconCoumn != -1) {
                 int tIconOrder = m_IconInSlotIndex % 3;
                 int tIconStart = m_ControlMgr.m_DBMgr.m_slotsDB.F_GetExitsBigIconStartByRow(m_RowNum);
-                int conut = tIconStart - 3;
+                int lowerBound = tIconStart - 3;
                 // True when this slot's position in the reel lies within the three cells ending at
                 // the long symbol's start, for example start 2 matches positions 0 to 2.
-                if (tIconStart >= tIconOrder && tIconOrder > conut) {
+                if (tIconStart >= tIconOrder && tIconOrder > lowerBound) {
                     return true;
                 }
 

@@ -79,7 +79,7 @@ public class RewardBox_pre : ViewBase
         safeUseDB();
         m_IconIndex = IconBoxIndex;
         m_WinLineId = lineId;
-        CountBoxImg();
+        SetBoxImg();
         m_LineIconIndex = m_ControlMgr.m_DBMgr.m_RuleConfig.F_GetRuleInfoById(m_WinLineId).Split(',');
 
         m_IconInSlotIndex = int.Parse(m_LineIconIndex[m_IconIndex]);
@@ -105,7 +105,7 @@ public class RewardBox_pre : ViewBase
         safeUseDB();
         m_WinLineId = LineId;
         m_IconInSlotIndex = BoxIndex;
-        CountBoxImg();
+        SetBoxImg();
 
         string IconSprIndex = m_ControlMgr.m_DBMgr.m_slotsDB.F_GetIconByIndex(m_IconInSlotIndex);
         IconImg.spriteName = IconSprIndex;
@@ -465,7 +465,7 @@ public class RewardBox_pre : ViewBase
     /// <summary>
     /// 改变图片颜色
     /// </summary>
-    private void CountBoxImg()
+    private void SetBoxImg()
     {
         string imgHead = "RuleLine/box";
         m_ControlMgr.m_AtlasMgr.F_ChangeImageAtlas(boxImg, imgHead, "AllPngWH", string.Empty);

@@ -448,13 +448,13 @@ public class SlotsRewardMgr : ViewBase ,EventHandler
     void CreateStandWildObj(int pos)
     {
         Vector3 TempPos = m_ControlMgr.m_DBMgr.m_RewardConfig.F_GetPosByIconIndex(pos);
-        int Width = 0;
-        int Height = 0;
-        Width = pos / 3;
-        Height = pos % 3;
+        int reel = 0;
+        int row = 0;
+        reel = pos / 3;
+        row = pos % 3;
         for (int i = 0; i < 3; i++)
         {
-            m_ControlMgr.m_DBMgr.m_slotsDB.V_StandWildIconIndex.Add(Width * 3 + i);
+            m_ControlMgr.m_DBMgr.m_slotsDB.V_StandWildIconIndex.Add(reel * 3 + i);
         }
         GameObject newObj = (GameObject)Instantiate(StandWildAnim_pre);
         newObj.name = "StandWild_" + pos;
@@ -466,7 +466,7 @@ public class SlotsRewardMgr : ViewBase ,EventHandler
         StandWildAnim_pre TempPre = newObj.GetComponent<StandWildAnim_pre>();
         if (TempPre != null)
         {
-            TempPre.F_Init(Height);
+            TempPre.F_Init(row);
         }
         else
         {

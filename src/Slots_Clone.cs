@@ -9,7 +9,7 @@ public class Slots_Clone : ViewBase, EventHandler
     public TweenPosition ClonePosition;
     public TweenScale CloneScale;
 
-    private int m_changeID;				//要改变为的图标ID
+    private int m_changeReel;			//the reel whose icons change
     private int m_changeValue;			//改变为的图标值
 
     private AudioClip m_Audio;			//音效
@@ -88,7 +88,7 @@ public class Slots_Clone : ViewBase, EventHandler
 
     #region --------- 对外接口 -----------
     //init
-    public void F_Init(float moveX, string iconID, int changeID)
+    public void F_Init(float moveX, string iconID, int changeReel)
     {
         ClonePosition.from.x = ClonePosition.transform.localPosition.x;
         ClonePosition.from.y = ClonePosition.transform.localPosition.y;
@@ -99,7 +99,7 @@ public class Slots_Clone : ViewBase, EventHandler
         ClonePosition.to.x = moveX;
         ClonePosition.to.y = ClonePosition.transform.localPosition.y;
         ClonePosition.to.z = -5f;
-        m_changeID = changeID;
+        m_changeReel = changeReel;
         m_changeValue = int.Parse(iconID);
 
         F_InitAnim();
@@ -118,7 +118,7 @@ public class Slots_Clone : ViewBase, EventHandler
     void ChangeIconAndEnd()
     {
         // Each reel owns three consecutive icon slots, so reel 2 covers indices 6, 7 and 8.
-        int iconStart = m_changeID * 3;
+        int iconStart = m_changeReel * 3;
         m_ControlMgr.m_DBMgr.m_slotsDB.F_SetIconIntByIndex(iconStart, m_changeValue);
         m_ControlMgr.m_DBMgr.m_slotsDB.F_SetIconIntByIndex(iconStart + 1, m_changeValue);
         m_ControlMgr.m_DBMgr.m_slotsDB.F_SetIconIntByIndex(iconStart + 2, m_changeValue);
@@ -137,10 +137,10 @@ public class Slots_Clone : ViewBase, EventHandler
     //音效初始化
     void initSoundEff()
     {
-        string m_curChangeName = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name;
-        if (m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(m_curChangeName, m_ControlMgr.m_DBMgr.m_slotsDB.V_Clone))
+        string missionName = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name;
+        if (m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(missionName, m_ControlMgr.m_DBMgr.m_slotsDB.V_Clone))
         {
-            m_Audio = m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(m_curChangeName, m_ControlMgr.m_DBMgr.m_slotsDB.V_Clone);
+            m_Audio = m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(missionName, m_ControlMgr.m_DBMgr.m_slotsDB.V_Clone);
         }
     }
     //播放音效

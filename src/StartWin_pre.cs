@@ -12,8 +12,8 @@ public class StartWin_pre : ViewBase
     public UISprite ImgStartWin;
 
     private Vector2 m_winPos;
-    private Vector2 m_endBtn;
-    private Vector2 m_ImgEndWin;
+    private Vector2 m_startBtn;
+    private Vector2 m_ImgStartWin;
     private Vector3 m_BtnImgSize;
 
     void Start()
@@ -33,11 +33,11 @@ public class StartWin_pre : ViewBase
     {
         //从数据库获取位置配置
         m_winPos = m_ControlMgr.m_DBMgr.m_RedoubleDB.V_GetGamePos.startWinPos;
-        m_endBtn = m_ControlMgr.m_DBMgr.m_RedoubleDB.V_GetGamePos.startBtnPos;
-        m_ImgEndWin = m_ControlMgr.m_DBMgr.m_RedoubleDB.V_GetGamePos.startInfoPos;
+        m_startBtn = m_ControlMgr.m_DBMgr.m_RedoubleDB.V_GetGamePos.startBtnPos;
+        m_ImgStartWin = m_ControlMgr.m_DBMgr.m_RedoubleDB.V_GetGamePos.startInfoPos;
 
         //设置图片位置 
-        StartBtn.transform.localPosition = new Vector3(m_endBtn.x, m_endBtn.y, StartBtn.transform.localPosition.z);
+        StartBtn.transform.localPosition = new Vector3(m_startBtn.x, m_startBtn.y, StartBtn.transform.localPosition.z);
         //启动按钮
         ImgStartBtn.spriteName = "starBtn";
         ImgStartBtn.MakePixelPerfect();
@@ -47,7 +47,7 @@ public class StartWin_pre : ViewBase
 
         //文本说明
         ImgStartWin.spriteName = "starWin";
-        ImgStartWin.transform.localPosition = new Vector3(m_ImgEndWin.x, m_ImgEndWin.y, ImgStartWin.transform.localPosition.z);
+        ImgStartWin.transform.localPosition = new Vector3(m_ImgStartWin.x, m_ImgStartWin.y, ImgStartWin.transform.localPosition.z);
         ImgStartWin.MakePixelPerfect();
         //启动界面
         transform.localPosition = new Vector3(m_winPos.x, m_winPos.y, transform.localPosition.z);
