@@ -40,13 +40,13 @@ public class MiniGameView : ViewBase, EventHandler
     {
         if (EventId == EM_GAMEEVENT.miniGameOk)
         {
-            int temp = (int)Parameter1;
+            int result = (int)Parameter1;
             // A value of -1 means the start failed. The start window is hidden, and the error
             // alert is given "ResultInfoEnd" on this object as its callback.
-            if (temp == -1)
+            if (result == -1)
             {
                 StartObj.gameObject.SetActive(false);
-                m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.errInfo, 99999.ToString(), gameObject, "ResultInfoEnd");
+                m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.errInfo, ((int)EM_ErrType.NetConnectLost).ToString(), gameObject, "ResultInfoEnd");
             }
             else
             {
@@ -99,7 +99,7 @@ public class MiniGameView : ViewBase, EventHandler
         if (m_ControlMgr.m_DBMgr.m_SettingDB.V_Effect != 0)
         {
             string tempMission = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name;
-            m_MiniGameBGAudio = (AudioClip)m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(tempMission, "MiniGameBGSound");
+            m_MiniGameBGAudio = m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(tempMission, "MiniGameBGSound");
             m_ControlMgr.m_SoundMgr.F_PlayNewAudioClip(m_MiniGameBGAudio, true);
         }
     }

@@ -35,7 +35,7 @@ public class MiniPlayMgr : ViewBase
     private int m_CanStep;
     private int m_StartStep;
     private int m_allScore;
-    private int m_selectScore;
+    private int m_SelectIndex;
     private int m_SelectTime;
     private int m_SelectMax;
     private bool m_isPlayEnd = false;
@@ -56,7 +56,7 @@ public class MiniPlayMgr : ViewBase
         safeUseDB();
         //做背景图
         string tempMission = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name;
-        Texture2D tempImg = (Texture2D)m_ControlMgr.m_ResHelper.F_GetTextureInResPack(tempMission, "MiniGame");
+        Texture2D tempImg = m_ControlMgr.m_ResHelper.F_GetTextureInResPack(tempMission, "MiniGame");
         m_ControlMgr.m_AtlasMgr.F_ChangeImageTexture(Img_PlayBG, tempImg);
     }
     // Use this for initialization
@@ -330,15 +330,15 @@ public class MiniPlayMgr : ViewBase
     {
         if (m_gameInfo.ContainsKey("num"))
         {
-            string temp = m_gameInfo["num"].ToString();
+            string numInfo = m_gameInfo["num"].ToString();
             if (ifTest)
             {
                 // When ifTest is set, four more entries of 10 are appended to the result list.
-                temp += ",10,10,10,10";
+                numInfo += ",10,10,10,10";
             }
             // With a '|' in "num", only the part after the first '|' is used. For example,
             // "a|5,M_2,10" gives the list {5, M_2, 10}.
-            string[] tempNum = temp.Split('|');
+            string[] tempNum = numInfo.Split('|');
             if (tempNum.Length == 1)
             {
                 m_SelectNumList = tempNum[0].Split(',');
@@ -392,23 +392,23 @@ public class MiniPlayMgr : ViewBase
         // entry. Every call takes the next entry in the list, whichever box asked for it. Once the
         // list is exhausted, the call logs an error and returns 0, but it still counts as a pick.
         int tempScore = 0;
-        if (m_selectScore < m_SelectNumList.Length)
+        if (m_SelectIndex < m_SelectNumList.Length)
         {
-            string tempNum = m_SelectNumList[m_selectScore];
-            string[] xxNum = tempNum.Split('_');
-            if (xxNum.Length == 2)
+            string tempNum = m_SelectNumList[m_SelectIndex];
+            string[] numParts = tempNum.Split('_');
+            if (numParts.Length == 2)
             {
-                if (xxNum[0] == "M")
+                if (numParts[0] == "M")
                 {
                     // "M_3" replaces the multiplier with "x3". Multipliers are not multiplied
                     // together.
-                    m_addMulit = "x" + xxNum[1]; //加倍数
+                    m_addMulit = "x" + numParts[1]; //加倍数
                     tempScore = -1;
                 }
-                else if (xxNum[0] == "P")
+                else if (numParts[0] == "P")
                 {
 
-                    m_SelectMax += int.Parse(xxNum[1]); //加选取次数
+                    m_SelectMax += int.Parse(numParts[1]); //加选取次数
                     tempScore = -2;
                 }
             }
@@ -416,7 +416,7 @@ public class MiniPlayMgr : ViewBase
             {
                 tempScore = int.Parse(tempNum);
             }
-            m_selectScore++;
+            m_SelectIndex++;
         }
         else
         {

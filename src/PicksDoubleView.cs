@@ -27,11 +27,11 @@ public class PicksDoubleView : ViewBase, EventHandler
         // always applied afterwards, with the mini game atlas.
         if (m_ControlMgr.m_DBMgr.m_RedoubleDB.V_GetGamePos.OpenAnim != string.Empty)
         {
-            tempImg = (Texture2D)m_ControlMgr.m_ResHelper.F_GetTextureInResPack(tempMission, m_ControlMgr.m_DBMgr.m_RedoubleDB.V_GetGamePos.OpenAnim);
+            tempImg = m_ControlMgr.m_ResHelper.F_GetTextureInResPack(tempMission, m_ControlMgr.m_DBMgr.m_RedoubleDB.V_GetGamePos.OpenAnim);
             BackGroundImg.atlas = OpenAnimAtlas;
             m_ControlMgr.m_AtlasMgr.F_ChangeImageTexture(BackGroundImg, tempImg);
         }
-        tempImg = (Texture2D)m_ControlMgr.m_ResHelper.F_GetTextureInResPack(tempMission, "MiniGame");
+        tempImg = m_ControlMgr.m_ResHelper.F_GetTextureInResPack(tempMission, "MiniGame");
         BackGroundImg.atlas = MiniGameAtlas;
         m_ControlMgr.m_AtlasMgr.F_ChangeImageTexture(BackGroundImg, tempImg);
 
@@ -59,13 +59,13 @@ public class PicksDoubleView : ViewBase, EventHandler
     {
         if (EventId == EM_GAMEEVENT.miniGameOk)
         {
-            int temp = (int)Parameter1;
+            int result = (int)Parameter1;
             // A value of -1 hides the start box and shows an error alert. The alert is given
             // "OnClickEnd", which returns to the Game scene.
-            if (temp == -1)
+            if (result == -1)
             {
                 startBox.SetActive(false);
-                m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.errInfo, 99999.ToString(), gameObject, "OnClickEnd");
+                m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.errInfo, ((int)EM_ErrType.NetConnectLost).ToString(), gameObject, "OnClickEnd");
             }
 
         }
@@ -81,7 +81,7 @@ public class PicksDoubleView : ViewBase, EventHandler
         if (m_ControlMgr.m_DBMgr.m_SettingDB.V_Effect != 0)
         {
             string tempMission = m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name;
-            m_MiniGameBGAudio = (AudioClip)m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(tempMission, "MiniGameBGSound");
+            m_MiniGameBGAudio = m_ControlMgr.m_ResHelper.F_GetAudioClipInResPack(tempMission, "MiniGameBGSound");
             m_ControlMgr.m_SoundMgr.F_PlayNewAudioClip(m_MiniGameBGAudio, true);
         }
     }

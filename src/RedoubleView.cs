@@ -62,7 +62,7 @@ public class RedoubleView : ViewBase ,EventHandler
             if (ret == -1)
             {
                 startBox.SetActive(false);
-                m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.errInfo, 99999.ToString(), this.gameObject, "OnClickEnd");
+                m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.errInfo, ((int)EM_ErrType.NetConnectLost).ToString(), this.gameObject, "OnClickEnd");
             }
             else
             {
