@@ -28,9 +28,9 @@ public class MiniEndMgr : ViewBase
             case EM_GameEndWin.ShowReward:
                 // "pos" must hold at least two comma-separated numbers, "x,y". For example,
                 // "0,-40" places the window at (0, -40).
-                string[] temp = m_EndInfo["pos"].ToString().Split(',');
-                float posX = float.Parse(temp[0]);
-                float posY = float.Parse(temp[1]);
+                string[] posStr = m_EndInfo["pos"].ToString().Split(',');
+                float posX = float.Parse(posStr[0]);
+                float posY = float.Parse(posStr[1]);
                 m_EndInitObj = (GameObject)Instantiate(Pre_OnlyEndWin);
                 m_EndInitObj.name = "EndWin";
                 m_EndInitObj.transform.parent = transform;

@@ -47,9 +47,9 @@ public class MiniStartMgr : ViewBase
         // hold "x,y".
         if (m_StartWinInfo != null && m_StartInitObj != null)
         {
-            string[] temp = m_StartWinInfo["pos"].ToString().Split(',');
-            float posX = float.Parse(temp[0]);
-            float posY = float.Parse(temp[1]);
+            string[] posStr = m_StartWinInfo["pos"].ToString().Split(',');
+            float posX = float.Parse(posStr[0]);
+            float posY = float.Parse(posStr[1]);
             m_StartInitObj.name = "StartWin";
             m_StartInitObj.transform.parent = transform;
             m_StartInitObj.transform.localPosition = new Vector3(posX, posY, -1f);

@@ -395,12 +395,12 @@ public class MutilBox_pre : ViewBase, EventHandler
         // z of -25 keeps the flying object in front of the boxes; it is parented to the box's
         // parent so it can leave the box's area.
         Vector3 pos = new Vector3(transform.localPosition.x, transform.localPosition.y, -25);
-        GameObject temp = (GameObject)GameObject.Instantiate(obj);
-        temp.name = "Fly";
-        temp.transform.parent = m_ParentTrans;
-        temp.transform.localPosition = pos;
-        temp.transform.localScale = new Vector3(1, 1, 1);
-        RedFly_pre com = temp.GetComponent<RedFly_pre>();
+        GameObject flyObj = (GameObject)GameObject.Instantiate(obj);
+        flyObj.name = "Fly";
+        flyObj.transform.parent = m_ParentTrans;
+        flyObj.transform.localPosition = pos;
+        flyObj.transform.localScale = new Vector3(1, 1, 1);
+        RedFly_pre com = flyObj.GetComponent<RedFly_pre>();
         if (com != null)
         {
             com.Init(GoPos.x, GoPos.y);

@@ -39,7 +39,7 @@ public class MutliMgr : ViewBase {
         if (m_GameInfo != null)
         {
             // One box per ContentInfo entry, so CovertImgList must have at least as many entries
-            // or GetRandomCover throws.
+            // or GetCoverImgName throws.
             m_ShowItemNum = m_GameInfo.ContentInfo.Count;
             GetCanShowBox();
         }
@@ -113,7 +113,7 @@ public class MutliMgr : ViewBase {
         }
     }
 
-    private string GetRandomCover(int i)
+    private string GetCoverImgName(int i)
     {
        return m_GameInfo.CovertImgList[i];
     }
@@ -131,7 +131,7 @@ public class MutliMgr : ViewBase {
         MutilBox_pre script = obj.GetComponent<MutilBox_pre>();
         if (script != null)
         {
-            script.F_InitSelBox(GetRandomCover(index), m_GameInfo.ContentScore, m_GameInfo.ContentMulti, m_GameInfo.ContentPicks, m_GameInfo.CovertImgSize.x, m_GameInfo.CovertImgSize.y, index);
+            script.F_InitSelBox(GetCoverImgName(index), m_GameInfo.ContentScore, m_GameInfo.ContentMulti, m_GameInfo.ContentPicks, m_GameInfo.CovertImgSize.x, m_GameInfo.CovertImgSize.y, index);
             m_canSelBox.Add(script);
         }
         else

@@ -271,10 +271,10 @@ public class PickBox_pre : ViewBase,EventHandler {
             m_ControlMgr.m_DBMgr.m_RedoubleDB.V_GetGamePos.ResultImgList.Count>0)
         {
             //开始切换图片
-            string m_changeImgName=m_ControlMgr.m_DBMgr.m_RedoubleDB.V_GetGamePos.ResultImgList[m_Index];
+            string changeImgName=m_ControlMgr.m_DBMgr.m_RedoubleDB.V_GetGamePos.ResultImgList[m_Index];
             string resPackString=m_ControlMgr.m_DBMgr.m_slotsDB.V_NowMission.name;
-            Texture2D coverText=m_ControlMgr.m_ResHelper.F_GetTextureInResPack(resPackString,m_changeImgName);
-            m_ControlMgr.m_AtlasMgr.F_ChangeImageAtlasFromResPack(covertImg,m_changeImgName,coverText, "AllPngWH", string.Empty);
+            Texture2D coverText=m_ControlMgr.m_ResHelper.F_GetTextureInResPack(resPackString,changeImgName);
+            m_ControlMgr.m_AtlasMgr.F_ChangeImageAtlasFromResPack(covertImg,changeImgName,coverText, "AllPngWH", string.Empty);
 
             //读取其他变化信息
             float new_scaleX=m_ControlMgr.m_DBMgr.m_RedoubleDB.V_GetGamePos.CovertImgZoom[m_Index]*covertImg.transform.localScale.x;

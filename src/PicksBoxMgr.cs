@@ -104,24 +104,24 @@ public class PicksBoxMgr : ViewBase
         }
     }
     //在列表中取出对应位置的覆盖图，用于创建选选择点击的图片。
-    private string GetRandomCover(int i)
+    private string GetCoverImgName(int i)
     {
         return m_GameInfo.CovertImgList[i];
     }
     //设置了box中想要实的数值
     private void CreateBox(int index)
     {
-        Vector2 temp = m_GameInfo.ContentInfo[index];
+        Vector2 info = m_GameInfo.ContentInfo[index];
         GameObject tempObj = (GameObject)Instantiate(SelBoxPre);
         tempObj.name = "selBox_" + index;
         tempObj.transform.parent = transform;
         // A z of -index stacks later boxes in front of earlier ones.
-        tempObj.transform.localPosition = new Vector3(temp.x, temp.y, -1 * index);
+        tempObj.transform.localPosition = new Vector3(info.x, info.y, -1 * index);
         tempObj.transform.localScale = new Vector3(1, 1, 1);
         PickBox_pre tempScr = tempObj.GetComponent<PickBox_pre>();
         if (tempScr != null)
         {
-            tempScr.F_InitSelBox(GetRandomCover(index), m_GameInfo.CovertImgSize.x, m_GameInfo.CovertImgSize.y, index);
+            tempScr.F_InitSelBox(GetCoverImgName(index), m_GameInfo.CovertImgSize.x, m_GameInfo.CovertImgSize.y, index);
             m_canSelBox.Add(tempScr);
         }
         else

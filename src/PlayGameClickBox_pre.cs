@@ -241,14 +241,14 @@ public class PlayGameClickBox_pre : ViewBase {
 		ContentTween.enabled = true;
 		
 		string[] rgbStr = m_boxInfo["NotSelColor"].ToString().Split(',');
-		Color selectColor = new Color(float.Parse(rgbStr[0])/255, float.Parse(rgbStr[1])/255, float.Parse(rgbStr[2])/255);
+		Color notSelColor = new Color(float.Parse(rgbStr[0])/255, float.Parse(rgbStr[1])/255, float.Parse(rgbStr[2])/255);
 		BoxAnim.F_PlayAnimEnd();
 		// End-of-game reveals are tinted; live picks hide the content image and play the hit
 		// sound.
 		if(m_IsEndOpen)
 		{
-			ContentImg.color = selectColor;
-			ScoreNum.color = selectColor;
+			ContentImg.color = notSelColor;
+			ScoreNum.color = notSelColor;
 		}
 		else
 		{

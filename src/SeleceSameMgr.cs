@@ -18,8 +18,8 @@ public class SeleceSameMgr : ViewBase {
     private bool m_isCanEndGame;
     private RedoubleDB.SelectLimtMiniGame m_GameInfo;
     private float m_waitCount;
-    private float tempLeft;
-    private float tempRight;
+    private float m_LeftLightSpeed;
+    private float m_RightLightSpeed;
     private bool m_ifLight;
     private Dictionary<int, string> m_scoreImg = new Dictionary<int, string>();
     private bool m_isCanSelOther = true;
@@ -98,14 +98,14 @@ public class SeleceSameMgr : ViewBase {
         }
         if (m_ifLight) {
             //两光笔旋转
-            if (LightLeft.transform.localEulerAngles.z > 50 && LightLeft.transform.localEulerAngles.z < 180) { tempLeft = -tempLeft; }
-            if (LightLeft.transform.localEulerAngles.z < 330 && LightLeft.transform.localEulerAngles.z > 180) { tempLeft = -tempLeft; }
-            LightLeft.transform.RotateAround(LightLeft.transform.position, Vector3.forward, tempLeft * Time.deltaTime);
+            if (LightLeft.transform.localEulerAngles.z > 50 && LightLeft.transform.localEulerAngles.z < 180) { m_LeftLightSpeed = -m_LeftLightSpeed; }
+            if (LightLeft.transform.localEulerAngles.z < 330 && LightLeft.transform.localEulerAngles.z > 180) { m_LeftLightSpeed = -m_LeftLightSpeed; }
+            LightLeft.transform.RotateAround(LightLeft.transform.position, Vector3.forward, m_LeftLightSpeed * Time.deltaTime);
 
             // The right light uses the range 30 to 310, which is -50 to 30.
-            if (LightRight.transform.localEulerAngles.z > 30 && LightRight.transform.localEulerAngles.z < 180) { tempRight = -tempRight; }
-            if (LightRight.transform.localEulerAngles.z < 310 && LightRight.transform.localEulerAngles.z > 180) { tempRight = -tempRight; }
-            LightRight.transform.RotateAround(LightRight.transform.position, Vector3.forward, tempRight * Time.deltaTime);
+            if (LightRight.transform.localEulerAngles.z > 30 && LightRight.transform.localEulerAngles.z < 180) { m_RightLightSpeed = -m_RightLightSpeed; }
+            if (LightRight.transform.localEulerAngles.z < 310 && LightRight.transform.localEulerAngles.z > 180) { m_RightLightSpeed = -m_RightLightSpeed; }
+            LightRight.transform.RotateAround(LightRight.transform.position, Vector3.forward, m_RightLightSpeed * Time.deltaTime);
         }
     }
 
@@ -124,8 +124,8 @@ public class SeleceSameMgr : ViewBase {
 
         // The speed in degrees per second is picked at random for each light; the sign flips to
         // change direction.
-        tempLeft = Random.Range(10f, 15f);
-        tempRight = Random.Range(10f, 15f);
+        m_LeftLightSpeed = Random.Range(10f, 15f);
+        m_RightLightSpeed = Random.Range(10f, 15f);
     }
 
     private void GetCanShowBox()
@@ -136,7 +136,7 @@ public class SeleceSameMgr : ViewBase {
         }
     }
 
-    private string GetRandomCover(int i)
+    private string GetCoverImgName(int i)
     {
        return m_GameInfo.CovertImgList[i];
     }
@@ -177,7 +177,7 @@ public class SeleceSameMgr : ViewBase {
         SelectSameItem_pre script = obj.GetComponent<SelectSameItem_pre>();
         if (script != null)
         {
-            script.F_InitSameBox(GetRandomCover(index), m_GameInfo.CovertImgSize.x, m_GameInfo.CovertImgSize.y, index);
+            script.F_InitSameBox(GetCoverImgName(index), m_GameInfo.CovertImgSize.x, m_GameInfo.CovertImgSize.y, index);
             m_canSelBox.Add(script);
         }
         else

@@ -75,7 +75,7 @@ public class SelectBoxMgr : ViewBase {
         }
     }
 
-    private string GetRandomCover(int i)
+    private string GetCoverImgName(int i)
     {
        return m_GameInfo.CovertImgList[i];
     }
@@ -92,7 +92,7 @@ public class SelectBoxMgr : ViewBase {
         if (script != null)
         {
             // CovertImgList must have an entry for each ContentInfo entry.
-            script.F_InitSelBox(GetRandomCover(index), m_GameInfo.ContentScore, m_GameInfo.ContentFails, m_GameInfo.CovertImgSize.x, m_GameInfo.CovertImgSize.y, index);
+            script.F_InitSelBox(GetCoverImgName(index), m_GameInfo.ContentScore, m_GameInfo.ContentFails, m_GameInfo.CovertImgSize.x, m_GameInfo.CovertImgSize.y, index);
             m_canSelBox.Add(script);
         }
         else

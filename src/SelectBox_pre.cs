@@ -138,10 +138,10 @@ public class SelectBox_pre : ViewBase,EventHandler
 			m_ControlMgr.m_DBMgr.m_RedoubleDB.V_GetGamePos.UpLabSize.y,1);
 		
 		//暗牌比例
-		float moveX=m_ControlMgr.m_DBMgr.m_RedoubleDB.V_GetGamePos.CovertImgZoom[m_Index] * covertImg.transform.localScale.x;
-		float moveY=m_ControlMgr.m_DBMgr.m_RedoubleDB.V_GetGamePos.CovertImgZoom[m_Index] * covertImg.transform.localScale.y;
+		float zoomX=m_ControlMgr.m_DBMgr.m_RedoubleDB.V_GetGamePos.CovertImgZoom[m_Index] * covertImg.transform.localScale.x;
+		float zoomY=m_ControlMgr.m_DBMgr.m_RedoubleDB.V_GetGamePos.CovertImgZoom[m_Index] * covertImg.transform.localScale.y;
 			
-		covertImg.transform.localScale=new Vector3(moveX, moveY, 1);
+		covertImg.transform.localScale=new Vector3(zoomX, zoomY, 1);
 	}
 	
 	public void F_InitSelBox(string CovImgName,string scoreName,string failsName,float touchX,float touchY,int Index)
@@ -231,10 +231,10 @@ public class SelectBox_pre : ViewBase,EventHandler
 		m_ControlMgr.m_AtlasMgr.F_ChangeImageAtlasFromResPack(ContentImg,m_showImgName,tex,"AllPngWH",string.Empty);
 		
 		//暗牌比例
-		float moveX=m_ControlMgr.m_DBMgr.m_RedoubleDB.V_GetGamePos.CovertImgZoom[m_Index] * ContentImg.transform.localScale.x;
-		float moveY=m_ControlMgr.m_DBMgr.m_RedoubleDB.V_GetGamePos.CovertImgZoom[m_Index] * ContentImg.transform.localScale.y;
+		float zoomX=m_ControlMgr.m_DBMgr.m_RedoubleDB.V_GetGamePos.CovertImgZoom[m_Index] * ContentImg.transform.localScale.x;
+		float zoomY=m_ControlMgr.m_DBMgr.m_RedoubleDB.V_GetGamePos.CovertImgZoom[m_Index] * ContentImg.transform.localScale.y;
 			
-		ContentImg.transform.localScale=new Vector3(moveX, moveY, 1);
+		ContentImg.transform.localScale=new Vector3(zoomX, zoomY, 1);
 		
 		ContentTween.enabled=true;
 		ScoreTween.enabled=true;

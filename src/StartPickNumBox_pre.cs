@@ -154,7 +154,7 @@ public class StartPickNumBox_pre : ViewBase,EventHandler {
         //创建按钮
         GameObject newBtn=(GameObject)Instantiate(SelectPicks_pre);
         newBtn.name="new_"+index;
-        newBtn.transform.parent=transform.transform;
+        newBtn.transform.parent=transform;
         newBtn.transform.localPosition=new Vector3(posX,posY,-1);
         newBtn.transform.localScale=new Vector3(1,1,1);
         SelectPicksBtn_pre tempScript=newBtn.GetComponent<SelectPicksBtn_pre>();
