@@ -1254,7 +1254,7 @@ public class SlotsWinLineMgr :ViewBase, EventHandler {
         // back into the mini game.
         if (m_ControlMgr.m_DBMgr.m_slotsDB.V_IsLeftMiniGame)
         {
-            m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.errInfo, "20002", gameObject, "CloseMiniGame");
+            m_ControlMgr.m_AlertMgr.F_ShowAlert(EM_AlertStyle.errInfo, ((int)EM_ErrType.GameIsNotComp).ToString(), gameObject, "CloseMiniGame");
             return false;
         }
         return true;
